@@ -1,0 +1,6 @@
+public enum ActiveType
+{
+    None,
+    Time,
+    Trigger,
+}

@@ -1,0 +1,7 @@
+public enum BossEffectType
+{
+    Stun,
+    Slide,
+    HitPlatform,
+    PreCrawl,
+}

@@ -1,0 +1,11 @@
+public enum ControlButtonType
+{
+    None = 0,
+    Left,
+    Right,
+
+    Attack,
+    Jump,
+    Skill,
+    Shooting,
+}

@@ -1,0 +1,5 @@
+public enum DiagonalDirection
+{
+    Up,
+    Down,
+}

@@ -1,0 +1,5 @@
+public enum DiscoveryTarget : int
+{
+    SecretArea,
+    SecretItem
+}

@@ -1,0 +1,7 @@
+public enum EnemyAppearType
+{
+    None,
+    Effect,
+    Fall,
+    Run,
+}

@@ -1,0 +1,7 @@
+public enum EnumSourceType
+{
+    None,
+    Property,
+    Method,
+    StaticMethod,
+}

@@ -1,0 +1,6 @@
+public enum HideType
+{
+    Hide,
+    CollisionHide,
+    Jump,
+}

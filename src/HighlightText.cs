@@ -1,0 +1,7 @@
+public enum HighlightText : int
+{
+    Fight,
+    SecretArea,
+    StageClear,
+    FinalWave
+}

@@ -1,0 +1,5 @@
+public interface IActiveListener
+{
+    void OnActive();
+    void OnDeactive();
+}

@@ -1,0 +1,7 @@
+public interface ICollidable
+{
+    bool IsCollidableTop();
+    bool IsCollidableBottom();
+    bool IsCollidableRight();
+    bool IsCollidableLeft();
+}

@@ -1,0 +1,4 @@
+public interface IEditorReplaceListener
+{
+    void OnEditorReplace();
+}

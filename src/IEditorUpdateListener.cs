@@ -1,0 +1,4 @@
+public interface IEditorUpdateListener
+{
+    void OnEditorUpdate();
+}

@@ -1,0 +1,4 @@
+public interface IKeyEventListener
+{
+    void OnUpdateKey();
+}
