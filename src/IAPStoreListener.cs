@@ -190,12 +190,14 @@ public class IAPStoreListener : IStoreListener
 	{
 		Product product = args.purchasedProduct;
 		Messenger.Broadcast<string>(EventID.IAPPurchased, product.GetID());
+		Messenger.Broadcast(EventID.IAPFinish);
 		return PurchaseProcessingResult.Complete;
 	}
 
 	void IStoreListener.OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
 	{
 		Messenger.Broadcast<string>(EventID.IAPPurchaseFailed, product.GetID());
+		Messenger.Broadcast(EventID.IAPFinish);
 	}
 	#endregion
 }

@@ -529,8 +529,9 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
 
   private void OnApplicationPause(bool isPaused)
   {
-    // Pausing the app opens the pause popup only when no other popup is already open.
-    if (PopupBehaviour.PopupCount <= 0)
+    // Pausing the app opens the pause popup only when no other popup is already open. Unity also
+    // sends false at start and on resume; that opens nothing.
+    if (isPaused && PopupBehaviour.PopupCount <= 0)
     {
       OnClickPause();
     }

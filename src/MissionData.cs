@@ -32,8 +32,6 @@ public class MissionData {
   public bool IsUnlocked() {
     if (_action == MissionAction.Defeat) {
       DefeatTarget target = DefeatTarget;
-      // Toggle entries of each target enum are always treated as unlocked.
-      if (target == DefeatTarget.Toggle) return true;
       if (target == DefeatTarget.Monkey) {
         return true;
       } else if (target == DefeatTarget.Puss) {
@@ -86,7 +84,6 @@ public class MissionData {
       }
     } else if (_action == MissionAction.Collect) {
       CollectionTarget target = CollectionTarget;
-      if (target == CollectionTarget.Toggle) return true;
       if (target == CollectionTarget.Hp) {
         return true;
       } else if (target == CollectionTarget.Star) {
@@ -100,7 +97,6 @@ public class MissionData {
       }
     } else if (_action == MissionAction.Skill) {
       SkillTarget target = SkillTarget;
-      if (target == SkillTarget.Toggle) return true;
       if (target == SkillTarget.AirAttackDoubleHit) {
         return false;
       } else if (target == SkillTarget.DoubleJumpAttack) {
@@ -117,7 +113,7 @@ public class MissionData {
       // Progress is read once here and shared by the checks below.
       int zone = StageDataManager.MaxZone;
       int stage = StageDataManager.MaxStage;
-      if (target == DiscoveryTarget.Secret) {
+      if (target == DiscoveryTarget.SecretArea) {
         return IsEqualOrGreaterThan(zone, stage, 1, 2);
       } else if (target == DiscoveryTarget.SecretItem) {
         return false;

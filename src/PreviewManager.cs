@@ -386,18 +386,18 @@ public class PreviewManager : MonoBehaviour
     /// </summary>
     private void InitTween()
     {
-        SetScaleXY(transform, 1f);
+        transform.SetScaleXY(1f);
         // SetAutoKill(false) keeps the tween alive so tab switches can play it forward and
         // backward any number of times.
         _scaleTween = transform.DOScale(PreviewScale, 0.2f).SetEase(Ease.Linear).SetAutoKill(false).Pause();
 
-        SetScaleXY(transform, PreviewScale);
+        transform.SetScaleXY(PreviewScale);
 
         // The costume pulse uses two yoyo loops, going out to 1.9 and straight back within 0.2 s
         // in total.
         _costumeTween = transform.DOScale(PreviewCostumeTintScale, 0.1f).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo).SetAutoKill(false).Pause();
 
-        SetScaleXY(transform, 1f);
+        transform.SetScaleXY(1f);
     }
 
     private void OnFocusItem(bool isFocus)

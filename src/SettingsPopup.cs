@@ -18,6 +18,8 @@ public class SettingsPopup : PopupBehaviour
         _btnLikeUs.onClick.AddListener(LikeUs);
         _btnRateUs.onClick.AddListener(RateUs);
         _btnClose.onClick.AddListener(Close);
+        _btnMusic.onClick.AddListener(() => { GamePrefs.MusicEnabled = !GamePrefs.MusicEnabled; if (!GamePrefs.MusicEnabled) SoundManager.StopMusic(); });
+        _btnSound.onClick.AddListener(() => { GamePrefs.SoundEnabled = !GamePrefs.SoundEnabled; });
 
         _txtVersion.text = $"Version {Application.version}";
     }

@@ -471,7 +471,9 @@ public class ShopMisc : ShopTab
             Callback<bool> callback = (bool success) => 
             { 
                 if (success) {
-                    Manager.AddCoinPos(coinPack.Value, miscButton.transform.position);
+                    // An IAP pack is credited by Manager.OnIAPPurchased; here it only flies to the bar.
+                    if (coinPack.BuyData.Type == BuyType.IAP) Messenger.Broadcast<int, Vector3>(EventID.AddCoinPos, coinPack.Value, miscButton.transform.position);
+                    else Manager.AddCoinPos(coinPack.Value, miscButton.transform.position);
                     if (coinPack.BuyData.Type == BuyType.IAP)
                     {
                         // index is the captured display position, which matches what
@@ -745,7 +747,7 @@ public class ShopMisc : ShopTab
             {
                 if (success)
                 {
-                    PCInfo.AddStar(starPack.Value);
+                    if (starPack.BuyData.Type != BuyType.IAP) PCInfo.AddStar(starPack.Value); // IAP: credited by Manager.OnIAPPurchased
                     StageSelection.Instance.CheckLevelUp();
                     if(starPack.BuyData.Type == BuyType.IAP)
                     {                        

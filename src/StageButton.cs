@@ -43,6 +43,8 @@ public class StageButton : MonoBehaviour
         _stageData = StageDataManager.GetStageData(zone, stage);
         // A stage counts as a checkpoint when a checkpoint record exists for it.
         _isCheckpoint = StageDataManager.GetCurrentCheckpoint(zone, stage) != null;
+        // The locked stage right after an unlocked one can be opened by watching an ad.
+        _unlockAds = !_stageData.IsUnlocked && stage > 1 && StageDataManager.GetStageData(zone, stage - 1).IsUnlocked;
 
         InitUI();
     }
@@ -52,7 +54,7 @@ public class StageButton : MonoBehaviour
         // The centre pivot is set while children are created, then changed to 0.5,0.2 at the end;
         // prefab offsets are placed relative to the centre.
         GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
-        _button.interactable = _stageData.IsUnlocked;
+        _button.interactable = _stageData.IsUnlocked || _unlockAds;
 
         // The last stage of a zone shows the zone's boss icon instead of a number.
         if (StageDataManager.IsLastStageOfZone(_zone, _stage))

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class SpawnItemData
+public class EnemyItem
 {
     [SerializeField]
     private ItemType _type;
@@ -13,14 +13,14 @@ public class SpawnItemData
     [SerializeField]
     private int _count;
 
-    public SpawnItemData()
+    public EnemyItem()
     {
         _type = ItemType.Coin;
         _level = 1;
         _count = 1;
     }
 
-    public SpawnItemData(ItemType type, int level, int count)
+    public EnemyItem(ItemType type, int level, int count)
     {
         _type = type;
         _level = level;

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Creature enemy: it starts standing on the platform below its spawn point, unless SnapGround is
+/// off (a worm hangs on its thread).
+/// </summary>
+public abstract class Animal : Enemy
+{
+    protected virtual bool SnapGround { get { return true; } }
+
+    protected override void OnStart()
+    {
+        if (SnapGround)
+        {
+            AttachPlatform(transform.position.x, transform.position.y);
+        }
+
+        base.OnStart();
+    }
+}

@@ -1,0 +1,4 @@
+public enum MusicID
+{
+    BGM = 0,
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Kind of a level object, read by the damage filters (IDamageable.CanDamagedBy) and DamageData3.
+/// </summary>
+public enum ObjectType
+{
+    None = 0,
+    Player = 1,
+    Enemy = 2,
+    Obstacle = 3,
+    Chest = 4,
+    Door = 5,
+}

@@ -1,0 +1,7 @@
+public static class ObjectTypeHelper
+{
+    public static bool IsPlayer(this ObjectType type)
+    {
+        return type == ObjectType.Player;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Preloaded with the other assets at start; no script reads a value of it yet.
+/// </summary>
+public class ObstacleConfig : SingletonScriptableObject<ObstacleConfig>
+{
+}

@@ -1,0 +1,7 @@
+public enum VideoAdsResult
+{
+    Rewarded,
+    Canceled,
+    NotReady,
+    Failed
+}

@@ -1,0 +1,8 @@
+// Stand-in for UnityEngine.Purchasing.PurchaseProcessingResult (Unity IAP): the game's answer to a purchase.
+namespace UnityEngine.Purchasing
+{
+    public enum PurchaseProcessingResult
+    {
+        Complete
+    }
+}

@@ -1,0 +1,47 @@
+// Stand-in for UnityEngine.Events.UnityEvent (Unity engine): a list of listeners run by Invoke, with 0 or 1 argument.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> _listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            _listeners.Add(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            _listeners.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in _listeners.ToArray())
+                call();
+        }
+    }
+
+    public abstract class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            _listeners.Add(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            _listeners.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in _listeners.ToArray())
+                call(arg0);
+        }
+    }
+}
