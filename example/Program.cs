@@ -31,7 +31,7 @@ public static class Program
     /// The Loading object with its label, and the Manager and SoundManager prefab assets it refers
     /// to. The serialized fields are set before the object wakes, as a scene file sets them.
     /// </summary>
-    static void BuildLoadingScene()
+    public static void BuildLoadingScene()
     {
         GameObject managerPrefab = EngineLoop.CreatePrefab("Manager");
         managerPrefab.AddComponent<Manager>();

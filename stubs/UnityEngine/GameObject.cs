@@ -114,6 +114,7 @@ namespace UnityEngine
         internal Component CreateComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Serialization.FillNulls(c);
             c._gameObject = this;
             _components.Add(c);
             EngineLoop.Register(c);

@@ -219,7 +219,7 @@ namespace UnityEngine
                     list.Add(CopyValue(item, type.GetGenericArguments()[0], map, depth + 1));
                 return list;
             }
-            object copy = Activator.CreateInstance(type, true);
+            object copy = Serialization.New(type);
             CopyFields(value, copy, map, depth + 1);
             return copy;
         }

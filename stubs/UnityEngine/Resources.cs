@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): loads ScriptableObject assets from Resources/<path>.json beside the program.
+// Stand-in for UnityEngine.Resources (Unity engine): loads ScriptableObject assets from Resources/<path>.json beside the program; an asset's ScriptableObject fields load from the same folder by type name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,17 +13,28 @@ namespace UnityEngine
         /// Only ScriptableObjects exist here: made by type and filled from the JSON file.</summary>
         public static T Load<T>(string path) where T : Object
         {
+            return Load(path, typeof(T)) as T;
+        }
+
+        private static Object Load(string path, Type type)
+        {
             Object asset;
             if (_loaded.TryGetValue(path, out asset))
-                return asset as T;
+                return asset;
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
-            if (!typeof(ScriptableObject).IsAssignableFrom(typeof(T)) || !File.Exists(file))
+            if (!typeof(ScriptableObject).IsAssignableFrom(type) || !File.Exists(file))
                 return null;
-            ScriptableObject so = ScriptableObject.CreateInstance(typeof(T));
+            ScriptableObject so = ScriptableObject.CreateInstance(type);
             JsonUtility.FromJsonOverwrite(File.ReadAllText(file), so);
             so.name = Path.GetFileName(path);
             _loaded[path] = so;
-            return (T)(Object)so;
+            // The assets it refers to load with it: here, by type name from the same folder.
+            foreach (System.Reflection.FieldInfo f in Serialization.Fields(so.GetType(), true))
+            {
+                if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.GetValue(so) == null)
+                    f.SetValue(so, Load(Path.Combine(Path.GetDirectoryName(path), f.FieldType.Name), f.FieldType));
+            }
+            return so;
         }
     }
 }

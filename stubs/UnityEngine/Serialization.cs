@@ -53,5 +53,30 @@ namespace UnityEngine
             return t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t)
                 && !(t.Namespace ?? "").StartsWith("System", StringComparison.Ordinal);
         }
+
+        /// <summary>A new value of the type: its parameterless constructor when it has one, else none runs (as Unity's serializer does).</summary>
+        public static object New(Type t)
+        {
+            return t.IsValueType || t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.Serialization.FormatterServices.GetUninitializedObject(t);
+        }
+
+        /// <summary>As Unity's serializer leaves a new object: null serialized plain classes, arrays and lists made.</summary>
+        public static void FillNulls(object obj, int depth = 0)
+        {
+            if (depth > 7)
+                return;
+            foreach (FieldInfo f in Fields(obj.GetType(), false))
+            {
+                Type t = f.FieldType;
+                if (f.GetValue(obj) != null || t == typeof(string) || t.IsValueType)
+                    continue;
+                object value = t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : New(t);
+                if (!t.IsArray && !IsList(t))
+                    FillNulls(value, depth + 1);
+                f.SetValue(obj, value);
+            }
+        }
     }
 }
