@@ -121,7 +121,7 @@ public class CollisionHelper
         {
             if (deltaY < 0)
             {
-                deltaY = Mathf.Max(deltaY, _player.Ground.Top() - bottom);
+                deltaY = Mathf.Max(deltaY, Mathf.Min(_player.Ground.Top() - bottom, 0));
             }
         }
         else if (deltaY < 0)
@@ -185,9 +185,10 @@ public class CollisionHelper
                 }
             }
         }
-        else if (_player.DeltaY == 0)
+        else if (_player.DeltaY == 0 && _player.MoveHelper.VDirection != VDirection.Up)
         {
-            // Not falling, yet the feet are on a top: stuck on a platform without a landing.
+            // Not falling nor about to rise, yet the feet are on a top: stuck on a platform
+            // without a landing.
             Collider2D ground = FindGround(x, bottom, bottom - Configs.CollisionEps);
             if (ground != null)
             {

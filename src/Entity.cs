@@ -11,6 +11,11 @@ using UnityEngine;
 public abstract class Entity : ObjectBehaviour, IDamageable
 {
     private static readonly float DamagedEffectTime = 0.1f;
+    /// <summary>
+    /// How deep the feet sink into the platform stood on, so its trigger keeps touching them
+    /// whatever the rounding.
+    /// </summary>
+    private static readonly float GroundSkin = 0.001f;
 
     protected HPComponent _hpCmp;
     protected Collider2D _platform;
@@ -272,13 +277,13 @@ public abstract class Entity : ObjectBehaviour, IDamageable
     }
 
     /// <summary>
-    /// Stands on the platform: the collider's bottom goes to its top, and a moving platform carries
-    /// it as a child.
+    /// Stands on the platform: the collider's bottom goes to its top (GroundSkin into it), and a
+    /// moving platform carries it as a child.
     /// </summary>
     public void AttachPlatform(Collider2D platform)
     {
         _platform = platform;
-        transform.TranslateY(platform.Top() - _collider.Bottom());
+        transform.TranslateY(platform.Top() - GroundSkin - _collider.Bottom());
         SetParent(platform.IsStatic() ? _parent : platform.transform);
     }
 

@@ -1,0 +1,123 @@
+using System.Collections.Generic;
+using System.IO;
+using Firebase.RemoteConfig;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class BootTests : BootScene
+{
+    private static void LoadLoadingScene()
+    {
+        SceneManager.RegisterScene("Loading", Program.BuildLoadingScene);
+        SceneManager.LoadScene("Loading");
+        EngineLoop.Frame();
+    }
+
+    [Fact]
+    public void FirstLaunchWaitsThreeSecondsForTheAssetsThenStartsTheManagersAndRequestsTheStory()
+    {
+        LoadLoadingScene();
+
+        EngineLoop.Run(2.9f);
+        Assert.Equal("Loading", ActiveScene);
+        Assert.True(Singleton<Manager>.Instance == null);
+
+        EngineLoop.Run(0.3f);
+        Assert.Equal("Story", ActiveScene);
+        Assert.True(Singleton<Manager>.Instance != null && Singleton<SoundManager>.Instance != null);
+        Assert.False(GamePrefs.FirstTime);
+    }
+
+    [Fact]
+    public void LoadingLabelCyclesOneToThreeDotsEveryHalfSecond()
+    {
+        LoadLoadingScene();
+        Text label = Object.FindObjectOfType<Loading>().GetComponentInChildren<Text>();
+
+        var shown = new List<string>();
+        for (int i = 0; i < 126; i++)
+        {
+            EngineLoop.Frame();
+            if (shown.Count == 0 || shown[shown.Count - 1] != label.text)
+                shown.Add(label.text);
+        }
+
+        Assert.Equal(new[] { "", "loading.", "loading..", "loading...", "loading." }, shown);
+    }
+
+    [Theory]
+    [InlineData(0, "Stage1-1")]
+    [InlineData(1, "StageSelection")]
+    public void LaterLaunchPlaysStageOneWhileTheShopIsLockedElseOpensStageSelection(int unlockShop, string scene)
+    {
+        Boot();
+        GamePrefs.UnlockShop = unlockShop;
+        EngineLoop.Quit();
+
+        Relaunch();
+
+        Assert.Equal(scene, ActiveScene);
+        Assert.False(GamePrefs.FirstTime);
+    }
+
+    [Fact]
+    public void ManagerInitStartsTheGlobalServices()
+    {
+        Boot();
+
+        Assert.True(StageDataManager.GetStageData(1, 1).IsUnlocked);
+        Assert.Equal(SingletonScriptableObject<EconomicConfig>.Instance.FreeGemMax, GamePrefs.FreeGem);
+        Assert.Equal(SingletonScriptableObject<PlayerLevelConfig>.Instance.GetLevelData(1).Hp, PCInfo.HPInfo.Base);
+        Assert.Equal(1200f, FirebaseRemoteConfig.GetValue("ads_startCoolDown").DoubleValue);
+        Assert.Equal("Stage2-3", StageInfo.Get(2, 3).SceneName);
+    }
+
+    [Fact]
+    public void SceneUnloadRebuildsPlayerStatsAndDropsSceneObjectListenersOnly()
+    {
+        Boot();
+        var badge = new GameObject("NotifyIcon");
+        badge.SetActive(false);
+        Text count = new GameObject("Count").AddComponent<Text>();
+        SetField(badge.AddComponent<ShopNotifyIcon>(), "_txtNotifyCount", count);
+        badge.SetActive(true);
+        GamePrefs.PlayerLevel = 5;
+
+        SceneManager.LoadScene("StageSelection");
+        EngineLoop.Frame();
+        count.text = "unchanged";
+        Messenger.Broadcast(EventID.ShopNotificationUpdated);
+        Messenger.Broadcast(EventID.IAPPurchased, "gempackage1");
+
+        Assert.Equal(SingletonScriptableObject<PlayerLevelConfig>.Instance.GetLevelData(5).Hp, PCInfo.HPInfo.Base);
+        Assert.Equal("unchanged", count.text);
+        Assert.True(GamePrefs.Gem > 0);
+    }
+
+    [Fact]
+    public void PackedAnalyticsEventsReachFirebaseWithJoinedNamesAndValues()
+    {
+        var output = new StringWriter();
+        var console = System.Console.Out;
+        System.Console.SetOut(output);
+        try
+        {
+            Manager.LogEvent(Analytics.EventWinGame, Analytics.ParameterStage, "1-2", Analytics.ParameterStar, 3);
+            Manager.LogEvent(Analytics.EventNewGame, Analytics.ParameterPlayerLevel, 2, Analytics.ParameterStage, "1-1");
+            Manager.LogEvent(Analytics.EventLoseGame, Analytics.ParameterStage, "2-1", Analytics.ParameterArea, 4, Analytics.ParameterHp, 25);
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+
+        Assert.Equal(new[]
+        {
+            "Analytics: win_game stage_star=1-2_3",
+            "Analytics: new_game player_level_stage=2_1-1",
+            "Analytics: lose_game stage_area_hp=2-1_4_25",
+        }, output.ToString().TrimEnd().Split(System.Environment.NewLine));
+    }
+}
