@@ -8,6 +8,11 @@ public abstract class Animal : Enemy
 {
     protected virtual bool SnapGround { get { return true; } }
 
+    /// <summary>
+    /// A creature is stunned by a hit, never knocked down.
+    /// </summary>
+    public override bool Fallable { get { return false; } }
+
     protected override void OnStart()
     {
         if (SnapGround)

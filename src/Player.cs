@@ -1087,11 +1087,12 @@ public class Player : Entity
 
         UpdateMove(Time.deltaTime);
 
-        // Leaving the valid area kills the hero, with the death direction opposite to the facing
-        // direction.
-        if (!IsValidPosition())
+        // Leaving the valid area kills the hero once (his HP runs out, as in a hole), with the
+        // death direction opposite to the facing direction.
+        if (!Died && !IsValidPosition())
         {
             StopMove();
+            _hpCmp.Count = 0;
             OnDie(Direction.Reverse());
             return;
         }

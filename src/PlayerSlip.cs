@@ -19,7 +19,8 @@ public class PlayerSlip : PlayerAgent
     {
         Collider2D col = _player.SlipCollider;
         float x = _player.transform.position.x;
-        if (x < col.Left() || x > col.Right())
+        // He steps on from one side, so only the far side ends the slide.
+        if (_player.Direction.IsRight() ? x > col.Right() : x < col.Left())
         {
             _player.OnStand();
         }

@@ -74,6 +74,24 @@ public class BootTests : BootScene
         Assert.Equal("Stage2-3", StageInfo.Get(2, 3).SceneName);
     }
 
+    [Theory]
+    [InlineData(true, SoundID.Purchase, MusicID.BGM)]
+    [InlineData(false, SoundID.None, null)]
+    public void SoundAndMusicPlayOnlyWhileTheirSavedSettingIsOn(bool enabled, SoundID sound, MusicID? music)
+    {
+        Boot();
+        GamePrefs.SoundEnabled = enabled;
+        GamePrefs.MusicEnabled = enabled;
+        EngineLoop.Quit();
+        Relaunch();
+
+        SoundManager.PlaySound(SoundID.Purchase);
+        SoundManager.PlayMusic(MusicID.BGM);
+
+        Assert.Equal(sound, Singleton<SoundManager>.Instance.LastSound);
+        Assert.Equal(music, Singleton<SoundManager>.Instance.Music);
+    }
+
     [Fact]
     public void SceneUnloadRebuildsPlayerStatsAndDropsSceneObjectListenersOnly()
     {
@@ -119,5 +137,78 @@ public class BootTests : BootScene
             "Analytics: new_game player_level_stage=2_1-1",
             "Analytics: lose_game stage_area_hp=2-1_4_25",
         }, output.ToString().TrimEnd().Split(System.Environment.NewLine));
+    }
+
+    [Fact]
+    public void PlayStatisticsLeaveOutPausedTimeAndCountEverySessionSinceTheInstall()
+    {
+        Boot();
+        EngineLoop.Frame();
+        string installTime = PlayerPrefs.GetString("InstallTime");
+
+        EngineLoop.Pause(true);
+        System.Threading.Thread.Sleep(300);
+        EngineLoop.Pause(false);
+        Assert.InRange(Time.time - UserTracker.CurrentPlayedTime, 0.25f, 5f);
+        EngineLoop.Quit();
+        Relaunch();
+        EngineLoop.Frame();
+        EngineLoop.Quit();
+
+        Assert.Equal(2, PlayerPrefs.GetInt("SessionCount"));
+        Assert.Equal(installTime, PlayerPrefs.GetString("InstallTime"));
+        Assert.NotEqual("", installTime);
+    }
+
+    [Fact]
+    public void BackKeyReachesTheStageUiThroughTheKeyManagerAndOpensThePauseMenu()
+    {
+        Boot();
+        new GameObject("Camera").AddComponent<Camera>();
+        GameObject overlay = EngineLoop.CreatePrefab("MapOverlay");
+        overlay.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        SetField(SingletonScriptableObject<EffectFactory>.Instance, "_mapOverlay", overlay);
+        GameObject pausePrefab = EngineLoop.CreatePrefab("PausePopup");
+        Button resume = Child(pausePrefab, "Resume").AddComponent<Button>();
+        Button home = Child(pausePrefab, "Home").AddComponent<Button>();
+        var pause = pausePrefab.AddComponent<PausePopup>();
+        SetField(pause, "_btnResume", resume);
+        SetField(pause, "_btnHome", home);
+        SetField(SingletonScriptableObject<PrefabFactory>.Instance, "_pausePopup", pausePrefab);
+        GameObject infoRow = EngineLoop.CreatePrefab("PlayerInfoRow");
+        Child(Child(infoRow, "Ammo"), "Count").AddComponent<Text>();
+        Child(infoRow, "BoosterDamage");
+
+        var ui = new GameObject("MainGameUI");
+        ui.SetActive(false);
+        ui.AddComponent<Canvas>();
+        var gameUI = ui.AddComponent<MainGameUI>();
+        SetField(gameUI, "_extraManaBarRoot", Child(ui, "ExtraMana"));
+        SetField(gameUI, "_shieldBarRoot", Child(ui, "Shield"));
+        SetField(gameUI, "_playerInfoThirdRowPrefab", infoRow);
+        SetField(gameUI, "_playerInfoRoot", Child(ui, "PlayerInfo").transform);
+        SetField(gameUI, "_controlButtonPlayer", Child(ui, "Controls"));
+        SetField(gameUI, "_btnPause", Child(ui, "Pause").AddComponent<Button>());
+        SetField(gameUI, "_popupRoot", Child(ui, "Popups").transform);
+        ui.SetActive(true);
+        EngineLoop.Frame();
+
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Frame();
+        Input.ReleaseKey(KeyCode.Escape);
+        var popup = Object.FindObjectOfType<PausePopup>();
+        Assert.True(popup != null && MainGame.Paused);
+
+        EngineLoop.Run(0.5f);
+        popup.transform.Find("Resume").GetComponent<Button>().onClick.Invoke();
+        EngineLoop.Run(0.5f);
+        Assert.False(MainGame.Paused);
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child;
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -9,31 +10,26 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts as a fresh launch of the app would: its own PlayerPrefs file, no object of an
-/// earlier test (the kept managers included), no listener, no current mission, normal time scale.
+/// Each test starts as a fresh launch of the app would: its own PlayerPrefs file, and nothing of an
+/// earlier test (objects, kept managers, listeners, loaded assets, laid-out scenes, the current
+/// mission, the store listener, the last interstitial), at normal time scale.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
     private const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-    private readonly string _prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+    private const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.NonPublic;
+    private readonly List<string> _files = new List<string>();
 
     protected GameTest()
     {
-        Environment.SetEnvironmentVariable("GAME_PREFS", _prefs);
-        Time.timeScale = 1f;
-        if (Singleton<Manager>.Instance != null)
-            UnityEngine.Object.Destroy(Singleton<Manager>.Instance.gameObject);
-        if (Singleton<SoundManager>.Instance != null)
-            UnityEngine.Object.Destroy(Singleton<SoundManager>.Instance.gameObject);
-        SceneManager.LoadScene("Empty");
-        EngineLoop.Frame();
-        ((IDictionary)typeof(Messenger).GetField("_listeners", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        typeof(MissionManager).GetField("_currentMission", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+        Environment.SetEnvironmentVariable("GAME_PREFS", NewPrefsFile());
+        NewProcess();
     }
 
     public void Dispose()
     {
-        File.Delete(_prefs);
+        foreach (string file in _files)
+            File.Delete(file);
     }
 
     /// <summary>
@@ -46,6 +42,23 @@ public abstract class GameTest : IDisposable
         SceneManager.LoadScene("Loading");
         for (int i = 0; i < 600 && (SceneManager.GetActiveScene().name == "Loading" || SceneManager.GetActiveScene().name == "Empty"); i++)
             EngineLoop.Frame();
+    }
+
+    /// <summary>
+    /// Ends this launch (quitting saves; a killed app keeps only what reached its prefs file), then
+    /// launches again as a new process reading that file as it is on disk.
+    /// </summary>
+    protected void Relaunch(bool quit)
+    {
+        if (quit)
+            EngineLoop.Quit();
+        string prefs = Environment.GetEnvironmentVariable("GAME_PREFS");
+        string next = NewPrefsFile();
+        if (File.Exists(prefs))
+            File.Copy(prefs, next);
+        Environment.SetEnvironmentVariable("GAME_PREFS", next);
+        NewProcess();
+        Boot();
     }
 
     /// <summary>
@@ -63,5 +76,30 @@ public abstract class GameTest : IDisposable
             }
         }
         throw new MissingFieldException(target.GetType().Name, name);
+    }
+
+    private string NewPrefsFile()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+        _files.Add(file);
+        return file;
+    }
+
+    private static void NewProcess()
+    {
+        Time.timeScale = 1f;
+        if (Singleton<Manager>.Instance != null)
+            UnityEngine.Object.Destroy(Singleton<Manager>.Instance.gameObject);
+        if (Singleton<SoundManager>.Instance != null)
+            UnityEngine.Object.Destroy(Singleton<SoundManager>.Instance.gameObject);
+        SceneManager.LoadScene("Empty");
+        EngineLoop.Frame();
+        ((IDictionary)typeof(Messenger).GetField("_listeners", AnyStatic).GetValue(null)).Clear();
+        ((IDictionary)typeof(Resources).GetField("_loaded", AnyStatic).GetValue(null)).Clear();
+        ((IDictionary)typeof(SceneManager).GetField("_builders", AnyStatic).GetValue(null)).Clear();
+        typeof(MissionManager).GetField("_currentMission", AnyStatic).SetValue(null, null);
+        typeof(IAPStoreListener).GetField("_instance", AnyStatic).SetValue(null, null);
+        typeof(AdsManager).GetField("_lastInterstitialTime", AnyStatic).SetValue(null, -1f);
+        typeof(Time).GetField("_unscaledTime", AnyStatic).SetValue(null, 0d);
     }
 }

@@ -1,7 +1,4 @@
-using System.Collections;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -10,18 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public abstract class MetaScene : GameTest
 {
-    private const BindingFlags AnyStatic = BindingFlags.Static | BindingFlags.NonPublic;
-
-    /// <summary>
-    /// A fresh launch: no store listener, no interstitial shown yet, unscaled time from zero.
-    /// </summary>
-    protected MetaScene()
-    {
-        typeof(IAPStoreListener).GetField("_instance", AnyStatic).SetValue(null, null);
-        typeof(AdsManager).GetField("_lastInterstitialTime", AnyStatic).SetValue(null, -1f);
-        typeof(Time).GetField("_unscaledTime", AnyStatic).SetValue(null, 0d);
-    }
-
     protected static PrefabFactory Factory
     {
         get { return SingletonScriptableObject<PrefabFactory>.Instance; }
@@ -38,18 +23,11 @@ public abstract class MetaScene : GameTest
     }
 
     /// <summary>
-    /// Quits (the game saves) and launches again on the same save.
+    /// Quits (the game saves) or is killed (only what was saved stays), and launches again on the same save.
     /// </summary>
-    protected static void Relaunch()
+    protected new void Relaunch(bool quit = true)
     {
-        EngineLoop.Quit();
-        Object.Destroy(Singleton<Manager>.Instance.gameObject);
-        Object.Destroy(Singleton<SoundManager>.Instance.gameObject);
-        SceneManager.LoadScene("Empty");
-        EngineLoop.Frame();
-        ((IDictionary)typeof(Messenger).GetField("_listeners", AnyStatic).GetValue(null)).Clear();
-        typeof(MissionManager).GetField("_currentMission", AnyStatic).SetValue(null, null);
-        Boot();
+        base.Relaunch(quit);
         SetMessagePopupPrefab();
     }
 
@@ -130,28 +108,6 @@ public abstract class MetaScene : GameTest
         SetFields(toast.AddComponent<MissionNotification>(), "_icon", Add<Image>(toast, "Icon"), "_iconFrame", Add<Image>(toast, "Frame"),
             "_progressBar", AddProgressBar(toast));
         SetFields(Factory, "_miniMissionPanel", mini, "_fullMissionPanel", full, "_missionNotification", toast);
-    }
-
-    /// <summary>
-    /// The mission part of the stage-selection scene: the main canvas (with IgnoreRaycast), the mission
-    /// root, the chest and the flying key. StageSelection's own Start, which builds the zone pages, is
-    /// left off: these tests do not lay out those pages.
-    /// </summary>
-    protected static Transform LayOutStageSelection()
-    {
-        var root = new GameObject("StageSelection");
-        root.SetActive(false);
-        Canvas canvas = Add<Canvas>(root, "Canvas");
-        canvas.gameObject.AddComponent<IgnoreRaycast>();
-        Transform missionRoot = Add<RectTransform>(canvas.gameObject, "MissionRoot");
-        MissionChest chest = Add<MissionChest>(canvas.gameObject, "MissionChest");
-        SetFields(chest, "_key", Add<RectTransform>(chest.gameObject, "Key"), "_keyText", Add<Text>(chest.gameObject, "Keys"),
-            "_timeText", Add<Text>(chest.gameObject, "Time"));
-        StageSelection selection = root.AddComponent<StageSelection>();
-        SetFields(selection, "_canvas", canvas, "_missionRoot", missionRoot, "_missionChest", chest, "_keyPrefab", UIPrefab("Key"));
-        selection.enabled = false;
-        root.SetActive(true);
-        return missionRoot;
     }
 
     /// <summary>

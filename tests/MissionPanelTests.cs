@@ -5,7 +5,7 @@ using UnityEngine.Monetization;
 using UnityEngine.UI;
 using Xunit;
 
-public class MissionPanelTests : MetaScene
+public class MissionPanelTests : MenuScene
 {
     private Transform _root;
 
@@ -30,16 +30,18 @@ public class MissionPanelTests : MetaScene
     }
 
     /// <summary>
-    /// Stage selection opens and its mission panel is built from the current mission, as its Start does.
+    /// Stage selection opens (its Start builds the mission panel) and plays what the panel shows.
     /// </summary>
-    private Action OpenStageSelection()
+    private void OpenMapWithMission(float seconds = 0.5f)
     {
-        bool[] done = { false };
-        SetMissionPanelPrefabs();
-        _root = LayOutStageSelection();
-        MissionPanel.Create(_root).Construct(Current, () => done[0] = true);
-        EngineLoop.Run(0.5f);
-        return () => Assert.True(done[0]);
+        OpenMap();
+        _root = Find<Transform>("MissionRoot");
+        EngineLoop.Run(seconds);
+    }
+
+    private static bool UIEnabled
+    {
+        get { return GameManager.MainCanvas.GetComponent<IgnoreRaycast>().interactable; }
     }
 
     private static void CompleteStarMission()
@@ -60,7 +62,8 @@ public class MissionPanelTests : MetaScene
     {
         BootWithMissions();
 
-        OpenStageSelection()();
+        OpenMapWithMission();
+        Assert.True(UIEnabled);
         Assert.True(Mini.gameObject.activeSelf);
         Assert.False(Full.gameObject.activeSelf);
         Assert.Equal("0/" + Current.Total, Text(Mini, "Progress"));
@@ -93,10 +96,9 @@ public class MissionPanelTests : MetaScene
         CompleteStarMission();
         int coins = GamePrefs.Coin;
 
-        Action assertDone = OpenStageSelection();
-        EngineLoop.Run(8f);
+        OpenMapWithMission(8f);
 
-        assertDone();
+        Assert.True(UIEnabled);
         Assert.Equal(coins + RewardOf(completed).Coin, GamePrefs.Coin);
         Assert.Equal(RewardOf(completed).Key, GamePrefs.MissionChestKey);
         Assert.True(SingletonScriptableObject<MissionConfig>.Instance.StartMissions[2].IsSame((int)Current.Action, Current.TargetId));
@@ -117,8 +119,7 @@ public class MissionPanelTests : MetaScene
         int chestId = GamePrefs.MissionChestId;
         MissionConfig config = SingletonScriptableObject<MissionConfig>.Instance;
 
-        OpenStageSelection();
-        EngineLoop.Run(8f);
+        OpenMapWithMission(8f);
 
         Assert.Equal(new[] { config.ChestKey }, keys);
         Assert.InRange((GamePrefs.MissionChestUnlockTime.Value - DateTime.Now).TotalSeconds, config.ChestUnlockTime - 60, config.ChestUnlockTime);
@@ -139,7 +140,7 @@ public class MissionPanelTests : MetaScene
     {
         BootWithMissions();
         GamePrefs.Coin = coins;
-        OpenStageSelection();
+        OpenMapWithMission();
         Mission before = Current;
 
         Full.ReplaceByCoin();
@@ -163,7 +164,7 @@ public class MissionPanelTests : MetaScene
     public void ReplacingForAVideoReplacesOnlyWhenTheVideoWasWatched(ShowResult? ad, bool replaced, bool notReadyMessage)
     {
         BootWithMissions();
-        OpenStageSelection();
+        OpenMapWithMission();
         Mission before = Current;
         int coins = GamePrefs.Coin;
         if (ad.HasValue)
@@ -188,17 +189,16 @@ public class MissionPanelTests : MetaScene
     {
         BootWithMissions();
         GamePrefs.Gem = gems;
-        OpenStageSelection();
+        OpenMapWithMission();
         Mission mission = Current;
         int coins = GamePrefs.Coin;
-        IgnoreRaycast ignoreRaycast = GameManager.MainCanvas.GetComponent<IgnoreRaycast>();
 
         Full.FinishMission();
         if (finished)
         {
             Assert.Equal(Configs.ConfirmFinishMission, PopupMessage());
             AnswerPopup(true);
-            Assert.False(ignoreRaycast.interactable);
+            Assert.False(UIEnabled);
             EngineLoop.Run(8f);
         }
 
@@ -207,7 +207,7 @@ public class MissionPanelTests : MetaScene
         Assert.Equal(finished, mission != Current);
         Assert.Equal(finished ? gems - RewardOf(mission).GemToFinish : gems, GamePrefs.Gem);
         Assert.Equal(finished ? coins + RewardOf(mission).Coin : coins, GamePrefs.Coin);
-        Assert.True(ignoreRaycast.interactable);
+        Assert.True(UIEnabled);
     }
 
     [Fact]

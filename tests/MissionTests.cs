@@ -19,7 +19,7 @@ public class MissionTests : MetaScene
     /// <summary>
     /// Puts the mission in the save and launches again, as a mission kept from an earlier session.
     /// </summary>
-    private static Mission LaunchWithSavedMission(string json)
+    private Mission LaunchWithSavedMission(string json)
     {
         GamePrefs.MissionJson = json;
         Relaunch();
@@ -114,6 +114,7 @@ public class MissionTests : MetaScene
         else
         {
             item.ItemType = target.ToItemType();
+            item.Level = Configs.CoinMaxLevel;
             Messenger.Broadcast(EventID.ItemCollected, item);
         }
 
@@ -162,7 +163,7 @@ public class MissionTests : MetaScene
     public void PoolPicksStayWithinTheMissionLevelWhichRisesAsEachLevelIsUsedUp()
     {
         BootWithMissions();
-        Replace(2);
+        Replace(3);
         var picks = new List<Tuple<MissionLevel, int>>();
         for (int i = 0; i < 120; i++)
         {

@@ -23,6 +23,13 @@ public class SaveTests : BootScene
         return Regex.Match(PlayerPrefs.GetString(SaveKey), key + ":([^,\\]]*)").Groups[1].Value;
     }
 
+    private static T AddChild<T>(GameObject parent, string name) where T : Component
+    {
+        var child = new GameObject(name);
+        child.transform.SetParent(parent.transform, false);
+        return child.AddComponent<T>();
+    }
+
     [Fact]
     public void ProgressSavedAtQuitIsFoundByTheNextLaunch()
     {
@@ -38,6 +45,20 @@ public class SaveTests : BootScene
         Assert.Equal(3, GamePrefs.PlayerLevel);
         Assert.True(StageDataManager.GetStageData(1, 2).IsUnlocked);
         Assert.DoesNotContain("1234", PlayerPrefs.GetString(SaveKey));
+    }
+
+    [Fact]
+    public void CheckpointRecordNestedInTheSaveComesBackWhole()
+    {
+        Boot();
+        GamePrefs.CheckpointJson = new CheckpointData(1, 3, 2, 5, 40, 60, 80, -1, 2, true).Serialize();
+        EngineLoop.Quit();
+
+        Relaunch();
+
+        CheckpointData checkpoint = StageDataManager.GetCurrentCheckpoint(1, 3);
+        Assert.Equal(new[] { 2, 5, 40, 60, -1, 2 }, new[] { checkpoint.CheckpointIndex, checkpoint.CheckpointStar, checkpoint.HpPercent, checkpoint.ManaPercent, checkpoint.ShieldCount, checkpoint.ExtraManaCount });
+        Assert.True(checkpoint.BoosterDamage);
     }
 
     [Theory]
@@ -205,13 +226,6 @@ public class SaveTests : BootScene
 
         Assert.Equal(6, GamePrefs.PlayerLevel);
         Assert.Equal("6", SavedValue("c1"));
-    }
-
-    private static T AddChild<T>(GameObject parent, string name) where T : Component
-    {
-        var child = new GameObject(name);
-        child.transform.SetParent(parent.transform, false);
-        return child.AddComponent<T>();
     }
 
     [Theory]

@@ -13,8 +13,17 @@ namespace DG.Tweening
         {
             foreach (Tween t in Tweens.ToArray())
             {
-                if (t._active && t._playing && !t._nested)
+                if (!t._active || !t._playing || t._nested)
+                    continue;
+                try
+                {
                     t.Advance(t._independentUpdate ? unscaledDeltaTime : deltaTime);
+                }
+                catch (System.Exception e)
+                {
+                    // A callback's exception is logged, as DOTween does, and the other tweens go on.
+                    UnityEngine.Debug.LogError(e);
+                }
             }
             Tweens.RemoveAll(t => !t._active);
         }

@@ -110,14 +110,16 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>A new component of the type (field initialisers run), without any message.</summary>
+        /// <summary>A new component of the type (field initialisers run), without any message; the engine
+        /// loop never sees a prefab asset's components.</summary>
         internal Component CreateComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             Serialization.FillNulls(c);
             c._gameObject = this;
             _components.Add(c);
-            EngineLoop.Register(c);
+            if (_transform == null || !_transform.Root._gameObject._asset)
+                EngineLoop.Register(c);
             return c;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input (Unity engine): keys the host presses; no mouse button or touch is ever down.
+// Stand-in for UnityEngine.Input (Unity engine): the keys, mouse buttons and mouse position the host sets; no touch is ever down.
 using System;
 using System.Collections.Generic;
 
@@ -13,15 +13,15 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _toRelease = new HashSet<KeyCode>();
 
         public static bool multiTouchEnabled { get; set; }
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get; private set; }
         public static int touchCount { get { return 0; } }
 
         public static bool GetKey(KeyCode key) { return _held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
         public static Touch GetTouch(int index)
         {
@@ -33,6 +33,9 @@ namespace UnityEngine
 
         // stand-in: the host releases a key; GetKeyUp is true during the next frame.
         public static void ReleaseKey(KeyCode key) { _toRelease.Add(key); }
+
+        // stand-in: the host moves the mouse to a screen position (a button is pressed with PressKey(KeyCode.Mouse0)).
+        public static void MoveMouse(Vector3 position) { mousePosition = position; }
 
         // stand-in: EngineLoop calls this at the start of every frame.
         internal static void NextFrame()

@@ -10,6 +10,7 @@ namespace UnityEngine
         D = 100,
         J = 106,
         RightArrow = 275,
-        LeftArrow = 276
+        LeftArrow = 276,
+        Mouse0 = 323
     }
 }

@@ -1,0 +1,491 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Monetization;
+using Xunit;
+
+public class StageTests : GameTest
+{
+    private static StandingEnemy Enemy()
+    {
+        return UnityEngine.Object.FindObjectOfType<StandingEnemy>();
+    }
+
+    private static void Kill(Entity entity)
+    {
+        entity.OnDamaged(MainGame.MainPlayer, entity.Hp, 0, HDirection.Right);
+    }
+
+    private static void AddCheckpoint(Area area, float x)
+    {
+        GameObject go = StageScene.Body("Checkpoint", "Default", new Vector2(1, 3), new Vector3(x, 0, 0), typeof(Animator));
+        go.transform.SetParent(area.transform, true);
+        Checkpoint checkpoint = go.AddComponent<Checkpoint>();
+        StageScene.SetField(area, "_checkpoint", checkpoint);
+        go.SetActive(true);
+    }
+
+    private static void AddStar(StarFlag flag, float x)
+    {
+        GameObject star = StageScene.Body("Star", "Default", new Vector2(0.5f, 0.5f), new Vector3(x, 0.5f, 0), typeof(Star));
+        StageScene.SetField(star.GetComponent<Star>(), "_flag", flag);
+        star.SetActive(true);
+    }
+
+    private static Transform Child(Transform parent, string prefix)
+    {
+        for (int i = 0; i < parent.childCount; i++)
+            if (parent.GetChild(i).name.StartsWith(prefix) && parent.GetChild(i).gameObject.activeSelf)
+                return parent.GetChild(i);
+        return null;
+    }
+
+    private static string Highlight()
+    {
+        Transform highlight = Child(MainGameUI.Instance.transform, "highlight");
+        return highlight == null ? null : Child(highlight, "").name;
+    }
+
+    private static GameObject HudChild(string prefix)
+    {
+        Transform child = Child(StageScene.Get<Transform>(MainGameUI.Instance, "_popupRoot"), prefix);
+        return child == null ? null : child.gameObject;
+    }
+
+    [Fact]
+    public void StageStartSpawnsTheHeroAtTheSpawnerLandsHimAndPlacesTheCameraAThirdIn()
+    {
+        Boot();
+        StageScene.Register();
+        SceneManager.LoadScene(StageScene.Name);
+        EngineLoop.Frame();
+
+        Player player = MainGame.MainPlayer;
+        Assert.Equal(new Vector3(0, 2, 0), player.transform.position);
+
+        EngineLoop.Run(1);
+
+        Assert.True(UnityEngine.Object.FindObjectOfType<PlayerSpawner>() == null);
+        Camera camera = Camera.main;
+
+        Assert.Equal("PlayerStand", StageScene.State(player));
+        Assert.Equal(0, player.transform.position.y, 2);
+        Assert.Equal(CameraHelper.GetWidth(camera) / 6, camera.transform.position.x, 2);
+        Assert.Equal(0, UnityEngine.Object.FindObjectOfType<Stage>().CurrentAreaIndex);
+        Assert.Equal(player.TotalHp, player.Hp);
+    }
+
+    [Fact]
+    public void TheTruckDrivesInDropsTheHeroAndLeavesThenControlReturns()
+    {
+        Boot();
+        StageScene.Register(null, false);
+        SceneManager.LoadScene(StageScene.Name);
+        EngineLoop.Run(0.5f);
+        Player player = MainGame.MainPlayer;
+        GameObject truck = GameObject.Find("PlayerTruck(Clone)");
+        UITransitionConfig config = UITransitionConfig.Instance;
+
+        Assert.True(MainGame.IsDeploying);
+        Assert.False(player.GetComponentInChildren<Renderer>().enabled);
+        Assert.True(truck.transform.position.x < player.transform.position.x);
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(0.3f);
+        Assert.Equal(0, player.transform.position.x, 2);
+
+        EngineLoop.Run(config.PlayerDeployDelay - 0.7f);
+        Assert.True(player.GetComponentInChildren<Renderer>().enabled);
+
+        EngineLoop.Run(config.PlayerActiveDelay - config.PlayerDeployDelay + 1.5f);
+        Assert.False(MainGame.IsDeploying);
+        Assert.True(truck == null);
+        Assert.True(player.transform.position.x > 1);
+    }
+
+    [Fact]
+    public void WalkingIntoTheLastAreaWinsSavesTheStarsPaysTheBonusSweepsTheCoinsAndUnlocksTheNextStage()
+    {
+        Boot();
+        Player player = StageScene.Play(areas =>
+        {
+            AddStar(StarFlag.Star2, 4);
+            GameObject coin = StageScene.Body("CoinSpawner", "Default", Vector2.one, new Vector3(16, 3, 0), typeof(SpriteRenderer), typeof(ItemSpawner));
+            coin.SetActive(true);
+        });
+        ItemObject coinItem = UnityEngine.Object.FindObjectOfType<ItemObject>();
+        bool won = false;
+        Messenger.AddListener(EventID.WinGame, () => won = true);
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(3);
+        StageScene.Release(ControlButtonType.Right);
+
+        Assert.Equal(StarFlag.Star2, Star.CollectedStarFlag);
+        Assert.Equal((int)StarFlag.Star2, GamePrefs.GetStar(1, 1));
+        Assert.True(StageDataManager.GetStageData(1, 2).IsUnlocked);
+        Assert.Equal(1, PCInfo.Exp);
+        Assert.True(player.transform.position.x > 10);
+
+        EngineLoop.Run(6);
+
+        Assert.True(won);
+        Assert.Equal(100 * Configs.BonusPerHPPercent + coinItem.Value, GamePrefs.Coin);
+        Assert.NotNull(HudChild("winTruckUI"));
+    }
+
+    [Fact]
+    public void LosingAllHpRunsTheLoseFlowInSlowMotionThenShowsTheLoseScreen()
+    {
+        Boot();
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
+        bool lost = false;
+        Messenger.AddListener(EventID.LoseGame, () => lost = true);
+
+        player.OnDamaged(Enemy(), player.Hp, 1, HDirection.Left);
+
+        Assert.Equal("PlayerDie", StageScene.State(player));
+        Assert.Equal(UITransitionConfig.Instance.EndGameSlowMotionTimeScale, Time.timeScale);
+        Assert.False(StageScene.Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
+
+        EngineLoop.Run(3);
+
+        Assert.True(lost);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1, MainGame.DieCount);
+        Assert.NotNull(HudChild("loseTruckUI"));
+        Assert.NotNull(HudChild("coverBG"));
+    }
+
+    [Theory]
+    [InlineData(null, true)]
+    [InlineData(ShowResult.Finished, false)]
+    [InlineData(ShowResult.Skipped, true)]
+    public void AWatchedAdRevivesTheHeroWithFullHpOnHisLastGround(ShowResult? ad, bool staysDead)
+    {
+        Boot();
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(3, 100).gameObject));
+        player.OnDamaged(Enemy(), player.Hp, 1, HDirection.Left);
+        EngineLoop.Run(3);
+        if (ad.HasValue)
+            AdsStandIn.MakeReady(Configs.UnityRewardedVideoID, ad.Value);
+
+        MainGame.Instance.ShowRewardedVideo(result =>
+        {
+            if (result.IsRewarded())
+                MainGame.Instance.OnRevive();
+        });
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(staysDead, player.Died);
+        if (staysDead)
+            return;
+        Assert.Equal(player.TotalHp, player.Hp);
+        Assert.Equal("PlayerStand", StageScene.State(player));
+        Assert.True(player.IsGround);
+        Assert.True(Enemy().Hp < 100);
+        Assert.True(HudChild("coverBG") == null);
+        Assert.True(StageScene.Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
+
+        player.OnDamaged(Enemy(), 10, 0, HDirection.Left);
+        Assert.Equal(player.TotalHp, player.Hp);
+    }
+
+    [Fact]
+    public void ACheckpointSavesTheHeroAndTheStageResumesThereWithoutTheTruck()
+    {
+        Boot();
+        Action<Area[]> furnish = areas =>
+        {
+            StageScene.AddWave(areas[0], StageScene.Enemy(-5).gameObject);
+            StageScene.AddWave(areas[1], StageScene.Enemy(25).gameObject);
+            AddCheckpoint(areas[1], 13);
+            AddStar(StarFlag.Star1, 4);
+        };
+        Player player = StageScene.Play(furnish);
+        Kill(Enemy());
+        player.OnDamaged(Enemy(), 30, 0, HDirection.Left);
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(4);
+        StageScene.Release(ControlButtonType.Right);
+
+        CheckpointData saved = StageDataManager.GetCurrentCheckpoint(1, 1);
+        Assert.Equal(2, saved.CheckpointIndex);
+        Assert.Equal((int)StarFlag.Star1, saved.CheckpointStar);
+
+        player.OnDamaged(Enemy(), 50, 0, HDirection.Left);
+        SceneManager.LoadScene(StageScene.Name);
+        StageScene.Register(furnish, false);
+        EngineLoop.Run(1);
+        player = MainGame.MainPlayer;
+
+        Assert.Equal(1, UnityEngine.Object.FindObjectOfType<Stage>().CurrentAreaIndex);
+        Assert.Equal(13 + Configs.PlayerCheckpointOffsetX, player.transform.position.x, 2);
+        Assert.Equal(70, player.Hp);
+        Assert.Equal(StarFlag.Star1, Star.CollectedStarFlag);
+        Assert.False(MainGame.IsDeploying);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<StandingEnemy>());
+        Assert.True(UnityEngine.Object.FindObjectOfType<Star>() == null);
+    }
+
+    [Fact]
+    public void ClearingAnAreaPointsTheGoGoArrowOnAndTheNextAreaStartsWhenTheHeroWalksIn()
+    {
+        Boot();
+        StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
+        GoGoUI gogo = StageScene.Get<GoGoUI>(MainGameUI.Instance, "_gogoUI");
+        Stage stage = UnityEngine.Object.FindObjectOfType<Stage>();
+        Area started = null;
+        Messenger.AddListener<Area>(EventID.AreaStarted, area => started = area);
+
+        Assert.False(gogo.gameObject.activeSelf);
+
+        Kill(Enemy());
+        EngineLoop.Frame();
+
+        Assert.True(gogo.gameObject.activeSelf);
+        Assert.Equal(1, gogo.transform.localScale.x);
+        Assert.Equal(0, stage.CurrentAreaIndex);
+
+        EngineLoop.Run(3.5f);
+        Assert.False(gogo.gameObject.activeSelf);
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(3);
+
+        Assert.Equal(1, stage.CurrentAreaIndex);
+        Assert.Same(stage.CurrentArea, started);
+    }
+
+    [Theory]
+    [InlineData(TriggerType.Fight, "Fight", true)]
+    [InlineData(TriggerType.SecretArea, "SecretArea", true)]
+    [InlineData(TriggerType.DisableControl, null, false)]
+    public void AScriptedTriggerActsOnceAsTheHeroWalksInAndDisablingControlKeepsHimWalking(TriggerType type, string highlight, bool control)
+    {
+        Boot();
+        Player player = StageScene.Play(areas =>
+        {
+            GameObject trigger = StageScene.Body("Trigger", "Default", Vector2.one, new Vector3(2, 0, 0));
+            StageScene.SetField(trigger.AddComponent<PlayerTrigger>(), "_triggerType", type);
+            StageScene.SetField(trigger.GetComponent<PlayerTrigger>(), "_box", new Box { Offset = new Vector2(0, 1), Size = new Vector2(1, 2) });
+            trigger.SetActive(true);
+        });
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(1);
+        StageScene.Release(ControlButtonType.Right);
+        EngineLoop.Run(0.2f);
+
+        Assert.Equal(highlight, Highlight());
+        Assert.Equal(control, player.IsControlEnabled());
+        Assert.True(UnityEngine.Object.FindObjectOfType<PlayerTrigger>() == null);
+        Assert.Equal(control ? "PlayerStand" : "PlayerWalk", StageScene.State(player));
+    }
+
+    [Fact]
+    public void TheBossBarDropsAtOnceOnAHitTheShadowBarFollowsAndItHidesWhenTheBossDies()
+    {
+        Boot();
+        StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5, 100).gameObject));
+        MainGameUI.Instance.InitBossHPBar(Enemy());
+        BossHPBar bar = MainGame.BossHpBar;
+        Image fill = StageScene.Get<Image>(bar, "_bar");
+        Image shadow = StageScene.Get<Image>(bar, "_virtualBar");
+        EngineLoop.Run(0.5f);
+
+        Enemy().OnDamaged(MainGame.MainPlayer, 40, 0, HDirection.Right);
+        EngineLoop.Frame();
+
+        Assert.Equal(0.6f, fill.fillAmount, 3);
+        Assert.Equal(1, shadow.fillAmount, 3);
+
+        EngineLoop.Run(2);
+        Assert.Equal(0.6f, shadow.fillAmount, 3);
+
+        Kill(Enemy());
+        EngineLoop.Run(3);
+        Assert.False(bar.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnOffScreenTargetEnemyGetsAPointerAtTheScreenEdgeUntilItIsBackInView()
+    {
+        Boot();
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(9.5f).gameObject));
+        EnemyNavigation pointer = StageScene.Get<EnemyNavigation>(MainGame.Instance, "_enemyNavigation");
+
+        Assert.True(Enemy().IsAppeared);
+        Assert.False(pointer.IsShow);
+
+        StageScene.Press(ControlButtonType.Left);
+        EngineLoop.Run(1.5f);
+
+        Assert.True(pointer.IsShow);
+        Assert.Equal(CameraManager.CameraRight - Configs.NavigationWindowPaddingRight, pointer.transform.position.x, 1);
+        float angle = pointer.transform.localRotation.eulerAngles.z;
+        Assert.True(angle < 10 || angle > 350);
+
+        StageScene.Release(ControlButtonType.Left);
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(2);
+
+        Assert.False(pointer.IsShow);
+    }
+
+    [Fact]
+    public void PauseStopsTheGameUntilResumeAndAButtonHeldMeanwhileThenWalks()
+    {
+        Boot();
+        Player player = StageScene.Play();
+
+        StageScene.Get<Button>(MainGameUI.Instance, "_btnPause").onClick.Invoke();
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(0.5f);
+
+        Assert.True(MainGame.Paused);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(1, PopupBehaviour.PopupCount);
+        Assert.Equal(0, player.transform.position.x, 3);
+
+        StageScene.Get<Button>(UnityEngine.Object.FindObjectOfType<PausePopup>(), "_btnResume").onClick.Invoke();
+        EngineLoop.Run(0.5f);
+
+        Assert.False(MainGame.Paused);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal(0, PopupBehaviour.PopupCount);
+        Assert.Equal("PlayerWalk", StageScene.State(player));
+    }
+
+    [Fact]
+    public void LeavingTheAppMidStageOpensThePausePopup()
+    {
+        Boot();
+        StageScene.Play();
+
+        EngineLoop.Pause(true);
+        EngineLoop.Frame();
+
+        Assert.True(MainGame.Paused);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PausePopup>());
+    }
+
+    [Fact]
+    public void TheStartPopupSpendsTheBoostersPickedAndTurnsThemOnForTheRun()
+    {
+        Boot();
+        GamePrefs.AddTotalBooster(Booster.Shield, 2);
+        StageScene.Play();
+        StartGamePopup popup = MainGameUI.Instance.CreateStartGamePopup();
+        EngineLoop.Run(0.5f);
+        Button[] boosters = StageScene.Get<Button[]>(popup, "_btnBoosters");
+
+        Assert.False(boosters[(int)Booster.Damage].interactable);
+        Assert.Equal("2", StageScene.Get<Text[]>(popup, "_txtBoosterCounts")[(int)Booster.Shield].text);
+
+        boosters[(int)Booster.Shield].onClick.Invoke();
+        StageScene.Get<Button>(popup, "_btnPlay").onClick.Invoke();
+        EngineLoop.Run(0.5f);
+
+        Assert.True(GameManager.EnableBoosterShield);
+        Assert.False(GameManager.EnableBoosterMana || GameManager.EnableBoosterDamage);
+        Assert.Equal(1, GamePrefs.GetTotalBooster(Booster.Shield));
+        Assert.Equal(0, PopupBehaviour.PopupCount);
+    }
+
+    [Fact]
+    public void TheHudBarsFollowHpManaAndTheShield()
+    {
+        Boot();
+        GamePrefs.SpecialSkillLevel = 1;
+        GameManager.EnableBoosterShield = true;
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
+        MainGameUI hud = MainGameUI.Instance;
+        Image hp = StageScene.Get<Image>(StageScene.Get<InfoBar>(hud, "_hpBar"), "_bar");
+        Image mana = StageScene.Get<Image>(StageScene.Get<InfoBar>(hud, "_manaBar"), "_bar");
+
+        Assert.True(StageScene.Get<GameObject>(hud, "_shieldBarRoot").activeSelf);
+        Assert.Equal(1, hp.fillAmount);
+
+        player.OnDamaged(Enemy(), 12 + SingletonScriptableObject<BoosterConfig>.Instance.ShieldAmount, 0, HDirection.Left);
+        StageScene.Tap(ControlButtonType.Skill);
+        EngineLoop.Run(0.5f);
+
+        Assert.False(StageScene.Get<GameObject>(hud, "_shieldBarRoot").activeSelf);
+        Assert.Equal((float)player.Hp / player.TotalHp, hp.fillAmount, 3);
+        Assert.Equal((float)player.Mana / player.TotalMana, mana.fillAmount, 3);
+    }
+
+    [Fact]
+    public void ACoinPickedUpInPlayIsSavedAndCountedOnTheCoinBar()
+    {
+        Boot();
+        StageScene.Play(areas => StageScene.Body("CoinSpawner", "Default", Vector2.one, new Vector3(1, 0.3f, 0), typeof(SpriteRenderer), typeof(ItemSpawner)).SetActive(true));
+        int value = UnityEngine.Object.FindObjectOfType<ItemObject>().Value;
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(0.5f);
+
+        Assert.Equal(value, GamePrefs.Coin);
+        Assert.Equal(value.ToString(), StageScene.Get<Text>(MainGameUI.Instance.CoinBar, "_text").text);
+    }
+
+    [Fact]
+    public void HittingAnEnemyShowsItsDamageNumberOverIt()
+    {
+        Boot();
+        GamePrefs.GroundAttackLevel = 1;
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(1.5f, 500).gameObject));
+
+        StageScene.Tap(ControlButtonType.Attack);
+        EngineLoop.Run(0.15f);
+
+        FloatTextEffect text = UnityEngine.Object.FindObjectOfType<FloatTextEffect>();
+        Assert.Equal(player.GetGroundAttackDamage(1).ToString(), StageScene.Get<Text>(text, "_text").text);
+        Assert.True(text.transform.position.x > 1 && text.transform.position.x < 2);
+        Assert.StartsWith("textNormalDamage", text.name);
+    }
+
+    [Fact]
+    public void AStarCollectedInAnEarlierRunComesBackAsACoinAndOnlyNewStarsGiveExp()
+    {
+        Boot();
+        StageDataManager.SetStar(1, 1, StarFlag.Star1);
+        StageScene.Play(areas =>
+        {
+            AddStar(StarFlag.Star1, 3);
+            AddStar(StarFlag.Star3, 5);
+        });
+
+        Assert.Equal(StarFlag.Star3, UnityEngine.Object.FindObjectOfType<Star>().Flag);
+        Assert.Equal(ItemType.Coin, UnityEngine.Object.FindObjectOfType<ItemObject>().ItemType);
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(3);
+
+        Assert.Equal(StarFlag.Star1 | StarFlag.Star3, Star.CollectedStarFlag);
+        Assert.Equal((int)(StarFlag.Star1 | StarFlag.Star3), GamePrefs.GetStar(1, 1));
+        Assert.Equal(1, PCInfo.Exp);
+    }
+
+    [Fact]
+    public void AKnockDownShakesTheCameraDownThenItSettlesBack()
+    {
+        Boot();
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
+        float y = Camera.main.transform.position.y;
+        float lowest = y;
+
+        player.OnDamaged(Enemy(), 10, PCInfo.Weight + 1, HDirection.Left);
+        for (int i = 0; i < 120; i++)
+        {
+            EngineLoop.Frame();
+            lowest = Mathf.Min(lowest, Camera.main.transform.position.y);
+        }
+        EngineLoop.Run(2);
+
+        Assert.True(lowest < y - 0.1f);
+        Assert.Equal(y, Camera.main.transform.position.y, 3);
+    }
+}
