@@ -58,8 +58,8 @@ public class UIClock : MonoBehaviour
     private void OnDisable()
     {
         _handTween.Pause();
-        // Restart sends the loop back to its start and plays it again, so the ticks go on from the
-        // delay, hidden or not.
+        // Restart with the tween paused sends it back to the start, so re-enabling begins with the
+        // delay again.
         _handTween.Restart(true);
     }
 

@@ -24,18 +24,6 @@ namespace UnityEngine
         public void SetTrigger(int id) { _parameters[id] = 1f; }
         public void SetBool(int id, bool value) { _parameters[id] = value ? 1f : 0f; }
         public void SetInteger(int id, int value) { _parameters[id] = value; }
-        public void SetFloat(int id, float value) { _parameters[id] = value; }
-
-        /// <summary>A trigger reads as true once set; nothing consumes it here.</summary>
-        public bool GetBool(int id) { return GetFloat(id) != 0f; }
-        public int GetInteger(int id) { return (int)GetFloat(id); }
-
-        public float GetFloat(int id)
-        {
-            float value;
-            _parameters.TryGetValue(id, out value);
-            return value;
-        }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {

@@ -1,9 +1,7 @@
-// Stand-in for UnityEngine.Events.UnityAction (Unity engine): the callback delegates of UnityEvent, with 0 to 2 arguments.
+// Stand-in for UnityEngine.Events.UnityAction (Unity engine): the callback delegates of UnityEvent, with 0 or 1 argument.
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
     public delegate void UnityAction<T0>(T0 arg0);
-
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }

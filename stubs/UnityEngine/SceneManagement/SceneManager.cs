@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
         private static string _pending;
 
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene()
         {
@@ -32,7 +31,7 @@ namespace UnityEngine.SceneManagement
         }
 
         /// <summary>Runs a pending load: every object not kept by DontDestroyOnLoad is destroyed,
-        /// sceneUnloaded is raised, the new scene is built, then sceneLoaded is raised.</summary>
+        /// sceneUnloaded is raised, then the new scene is built.</summary>
         internal static void LoadPending()
         {
             if (_pending == null)
@@ -50,7 +49,6 @@ namespace UnityEngine.SceneManagement
             Action builder;
             if (_builders.TryGetValue(next, out builder))
                 builder();
-            sceneLoaded?.Invoke(_active, LoadSceneMode.Single);
         }
     }
 }
