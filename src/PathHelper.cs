@@ -1,31 +1,10 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 /// <summary>
-/// Waypoint paths laid in the scene: a path object's children, in order, are its points. The points
-/// are read once per scene; Clear drops them when the scene closes.
+/// Per-scene waypoint paths of the enemies that follow them; MainGame drops them when the stage
+/// closes. No enemy of this game lays a path, so there is none to drop.
 /// </summary>
 public static class PathHelper
 {
-	static readonly Dictionary<Transform, Vector3[]> _paths = new Dictionary<Transform, Vector3[]>();
-
-	public static Vector3[] GetPoints(Transform path)
-	{
-		Vector3[] points;
-		if (!_paths.TryGetValue(path, out points))
-		{
-			points = new Vector3[path.childCount];
-			for (int i = 0; i < points.Length; ++i)
-			{
-				points[i] = path.GetChild(i).position;
-			}
-			_paths.Add(path, points);
-		}
-		return points;
-	}
-
 	public static void Clear()
 	{
-		_paths.Clear();
 	}
 }

@@ -5,9 +5,10 @@ using UnityEngine.UI;
 /// <summary>
 /// Base of the popups. Opening scales the panel in (unscaled time, so it works while paused) and
 /// then calls OnPopupShow; Close plays that backwards, raises OnClosed and calls OnPopupClosed,
-/// which destroys the popup. PopupCount is the number of popups alive.
+/// which destroys the popup. PopupCount is the number of popups alive. The back key closes the
+/// popup on top.
 /// </summary>
-public class PopupBehaviour : MonoBehaviour
+public class PopupBehaviour : MonoBehaviour, IKeyEventListener
 {
     private static readonly float TransitionDuration = 0.25f;
 
@@ -31,6 +32,7 @@ public class PopupBehaviour : MonoBehaviour
     protected virtual void Awake()
     {
         PopupCount++;
+        KeyManager.AddListener(this);
 
         if (_background != null)
         {
@@ -51,6 +53,14 @@ public class PopupBehaviour : MonoBehaviour
     public virtual void Close()
     {
         _transitionSequence.PlayBackwards();
+    }
+
+    public void OnUpdateKey()
+    {
+        if (KeyManager.BackPressed)
+        {
+            Close();
+        }
     }
 
     /// <summary>
@@ -78,6 +88,7 @@ public class PopupBehaviour : MonoBehaviour
     protected virtual void OnDestroy()
     {
         PopupCount--;
+        KeyManager.RemoveListener(this);
         _transitionSequence.SafeKill();
     }
 

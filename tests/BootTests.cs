@@ -161,7 +161,7 @@ public class BootTests : BootScene
     }
 
     [Fact]
-    public void BackKeyReachesTheStageUiThroughTheKeyManagerAndOpensThePauseMenu()
+    public void BackKeyReachesTheStageUiThroughTheKeyManagerToOpenThePauseMenuThenClosesThatTopPopup()
     {
         Boot();
         new GameObject("Camera").AddComponent<Camera>();
@@ -200,9 +200,12 @@ public class BootTests : BootScene
         Assert.True(popup != null && MainGame.Paused);
 
         EngineLoop.Run(0.5f);
-        popup.transform.Find("Resume").GetComponent<Button>().onClick.Invoke();
+        Input.PressKey(KeyCode.Escape);
+        EngineLoop.Frame();
+        Input.ReleaseKey(KeyCode.Escape);
         EngineLoop.Run(0.5f);
         Assert.False(MainGame.Paused);
+        Assert.True(popup == null);
     }
 
     private static GameObject Child(GameObject parent, string name)

@@ -123,7 +123,7 @@ public class CombatTests : GameTest
         {
             StageScene.AddWave(areas[0], StageScene.Enemy(6, 500).gameObject);
             GameObject spawner = StageScene.Body("AmmoSpawner", "Default", Vector2.one, new Vector3(1, 0.3f, 0), typeof(SpriteRenderer), typeof(ItemSpawner));
-            StageScene.SetField(spawner.GetComponent<ItemSpawner>(), "_itemType", ItemType.Ammo);
+            SetField(spawner.GetComponent<ItemSpawner>(), "_itemType", ItemType.Ammo);
             spawner.SetActive(true);
         });
         StageScene.Press(ControlButtonType.Right);

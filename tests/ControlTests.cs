@@ -69,7 +69,7 @@ public class ControlTests : GameTest
         var go = new GameObject("Jump");
         go.SetActive(false);
         ControlButton button = go.AddComponent<ControlButton>();
-        StageScene.SetField(button, "_type", ControlButtonType.Jump);
+        SetField(button, "_type", ControlButtonType.Jump);
         go.SetActive(true);
         Listen();
 
@@ -106,16 +106,16 @@ public class ControlTests : GameTest
         TestCollision test = scene.AddComponent<TestCollision>();
         BoxCollider2D stop = Box("Stop", Vector3.zero, 1);
         BoxCollider2D pushed = Box("Pushed", Vector3.zero, 1);
-        StageScene.SetField(test, "_box", Box("Box", Vector3.zero, 2));
-        StageScene.SetField(test, "_box1", Box("From", new Vector3(fromX, fromY, 0), 1));
-        StageScene.SetField(test, "_box2", Box("To", Vector3.zero, 1));
-        StageScene.SetField(test, "_box3", stop);
-        StageScene.SetField(test, "_box4", pushed);
+        SetField(test, "_box", Box("Box", Vector3.zero, 2));
+        SetField(test, "_box1", Box("From", new Vector3(fromX, fromY, 0), 1));
+        SetField(test, "_box2", Box("To", Vector3.zero, 1));
+        SetField(test, "_box3", stop);
+        SetField(test, "_box4", pushed);
         scene.SetActive(true);
 
         EngineLoop.Frame();
 
-        Assert.Equal(side, StageScene.Get<Direction>(test, "_direction"));
+        Assert.Equal(side, Get<Direction>(test, "_direction"));
         Assert.Equal(new Vector3(stopX, stopY, 0), stop.transform.position);
         Assert.Equal(new Vector3(pushedX, pushedY, 0), pushed.transform.position);
     }
@@ -130,13 +130,13 @@ public class ControlTests : GameTest
 
         other.transform.position = new Vector3(1, 0, 0);
         EngineLoop.Run(0.1f);
-        Color hit = StageScene.Get<Color>(test, "_borderColor");
+        Color hit = Get<Color>(test, "_borderColor");
 
         other.transform.position = new Vector3(5, 0, 0);
         EngineLoop.Run(0.1f);
 
         Assert.Equal(new[] { 1f, 1f, 0f }, new[] { hit.r, hit.g, hit.b });
-        Assert.Equal(Color.blue, StageScene.Get<Color>(test, "_borderColor"));
+        Assert.Equal(Color.blue, Get<Color>(test, "_borderColor"));
     }
 
     [Fact]

@@ -22,13 +22,13 @@ public abstract class FieldScene : GameTest
     /// </summary>
     protected static Worm AddWorm(Area area, float x, float top, float length, int hp, WormTypes type = WormTypes.Hero, GameObject bomb = null, int coins = 3)
     {
-        StageScene.SetField(SingletonScriptableObject<PrefabFactory>.Instance, "_wormFilament", StageScene.Prefab("WormFilament", typeof(VTiledSprite)));
+        SetField(SingletonScriptableObject<PrefabFactory>.Instance, "_wormFilament", StageScene.Prefab("WormFilament", typeof(VTiledSprite)));
         var config = ScriptableObject.CreateInstance<WormConfig>();
         Set(config, "_totalHP", hp, "_stunTime", 0.5f, "_item", new EnemyItem(ItemType.Coin, 1, coins), "_damage", 10, "_bombBullet", bomb);
         GameObject go = StageScene.Body("Worm", "Enemy", new Vector2(0.6f, 0.6f), new Vector3(x, top), typeof(SpriteRenderer), typeof(Animator), typeof(Worm));
         var worm = go.GetComponent<Worm>();
         Set(worm, "_config", config, "_top", top, "_height", length, "_type", type);
-        GameObject[] waves = StageScene.Get<GameObject[]>(area, "_waves");
+        GameObject[] waves = Get<GameObject[]>(area, "_waves");
         if (waves.Length == 0)
             StageScene.AddWave(area, go);
         else

@@ -64,16 +64,23 @@ public abstract class GameTest : IDisposable
     /// <summary>
     /// Sets a serialized field, as a scene or prefab file does.
     /// </summary>
-    protected static void SetField(object target, string name, object value)
+    public static void SetField(object target, string name, object value)
+    {
+        Field(target, name).SetValue(target, value);
+    }
+
+    public static T Get<T>(object target, string name)
+    {
+        return (T)Field(target, name).GetValue(target);
+    }
+
+    private static FieldInfo Field(object target, string name)
     {
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
             FieldInfo field = t.GetField(name, AnyInstance | BindingFlags.DeclaredOnly);
             if (field != null)
-            {
-                field.SetValue(target, value);
-                return;
-            }
+                return field;
         }
         throw new MissingFieldException(target.GetType().Name, name);
     }

@@ -25,8 +25,8 @@ public class HeroTests : GameTest
     private static ObstacleBehaviour Obstacle(ObstacleType type, int damage, float x, float width)
     {
         GameObject obstacle = StageScene.Body("Obstacle", "Obstacle", new Vector2(width, 0.3f), new Vector3(x, 0, 0), typeof(ObstacleBehaviour));
-        StageScene.SetField(obstacle.GetComponent<ObstacleBehaviour>(), "_obstacleType", type);
-        StageScene.SetField(obstacle.GetComponent<ObstacleBehaviour>(), "_damage", damage);
+        SetField(obstacle.GetComponent<ObstacleBehaviour>(), "_obstacleType", type);
+        SetField(obstacle.GetComponent<ObstacleBehaviour>(), "_damage", damage);
         obstacle.SetActive(true);
         return obstacle.GetComponent<ObstacleBehaviour>();
     }
@@ -148,7 +148,7 @@ public class HeroTests : GameTest
             GameObject wall = StageScene.Body("Max", "Ignore Raycast", new Vector2(0.2f, 10), new Vector3(3, 0, 0));
             wall.transform.SetParent(blocks.transform, true);
             wall.SetActive(true);
-            StageScene.SetField(areas[0], "_blocks", blocks);
+            SetField(areas[0], "_blocks", blocks);
         });
 
         StageScene.Press(ControlButtonType.Right);

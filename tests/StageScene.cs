@@ -68,7 +68,7 @@ public static class StageScene
     /// </summary>
     public static string State(Player player)
     {
-        return Get<object>(player, "_agent").GetType().Name;
+        return GameTest.Get<object>(player, "_agent").GetType().Name;
     }
 
     /// <summary>
@@ -83,10 +83,10 @@ public static class StageScene
             member.transform.SetParent(wave.transform, true);
             member.SetActive(true);
         }
-        GameObject[] waves = Get<GameObject[]>(area, "_waves");
+        GameObject[] waves = GameTest.Get<GameObject[]>(area, "_waves");
         Array.Resize(ref waves, waves.Length + 1);
         waves[waves.Length - 1] = wave;
-        SetField(area, "_waves", waves);
+        GameTest.SetField(area, "_waves", waves);
         return wave;
     }
 
@@ -115,33 +115,8 @@ public static class StageScene
     {
         GameObject go = Body("Enemy", "Enemy", new Vector2(1, 1.5f), new Vector3(x, 0, 0), typeof(SpriteRenderer), typeof(Animator));
         var enemy = go.AddComponent<StandingEnemy>();
-        SetField(enemy, "_hp", hp);
+        GameTest.SetField(enemy, "_hp", hp);
         return enemy;
-    }
-
-    public static T Get<T>(object target, string name)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo field = t.GetField(name, AnyInstance | BindingFlags.DeclaredOnly);
-            if (field != null)
-                return (T)field.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
-    }
-
-    public static void SetField(object target, string name, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo field = t.GetField(name, AnyInstance | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                field.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
     }
 
     /// <summary>
@@ -182,25 +157,25 @@ public static class StageScene
         body.isTrigger = true;
         body.size = new Vector2(0.8f, 1.6f);
         body.offset = new Vector2(0, 0.8f);
-        SetField(hero.AddComponent<Player>(), "_config", config);
-        SetField(factory, "_player", hero);
+        GameTest.SetField(hero.AddComponent<Player>(), "_config", config);
+        GameTest.SetField(factory, "_player", hero);
 
         GameObject truck = Prefab("PlayerTruck");
         Child(truck.transform, "Door", typeof(Animator), 0);
-        SetField(factory, "_playerTruck", truck);
+        GameTest.SetField(factory, "_playerTruck", truck);
         foreach (string field in new[] { "_highlight", "_notification" })
         {
             GameObject texts = Prefab(field.TrimStart('_'));
             Type names = field == "_highlight" ? typeof(HighlightText) : typeof(NotificationText);
             foreach (string value in Enum.GetNames(names))
                 Child(texts.transform, value, typeof(GameObject), 0);
-            SetField(factory, field, texts);
+            GameTest.SetField(factory, field, texts);
         }
         int boosters = Enum.GetValues(typeof(Booster)).Length;
         StartGamePopup start = factory.StartGamePopup;
-        SetField(start, "_btnBoosters", new Button[boosters]);
-        SetField(start, "_txtBoosterCounts", new Text[boosters]);
-        SetField(start, "_boosterChecks", new GameObject[boosters]);
+        GameTest.SetField(start, "_btnBoosters", new Button[boosters]);
+        GameTest.SetField(start, "_txtBoosterCounts", new Text[boosters]);
+        GameTest.SetField(start, "_boosterChecks", new GameObject[boosters]);
         Fill(start, start.transform, 1);
 
         GameObject[] ground = config.GroundBullets;
@@ -212,13 +187,13 @@ public static class StageScene
         detector.isTrigger = true;
         detector.size = new Vector2(1, 1);
         detector.offset = new Vector2(0.6f, 0.3f);
-        SetField(config, "_playerAirBulletPrefab", airDetect);
+        GameTest.SetField(config, "_playerAirBulletPrefab", airDetect);
         foreach (string field in new[] { "_airBulletPrefab", "_airBulletPrefab2", "_doubleJumpBulletPrefab" })
-            SetField(config, field, BulletPrefab(field, new Vector2(1.5f, 1.5f)));
+            GameTest.SetField(config, field, BulletPrefab(field, new Vector2(1.5f, 1.5f)));
         foreach (string field in new[] { "_skillBulletPrefab", "_skillBulletPrefabSmall", "_reviveBullet" })
-            SetField(config, field, BulletPrefab(field, new Vector2(8, 3)));
+            GameTest.SetField(config, field, BulletPrefab(field, new Vector2(8, 3)));
         FillAsset(SingletonScriptableObject<PlayerLevelConfig>.Instance, 3);
-        SetField(config, "_effectConfig", null);
+        GameTest.SetField(config, "_effectConfig", null);
         config.UpdateConfig();
         FillAsset(SingletonScriptableObject<EffectFactory>.Instance, 2);
         FillAsset(SingletonScriptableObject<ItemConfig>.Instance, 3);
@@ -245,10 +220,10 @@ public static class StageScene
             area.transform.SetParent(stage.transform, false);
             area.transform.position = new Vector3(-10 + 20 * i, 0, 0);
             areas[i] = area.AddComponent<Area>();
-            SetField(areas[i], "_width", 20f);
+            GameTest.SetField(areas[i], "_width", 20f);
         }
-        SetField(areas[1], "_nextDirection", HDirection.None);
-        SetField(stage.AddComponent<Stage>(), "_areas", areas);
+        GameTest.SetField(areas[1], "_nextDirection", HDirection.None);
+        GameTest.SetField(stage.AddComponent<Stage>(), "_areas", areas);
         if (furnish != null)
             furnish(areas);
         stage.SetActive(true);
@@ -261,12 +236,12 @@ public static class StageScene
         var hud = ui.AddComponent<MainGameUI>();
         Fill(hud, ui.transform, 2);
         foreach (string field in new[] { "_skillButton", "_attackButton" })
-            Get<ControlButton>(hud, field).gameObject.AddComponent<Image>();
+            GameTest.Get<ControlButton>(hud, field).gameObject.AddComponent<Image>();
         GameObject thirdRow = Prefab("PlayerInfoThirdRow");
         Child(((GameObject)Child(thirdRow.transform, "Ammo", typeof(GameObject), 0)).transform, "Text", typeof(Text), 0);
         Child(thirdRow.transform, "Booster", typeof(GameObject), 0);
-        SetField(hud, "_playerInfoThirdRowPrefab", thirdRow);
-        Transform buttons = Get<Transform>(hud, "_controlButtons");
+        GameTest.SetField(hud, "_playerInfoThirdRowPrefab", thirdRow);
+        Transform buttons = GameTest.Get<Transform>(hud, "_controlButtons");
         foreach (string button in new[] { "Left", "Right", "Attack", "Jump", "Skill" })
             Child(buttons, button, typeof(RectTransform), 0);
         ui.SetActive(true);
@@ -277,9 +252,9 @@ public static class StageScene
         {
             var child = new GameObject(field);
             child.transform.SetParent(main.transform, false);
-            SetField(game, field, child.transform);
+            GameTest.SetField(game, field, child.transform);
         }
-        SetField(game, "_skipDeploy", skipDeploy);
+        GameTest.SetField(game, "_skipDeploy", skipDeploy);
         main.SetActive(true);
     }
 

@@ -22,14 +22,14 @@ public class StageTests : GameTest
         GameObject go = StageScene.Body("Checkpoint", "Default", new Vector2(1, 3), new Vector3(x, 0, 0), typeof(Animator));
         go.transform.SetParent(area.transform, true);
         Checkpoint checkpoint = go.AddComponent<Checkpoint>();
-        StageScene.SetField(area, "_checkpoint", checkpoint);
+        SetField(area, "_checkpoint", checkpoint);
         go.SetActive(true);
     }
 
     private static void AddStar(StarFlag flag, float x)
     {
         GameObject star = StageScene.Body("Star", "Default", new Vector2(0.5f, 0.5f), new Vector3(x, 0.5f, 0), typeof(Star));
-        StageScene.SetField(star.GetComponent<Star>(), "_flag", flag);
+        SetField(star.GetComponent<Star>(), "_flag", flag);
         star.SetActive(true);
     }
 
@@ -49,7 +49,7 @@ public class StageTests : GameTest
 
     private static GameObject HudChild(string prefix)
     {
-        Transform child = Child(StageScene.Get<Transform>(MainGameUI.Instance, "_popupRoot"), prefix);
+        Transform child = Child(Get<Transform>(MainGameUI.Instance, "_popupRoot"), prefix);
         return child == null ? null : child.gameObject;
     }
 
@@ -146,7 +146,7 @@ public class StageTests : GameTest
 
         Assert.Equal("PlayerDie", StageScene.State(player));
         Assert.Equal(UITransitionConfig.Instance.EndGameSlowMotionTimeScale, Time.timeScale);
-        Assert.False(StageScene.Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
+        Assert.False(Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
 
         EngineLoop.Run(3);
 
@@ -185,7 +185,7 @@ public class StageTests : GameTest
         Assert.True(player.IsGround);
         Assert.True(Enemy().Hp < 100);
         Assert.True(HudChild("coverBG") == null);
-        Assert.True(StageScene.Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
+        Assert.True(Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
 
         player.OnDamaged(Enemy(), 10, 0, HDirection.Left);
         Assert.Equal(player.TotalHp, player.Hp);
@@ -234,7 +234,7 @@ public class StageTests : GameTest
     {
         Boot();
         StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
-        GoGoUI gogo = StageScene.Get<GoGoUI>(MainGameUI.Instance, "_gogoUI");
+        GoGoUI gogo = Get<GoGoUI>(MainGameUI.Instance, "_gogoUI");
         Stage stage = UnityEngine.Object.FindObjectOfType<Stage>();
         Area started = null;
         Messenger.AddListener<Area>(EventID.AreaStarted, area => started = area);
@@ -268,8 +268,8 @@ public class StageTests : GameTest
         Player player = StageScene.Play(areas =>
         {
             GameObject trigger = StageScene.Body("Trigger", "Default", Vector2.one, new Vector3(2, 0, 0));
-            StageScene.SetField(trigger.AddComponent<PlayerTrigger>(), "_triggerType", type);
-            StageScene.SetField(trigger.GetComponent<PlayerTrigger>(), "_box", new Box { Offset = new Vector2(0, 1), Size = new Vector2(1, 2) });
+            SetField(trigger.AddComponent<PlayerTrigger>(), "_triggerType", type);
+            SetField(trigger.GetComponent<PlayerTrigger>(), "_box", new Box { Offset = new Vector2(0, 1), Size = new Vector2(1, 2) });
             trigger.SetActive(true);
         });
 
@@ -291,8 +291,8 @@ public class StageTests : GameTest
         StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5, 100).gameObject));
         MainGameUI.Instance.InitBossHPBar(Enemy());
         BossHPBar bar = MainGame.BossHpBar;
-        Image fill = StageScene.Get<Image>(bar, "_bar");
-        Image shadow = StageScene.Get<Image>(bar, "_virtualBar");
+        Image fill = Get<Image>(bar, "_bar");
+        Image shadow = Get<Image>(bar, "_virtualBar");
         EngineLoop.Run(0.5f);
 
         Enemy().OnDamaged(MainGame.MainPlayer, 40, 0, HDirection.Right);
@@ -314,7 +314,7 @@ public class StageTests : GameTest
     {
         Boot();
         Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(9.5f).gameObject));
-        EnemyNavigation pointer = StageScene.Get<EnemyNavigation>(MainGame.Instance, "_enemyNavigation");
+        EnemyNavigation pointer = Get<EnemyNavigation>(MainGame.Instance, "_enemyNavigation");
 
         Assert.True(Enemy().IsAppeared);
         Assert.False(pointer.IsShow);
@@ -340,7 +340,7 @@ public class StageTests : GameTest
         Boot();
         Player player = StageScene.Play();
 
-        StageScene.Get<Button>(MainGameUI.Instance, "_btnPause").onClick.Invoke();
+        Get<Button>(MainGameUI.Instance, "_btnPause").onClick.Invoke();
         StageScene.Press(ControlButtonType.Right);
         EngineLoop.Run(0.5f);
 
@@ -349,7 +349,7 @@ public class StageTests : GameTest
         Assert.Equal(1, PopupBehaviour.PopupCount);
         Assert.Equal(0, player.transform.position.x, 3);
 
-        StageScene.Get<Button>(UnityEngine.Object.FindObjectOfType<PausePopup>(), "_btnResume").onClick.Invoke();
+        Get<Button>(UnityEngine.Object.FindObjectOfType<PausePopup>(), "_btnResume").onClick.Invoke();
         EngineLoop.Run(0.5f);
 
         Assert.False(MainGame.Paused);
@@ -379,13 +379,13 @@ public class StageTests : GameTest
         StageScene.Play();
         StartGamePopup popup = MainGameUI.Instance.CreateStartGamePopup();
         EngineLoop.Run(0.5f);
-        Button[] boosters = StageScene.Get<Button[]>(popup, "_btnBoosters");
+        Button[] boosters = Get<Button[]>(popup, "_btnBoosters");
 
         Assert.False(boosters[(int)Booster.Damage].interactable);
-        Assert.Equal("2", StageScene.Get<Text[]>(popup, "_txtBoosterCounts")[(int)Booster.Shield].text);
+        Assert.Equal("2", Get<Text[]>(popup, "_txtBoosterCounts")[(int)Booster.Shield].text);
 
         boosters[(int)Booster.Shield].onClick.Invoke();
-        StageScene.Get<Button>(popup, "_btnPlay").onClick.Invoke();
+        Get<Button>(popup, "_btnPlay").onClick.Invoke();
         EngineLoop.Run(0.5f);
 
         Assert.True(GameManager.EnableBoosterShield);
@@ -402,17 +402,17 @@ public class StageTests : GameTest
         GameManager.EnableBoosterShield = true;
         Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
         MainGameUI hud = MainGameUI.Instance;
-        Image hp = StageScene.Get<Image>(StageScene.Get<InfoBar>(hud, "_hpBar"), "_bar");
-        Image mana = StageScene.Get<Image>(StageScene.Get<InfoBar>(hud, "_manaBar"), "_bar");
+        Image hp = Get<Image>(Get<InfoBar>(hud, "_hpBar"), "_bar");
+        Image mana = Get<Image>(Get<InfoBar>(hud, "_manaBar"), "_bar");
 
-        Assert.True(StageScene.Get<GameObject>(hud, "_shieldBarRoot").activeSelf);
+        Assert.True(Get<GameObject>(hud, "_shieldBarRoot").activeSelf);
         Assert.Equal(1, hp.fillAmount);
 
         player.OnDamaged(Enemy(), 12 + SingletonScriptableObject<BoosterConfig>.Instance.ShieldAmount, 0, HDirection.Left);
         StageScene.Tap(ControlButtonType.Skill);
         EngineLoop.Run(0.5f);
 
-        Assert.False(StageScene.Get<GameObject>(hud, "_shieldBarRoot").activeSelf);
+        Assert.False(Get<GameObject>(hud, "_shieldBarRoot").activeSelf);
         Assert.Equal((float)player.Hp / player.TotalHp, hp.fillAmount, 3);
         Assert.Equal((float)player.Mana / player.TotalMana, mana.fillAmount, 3);
     }
@@ -428,7 +428,7 @@ public class StageTests : GameTest
         EngineLoop.Run(0.5f);
 
         Assert.Equal(value, GamePrefs.Coin);
-        Assert.Equal(value.ToString(), StageScene.Get<Text>(MainGameUI.Instance.CoinBar, "_text").text);
+        Assert.Equal(value.ToString(), Get<Text>(MainGameUI.Instance.CoinBar, "_text").text);
     }
 
     [Fact]
@@ -442,7 +442,7 @@ public class StageTests : GameTest
         EngineLoop.Run(0.15f);
 
         FloatTextEffect text = UnityEngine.Object.FindObjectOfType<FloatTextEffect>();
-        Assert.Equal(player.GetGroundAttackDamage(1).ToString(), StageScene.Get<Text>(text, "_text").text);
+        Assert.Equal(player.GetGroundAttackDamage(1).ToString(), Get<Text>(text, "_text").text);
         Assert.True(text.transform.position.x > 1 && text.transform.position.x < 2);
         Assert.StartsWith("textNormalDamage", text.name);
     }
