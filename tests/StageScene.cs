@@ -345,7 +345,7 @@ public static class StageScene
                         if (element != null && !element.GetType().IsPrimitive)
                             FillAsset(element, depth - 1);
                 }
-                else if (depth > 0 && value != null && type.IsClass && (type.Attributes & TypeAttributes.Serializable) != 0 && !(value is string) && !(value is UnityEngine.Object))
+                else if (depth > 0 && value != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !(value is string) && !(value is UnityEngine.Object))
                     FillAsset(value, depth - 1);
             }
     }
