@@ -19,4 +19,22 @@ public static class BoosterHelper
             return _numBooster;
         }
     }
+
+    /// <summary>
+    /// Whether any booster is owned.
+    /// </summary>
+    public static bool HasBooster
+    {
+        get
+        {
+            for (int i = 0; i < NumBooster; i++)
+            {
+                if (GamePrefs.GetTotalBooster((Booster)i) > 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
 }

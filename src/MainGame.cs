@@ -142,6 +142,25 @@ public class MainGame : SceneBehaviour
 
 		SoundManager.PlayMusic(MusicID.BGM);
 
+		StartCoroutine(OfferBoosters());
+	}
+	/// <summary>
+	/// A stage started afresh first offers the boosters owned; the hero gets those picked before
+	/// he enters.
+	/// </summary>
+	IEnumerator OfferBoosters()
+	{
+		MainGameUI ui = SimpleSingleton<MainGameUI>.Instance;
+		if (StageDataManager.GetCurrentCheckpoint(_currentZone, _currentStage) == null && BoosterHelper.HasBooster)
+		{
+			ui.CreateStartGamePopup();
+			while (ui.HasStartGamePopup())
+			{
+				yield return null;
+			}
+			MainPlayer.ApplyBoosters();
+		}
+
 		EnterStartGame();
 	}
 	protected override void OnDestroy()
@@ -625,12 +644,12 @@ public class MainGame : SceneBehaviour
                     if (item.ItemType == ItemType.Coin)
                     {
                         // Coins swept up at the end are counted in the run total, the snapshot and
-                        // the saved coins at the same time. This path calls CollectEndGame, not
-                        // the normal collect path.
+                        // the saved coins at the same time, and fly to the coin bar. This path
+                        // calls CollectEndGame, not the normal collect path.
                         CollectedCoin += item.Value;
                         _lastPCMoney += item.Value;
+                        Manager.AddCoinPos(item.Value, item.transform.position);
                         item.CollectEndGame();
-                        GamePrefs.Coin += item.Value;
                     }
                     else if (item.ItemType == ItemType.Gem)
                     {
@@ -708,6 +727,12 @@ public class MainGame : SceneBehaviour
         if (_lastPCLevel < GamePrefs.PlayerLevel)
         {
             GamePrefs.Coin += PlayerLevelConfig.Instance.GetBonus(GamePrefs.PlayerLevel);
+        }
+
+        // The double coin purchase pays the bonus twice.
+        if (GamePrefs.DoubleCoin)
+        {
+            GamePrefs.Coin += GamePrefs.Coin - _lastPCMoney;
         }
 
         GameDataManager.SaveLocal();

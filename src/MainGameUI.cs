@@ -324,6 +324,8 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
     SetPauseButtonEnabled(true);
     SetShowPlayerControl(true);
 
+    // The end screen hid the control buttons.
+    _controlButtonPlayer.SetActive(true);
     _controlButtons.SetShow(true);
     FixBarPos(false);
 

@@ -1159,6 +1159,26 @@ public class Player : Entity
     }
 
     /// <summary>
+    /// Turns on the boosters picked once the hero has started, as OnStart does for those already on.
+    /// </summary>
+    public void ApplyBoosters()
+    {
+        if (GameManager.EnableBoosterMana)
+        {
+            _extraManaCmp.Construct(SingletonScriptableObject<BoosterConfig>.Instance.ManaAmount);
+        }
+        if (GameManager.EnableBoosterShield)
+        {
+            _shieldCmp.Construct(SingletonScriptableObject<BoosterConfig>.Instance.ShieldAmount);
+        }
+        if (GameManager.EnableBoosterDamage)
+        {
+            ApplyBoosterDamage();
+        }
+        SimpleSingleton<MainGameUI>.Instance.SetBoosterDamage(GameManager.EnableBoosterDamage);
+    }
+
+    /// <summary>
     /// Distance from the feet to the first collidable top below, starting 0.05 below the collider.
     /// It is 0 on a platform and float.MaxValue when there is no ground within 1000 units.
     /// </summary>

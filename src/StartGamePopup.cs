@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Before the stage: pick boosters from those owned, then play. Each picked booster is used up
-/// and turned on for the run in GameManager.
+/// and turned on for the run in GameManager. The game waits, paused, while it is open.
 /// </summary>
 public class StartGamePopup : PopupBehaviour
 {
@@ -24,6 +24,8 @@ public class StartGamePopup : PopupBehaviour
     protected override void Awake()
     {
         base.Awake();
+
+        MainGame.Paused = true;
 
         _btnPlay.onClick.AddListener(OnClickPlay);
         for (int i = 0; i < _btnBoosters.Length; ++i)
@@ -73,5 +75,12 @@ public class StartGamePopup : PopupBehaviour
         }
 
         Close();
+    }
+
+    protected override void OnPopupClosed()
+    {
+        MainGame.Paused = false;
+
+        base.OnPopupClosed();
     }
 }

@@ -132,6 +132,7 @@ public class StageTests : GameTest
         Assert.True(won);
         Assert.Equal(100 * Configs.BonusPerHPPercent + coinItem.Value, GamePrefs.Coin);
         Assert.NotNull(HudChild("winTruckUI"));
+        Assert.Equal(GamePrefs.Coin, Get<int>(MainGameUI.Instance.CoinBar, "_value"));
     }
 
     [Fact]
@@ -157,38 +158,95 @@ public class StageTests : GameTest
         Assert.NotNull(HudChild("coverBG"));
     }
 
-    [Theory]
-    [InlineData(null, true)]
-    [InlineData(ShowResult.Finished, false)]
-    [InlineData(ShowResult.Skipped, true)]
-    public void AWatchedAdRevivesTheHeroWithFullHpOnHisLastGround(ShowResult? ad, bool staysDead)
+    private static LoseTruckUI Lose(Player player)
+    {
+        player.OnDamaged(Enemy(), player.Hp, 1, HDirection.Left);
+        EngineLoop.Run(3);
+        return UnityEngine.Object.FindObjectOfType<LoseTruckUI>();
+    }
+
+    [Fact]
+    public void TheLoseScreenRevivesTheHeroOnAWatchedAdAndHomeThenLeavesForTheMap()
     {
         Boot();
         Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(3, 100).gameObject));
-        player.OnDamaged(Enemy(), player.Hp, 1, HDirection.Left);
-        EngineLoop.Run(3);
-        if (ad.HasValue)
-            AdsStandIn.MakeReady(Configs.UnityRewardedVideoID, ad.Value);
+        LoseTruckUI screen = Lose(player);
+        AdsStandIn.MakeReady(Configs.UnityRewardedVideoID, ShowResult.Finished);
 
-        MainGame.Instance.ShowRewardedVideo(result =>
-        {
-            if (result.IsRewarded())
-                MainGame.Instance.OnRevive();
-        });
+        Get<Button>(screen, "_btnRevive").onClick.Invoke();
         EngineLoop.Run(0.5f);
 
-        Assert.Equal(staysDead, player.Died);
-        if (staysDead)
-            return;
+        Assert.True(MainGame.ReviveAds);
+        Assert.True(screen == null);
         Assert.Equal(player.TotalHp, player.Hp);
         Assert.Equal("PlayerStand", StageScene.State(player));
         Assert.True(player.IsGround);
+        Assert.True(player.ControlEnabled);
         Assert.True(Enemy().Hp < 100);
         Assert.True(HudChild("coverBG") == null);
         Assert.True(Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
-
+        Assert.True(Get<GameObject>(MainGameUI.Instance, "_controlButtonPlayer").activeSelf);
         player.OnDamaged(Enemy(), 10, 0, HDirection.Left);
         Assert.Equal(player.TotalHp, player.Hp);
+
+        EngineLoop.Run(player.Config.ReviveImmortalTime);
+        Get<Button>(Lose(player), "_btnHome").onClick.Invoke();
+        EngineLoop.Frame();
+
+        Assert.Equal(TransitionManager.StageSelectionScene, SceneManager.GetActiveScene().name);
+    }
+
+    [Theory]
+    [InlineData(null)]
+    [InlineData(ShowResult.Skipped)]
+    public void TheLoseScreenStaysWithAMessageWhenTheAdIsNotReadyOrSkipped(ShowResult? ad)
+    {
+        Boot();
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(3).gameObject));
+        LoseTruckUI screen = Lose(player);
+        if (ad.HasValue)
+            AdsStandIn.MakeReady(Configs.UnityRewardedVideoID, ad.Value);
+
+        Get<Button>(screen, "_btnRevive").onClick.Invoke();
+        EngineLoop.Run(0.5f);
+
+        Assert.True(player.Died);
+        Assert.False(screen == null);
+        Assert.Equal(ad.HasValue ? Configs.TextVideoCanceled : Configs.TextAdsNotReady,
+            Get<Text>(UnityEngine.Object.FindObjectOfType<MessagePopup>(), "_txtMessage").text);
+    }
+
+    [Theory]
+    [InlineData(2, false)]
+    [InlineData(3, true)]
+    public void TheWinScreenShowsTheBonusBringsWhatWasPaidToTheCoinBarAndContinuesToTheMap(int stars, bool doubleCoin)
+    {
+        Boot();
+        GamePrefs.DoubleCoin = doubleCoin;
+        StageScene.Play(areas =>
+        {
+            for (int i = 0; i < stars; i++)
+                AddStar((StarFlag)(1 << i), 2 + i);
+        });
+        int levelUpBonus = stars == 3 ? SingletonScriptableObject<PlayerLevelConfig>.Instance.GetBonus(2) : 0;
+
+        StageScene.Press(ControlButtonType.Right);
+        EngineLoop.Run(3);
+        StageScene.Release(ControlButtonType.Right);
+        EngineLoop.Run(8);
+        WinTruckUI screen = UnityEngine.Object.FindObjectOfType<WinTruckUI>();
+
+        Assert.Equal("+" + 100 * Configs.BonusPerHPPercent, Get<Text>(screen, "_txtHpBonus").text);
+        Assert.Equal(stars == 3, Get<GameObject>(screen, "_levelUpBonus").activeSelf);
+        Assert.Equal(doubleCoin, Get<GameObject>(screen, "_doubleCoin").activeSelf);
+        Assert.Equal((100 * Configs.BonusPerHPPercent + levelUpBonus) * (doubleCoin ? 2 : 1), GamePrefs.Coin);
+        Assert.Equal(GamePrefs.Coin.ToString(), Get<Text>(screen, "_txtCoin").text);
+        Assert.Equal(GamePrefs.Coin, Get<int>(MainGameUI.Instance.CoinBar, "_value"));
+
+        Get<Button>(screen, "_btnContinue").onClick.Invoke();
+        EngineLoop.Frame();
+
+        Assert.Equal(TransitionManager.StageSelectionScene, SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -372,26 +430,37 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void TheStartPopupSpendsTheBoostersPickedAndTurnsThemOnForTheRun()
+    public void AFreshStageOffersTheOwnedBoostersFirstAndThoseSpentActInTheRun()
     {
         Boot();
         GamePrefs.AddTotalBooster(Booster.Shield, 2);
-        StageScene.Play();
-        StartGamePopup popup = MainGameUI.Instance.CreateStartGamePopup();
-        EngineLoop.Run(0.5f);
+        GamePrefs.AddTotalBooster(Booster.Damage, 1);
+        StageScene.Register(skipDeploy: false);
+        SceneManager.LoadScene(StageScene.Name);
+        EngineLoop.Run(1);
+        Player player = MainGame.MainPlayer;
+        int[] hits = Get<int[]>(player, "_groundAttackDamages");
+        int lastHit = hits[hits.Length - 1];
+        StartGamePopup popup = UnityEngine.Object.FindObjectOfType<StartGamePopup>();
         Button[] boosters = Get<Button[]>(popup, "_btnBoosters");
 
-        Assert.False(boosters[(int)Booster.Damage].interactable);
+        Assert.True(MainGame.Paused);
+        Assert.False(MainGame.IsDeploying);
+        Assert.False(boosters[(int)Booster.Mana].interactable);
         Assert.Equal("2", Get<Text[]>(popup, "_txtBoosterCounts")[(int)Booster.Shield].text);
 
         boosters[(int)Booster.Shield].onClick.Invoke();
+        boosters[(int)Booster.Damage].onClick.Invoke();
         Get<Button>(popup, "_btnPlay").onClick.Invoke();
         EngineLoop.Run(0.5f);
 
-        Assert.True(GameManager.EnableBoosterShield);
-        Assert.False(GameManager.EnableBoosterMana || GameManager.EnableBoosterDamage);
+        Assert.False(MainGame.Paused);
+        Assert.True(MainGame.IsDeploying);
+        Assert.Equal(SingletonScriptableObject<BoosterConfig>.Instance.ShieldAmount, player.ShieldCount);
+        Assert.True(Get<GameObject>(MainGameUI.Instance, "_shieldBarRoot").activeSelf);
+        Assert.True(hits[hits.Length - 1] > lastHit);
         Assert.Equal(1, GamePrefs.GetTotalBooster(Booster.Shield));
-        Assert.Equal(0, PopupBehaviour.PopupCount);
+        Assert.Equal(0, GamePrefs.GetTotalBooster(Booster.Damage));
     }
 
     [Fact]
