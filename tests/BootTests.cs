@@ -31,6 +31,28 @@ public class BootTests : BootScene
     }
 
     [Fact]
+    public void TheStoryPlaysForItsLengthThenStageOneAndTheNextLaunchGoesStraightToStageOne()
+    {
+        SceneManager.RegisterScene("Story", () =>
+        {
+            var story = new GameObject("Story");
+            story.SetActive(false);
+            SetField(story.AddComponent<Story>(), "_length", 4f);
+            story.SetActive(true);
+        });
+        Boot();
+
+        EngineLoop.Run(3.9f);
+        Assert.Equal("Story", ActiveScene);
+        EngineLoop.Run(0.2f);
+        Assert.Equal("Stage1-1", ActiveScene);
+        Assert.Equal(1, GamePrefs.CurrentStage);
+
+        Relaunch(true);
+        Assert.Equal("Stage1-1", ActiveScene);
+    }
+
+    [Fact]
     public void LoadingLabelCyclesOneToThreeDotsEveryHalfSecond()
     {
         LoadLoadingScene();
