@@ -140,6 +140,21 @@ public class ControlTests : GameTest
     }
 
     [Fact]
+    public void ABoxOfTheCollisionTestIsMarkedWhileAnotherStaysOverlappingIt()
+    {
+        BoxTest2 test = Box("Box", Vector3.zero, 2).GetComponent<BoxTest2>();
+        BoxCollider2D other = Box("Other", new Vector3(1, 0, 0), 1);
+        EngineLoop.Run(0.1f);
+        bool marked = Get<bool>(test, "_isStaying");
+
+        other.transform.position = new Vector3(5, 0, 0);
+        EngineLoop.Run(0.1f);
+
+        Assert.True(marked);
+        Assert.False(Get<bool>(test, "_isStaying"));
+    }
+
+    [Fact]
     public void TheGrabberDragsTheTriggerUnderTheMouseUntilTheButtonIsReleased()
     {
         new GameObject("Camera").AddComponent<Camera>();

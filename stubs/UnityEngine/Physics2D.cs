@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics2D (Unity engine): queries over the live colliders, and trigger enter/exit each fixed step (no bodies or forces).
+// Stand-in for UnityEngine.Physics2D (Unity engine): queries over the live colliders, and trigger enter/stay/exit each fixed step (no bodies or forces).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -62,8 +62,9 @@ namespace UnityEngine
         }
 
         /// <summary>One fixed step of triggers: OnTriggerExit2D for pairs that stopped touching (a collider
-        /// disabled, destroyed or inactive counts), then OnTriggerEnter2D for new ones. A pair needs a
-        /// trigger on one side; the parts of one hierarchy do not touch each other.</summary>
+        /// disabled, destroyed or inactive counts), then OnTriggerEnter2D for new ones, then OnTriggerStay2D
+        /// for those touching since an earlier step. A pair needs a trigger on one side; the parts of one
+        /// hierarchy do not touch each other.</summary>
         internal static void Step()
         {
             List<Collider2D> live = EngineLoop.Colliders.FindAll(c => c.Live);
@@ -93,6 +94,11 @@ namespace UnityEngine
             {
                 if (!old.ContainsKey(pair.Key))
                     Send("OnTriggerEnter2D", pair.Value);
+            }
+            foreach (KeyValuePair<long, Collider2D[]> pair in pairs)
+            {
+                if (old.ContainsKey(pair.Key))
+                    Send("OnTriggerStay2D", pair.Value);
             }
         }
 
