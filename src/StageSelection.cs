@@ -32,8 +32,12 @@ public class StageSelection : SimpleSingleton<StageSelection>
     [SerializeField] private Button _btnSettings;
     [SerializeField] private GameObject _settingsPopup;
     [SerializeField] private GameObject _unlockZoneNotify;
+    [SerializeField] private Transform _coinBarRoot;
+    [SerializeField] private Transform _gemBarRoot;
 
     private IgnoreRaycast _ignoreRaycast;
+    private CurrencyBar _coinBar;
+    private CurrencyBar _gemBar;
     private int _playerLevel;
 
     public int PageIndex { get { return _horizontalScrollSnap.PageIndex; } }
@@ -46,6 +50,7 @@ public class StageSelection : SimpleSingleton<StageSelection>
         GameManager.MainCanvas = _canvas;
         _ignoreRaycast = _canvas.GetComponent<IgnoreRaycast>();
         _playerLevel = GamePrefs.PlayerLevel;
+        InitCurrencyBars();
     }
 
     private void Start()
@@ -88,6 +93,26 @@ public class StageSelection : SimpleSingleton<StageSelection>
     private void OnDestroy()
     {
         GameManager.MainCanvas = null;
+        Messenger.RemoveListener<int, Vector3>(EventID.AddCoinPos, _coinBar.AddSpread);
+        Messenger.RemoveListener<int>(EventID.AddCoinDirect, _coinBar.AddDirect);
+        Messenger.RemoveListener<int, Vector3>(EventID.AddGemPos, _gemBar.AddSpread);
+        Messenger.RemoveListener<int>(EventID.AddGemDirect, _gemBar.AddDirect);
+    }
+
+    /// <summary>
+    /// The coin and gem balances, made as the stage's HUD makes them: what is added from a
+    /// position flies to its bar, the rest counts there at once.
+    /// </summary>
+    private void InitCurrencyBars()
+    {
+        _coinBar = PrefabFactory.Instance.CoinBar.CreateLocal(_coinBarRoot).GetComponent<CurrencyBar>();
+        _coinBar.Construct(GamePrefs.Coin);
+        _gemBar = PrefabFactory.Instance.GemBar.CreateLocal(_gemBarRoot).GetComponent<CurrencyBar>();
+        _gemBar.Construct(GamePrefs.Gem);
+        Messenger.AddListener<int, Vector3>(EventID.AddCoinPos, _coinBar.AddSpread);
+        Messenger.AddListener<int>(EventID.AddCoinDirect, _coinBar.AddDirect);
+        Messenger.AddListener<int, Vector3>(EventID.AddGemPos, _gemBar.AddSpread);
+        Messenger.AddListener<int>(EventID.AddGemDirect, _gemBar.AddDirect);
     }
 
     /// <summary>
@@ -153,7 +178,8 @@ public class StageSelection : SimpleSingleton<StageSelection>
     }
 
     /// <summary>
-    /// Adds the stage buttons of newly unlocked zones and refreshes the others.
+    /// Adds the stage buttons of newly unlocked zones and refreshes the others, and the lock and
+    /// price of every zone page.
     /// </summary>
     public void UpdateZones()
     {
@@ -161,6 +187,11 @@ public class StageSelection : SimpleSingleton<StageSelection>
         for (int zone = 1; zone <= StageDataManager.NumZoneUnlocked(); zone++)
         {
             _zoneButtons.ReInitZoneButtons(zone);
+        }
+
+        for (int zone = 1; zone <= Configs.ZoneCount; zone++)
+        {
+            _horizontalScrollSnap.ScrollRoot.GetChild(zone).GetComponent<StageSelectionZone>().UpdateLock();
         }
     }
 

@@ -211,6 +211,30 @@ public class StageSelectionZone : MonoBehaviour
     }
 
     /// <summary>
+    /// After a zone is bought: a locked zone that it opened loses its lock and price, and a zone
+    /// still locked shows its price for the stages now open.
+    /// </summary>
+    public void UpdateLock()
+    {
+        if (_unlockObject == null)
+        {
+            return;
+        }
+
+        Destroy(_unlockObject);
+        if (StageDataManager.IsZoneUnlocked(_zoneIndex))
+        {
+            Destroy(_lockObject);
+            SetZoneColor(Color.white);
+        }
+        else
+        {
+            Lock();
+            CreateUnlockObj();
+        }
+    }
+
+    /// <summary>
     /// Starts from the locked colour so the flash ends on the white change.
     /// </summary>
     public void Unlock(Callback onComplete)

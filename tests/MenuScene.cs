@@ -106,6 +106,18 @@ public abstract class MenuScene : MetaScene
     }
 
     /// <summary>
+    /// A coin or gem bar: its count, its icon and the inactive icon it sends flying.
+    /// </summary>
+    private static GameObject CurrencyBarPrefab(string name)
+    {
+        GameObject prefab = UIPrefab(name);
+        GameObject flyIcon = Child(prefab, "FlyIcon");
+        flyIcon.SetActive(false);
+        Make<CurrencyBar>(prefab, "_text", Add<Text>(prefab, "Text"), "_icon", Child(prefab, "Icon").transform, "_flyIcon", flyIcon);
+        return prefab;
+    }
+
+    /// <summary>
     /// A zone page: its background and one parallax layer.
     /// </summary>
     private static GameObject ZonePage(string name)
@@ -208,7 +220,7 @@ public abstract class MenuScene : MetaScene
             "_shopGroupGrid", UIPrefab("Grid"), "_shopGroupOffer", UIPrefab("OfferGroup"), "_shopOfferNormal", offerNormal,
             "_shopOfferBooster", booster, "_shopOfferZone", offerZone, "_shopOfferPlusObj", UIPrefab("Plus"),
             "_shopLevelKnob", Prefab<Image>("Knob"), "_previewButton", previewButton,
-            "_previewLevelDot", Prefab<Image>("Dot"));
+            "_previewLevelDot", Prefab<Image>("Dot"), "_coinBar", CurrencyBarPrefab("CoinBar"), "_gemBar", CurrencyBarPrefab("GemBar"));
 
         GameObject misc = Prefab<Button>("ShopMiscButton");
         Make<ShopMiscButton>(misc, "_icon", Add<Image>(misc, "Icon"));
@@ -316,7 +328,8 @@ public abstract class MenuScene : MetaScene
         SetFields(selection, "_canvas", canvas.GetComponent<Canvas>(), "_horizontalScrollSnap", scroll, "_zonePages", pages,
             "_comingSoonPage", ZonePage("ComingSoon"), "_zoneButtons", zoneButtons, "_zoneColor", zoneColor, "_highway", highway,
             "_missionRoot", Add<RectTransform>(canvas, "MissionRoot"), "_missionChest", chest, "_keyPrefab", UIPrefab("Key"),
-            "_shopButton", shopButton, "_btnSettings", Add<Button>(canvas, "Settings"), "_settingsPopup", settings, "_unlockZoneNotify", notify);
+            "_shopButton", shopButton, "_btnSettings", Add<Button>(canvas, "Settings"), "_settingsPopup", settings, "_unlockZoneNotify", notify,
+            "_coinBarRoot", Add<RectTransform>(canvas, "CoinBarRoot"), "_gemBarRoot", Add<RectTransform>(canvas, "GemBarRoot"));
         root.SetActive(true);
     }
 

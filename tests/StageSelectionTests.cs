@@ -386,4 +386,45 @@ public class StageSelectionTests : MenuScene
 
         Assert.Equal(0f, image.material.GetFloat(Shader.PropertyToID("_FlashAmount")), 2);
     }
+
+    [Fact]
+    public void BuyingAZoneOpensThePagesOfTheZonesItOpensAndRepricesTheLockedOnes()
+    {
+        Boot();
+        StageDataManager.UnlockToStage(1, 3);
+        GamePrefs.Coin = 10000;
+        GamePrefs.Gem = 1000;
+        OpenMap();
+
+        Click(ZoneUnlockButton(2));
+        EngineLoop.Run(2f);
+        Assert.Equal("8,800", ZoneUnlockButton(3).Text.text);
+        Assert.Equal("775", ZoneUnlockButton(4).Text.text);
+        Click(ZoneUnlockButton(4));
+        EngineLoop.Run(2f);
+
+        Assert.Equal(225, GamePrefs.Gem);
+        Assert.Null(ZoneUnlockButton(3));
+        Assert.Null(Page(3).Find("LockZone(Clone)"));
+        Assert.Equal(Color.white, Page(3).Find("Layer/Hill").GetComponent<Image>().color);
+    }
+
+    [Fact]
+    public void ACoinPackBoughtInTheShopFliesToTheMenusCoinBarAndItsPriceLeavesTheGemBar()
+    {
+        Boot();
+        GamePrefs.Gem = 30;
+        OpenMap();
+        Click(Find<Button>("MiscTab"));
+        Transform coinPacks = ShopManager.ShopMisc.transform.Find("ScrollView/Viewport/MiscContent").GetChild(2 * (int)ShopMisc.Group.Coin + 1);
+        Text coinBar = Find<Transform>("CoinBarRoot").GetComponentInChildren<Text>();
+        Assert.Equal("0", coinBar.text);
+
+        Buy(coinPacks.GetChild(0));
+        EngineLoop.Run(2f);
+
+        Assert.NotEqual(0, GamePrefs.Coin);
+        Assert.Equal(GamePrefs.Coin.ToString(), coinBar.text);
+        Assert.Equal(GamePrefs.Gem.ToString(), Find<Transform>("GemBarRoot").GetComponentInChildren<Text>().text);
+    }
 }
