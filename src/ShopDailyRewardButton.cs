@@ -119,13 +119,13 @@ public class ShopDailyRewardButton : ShopBaseButton {
     private void CollectReward(DailyReward dailyReward) {
         switch(dailyReward.Type) {
             case DailyReward.RewardType.BoosterDamage:
-                GamePrefs.AddTotalBooster(Booster.Damage, dailyReward.Value);
+                Manager.AddBoosterPos(dailyReward.Value, Booster.Damage, _icon.transform.position);
                 break;
             case DailyReward.RewardType.BoosterShield:
-                GamePrefs.AddTotalBooster(Booster.Shield, dailyReward.Value);
+                Manager.AddBoosterPos(dailyReward.Value, Booster.Shield, _icon.transform.position);
                 break;
             case DailyReward.RewardType.BoosterMana:
-                GamePrefs.AddTotalBooster(Booster.Mana, dailyReward.Value);
+                Manager.AddBoosterPos(dailyReward.Value, Booster.Mana, _icon.transform.position);
                 break;
             case DailyReward.RewardType.Coin:
                 Manager.AddCoinPos(dailyReward.Value, _icon.transform.position);

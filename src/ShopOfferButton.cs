@@ -230,13 +230,15 @@ public class ShopOfferButton : ShopBaseButton
     {
         if (success)
         {
-            // State is saved before granting so the offer is marked bought before the rewards and
-            // refresh.
+            // State is saved before granting so the offer is marked bought before the refresh and
+            // rewards. The refresh comes first: a costume reward leaves for the costume tab, which
+            // hides this one.
             GamePrefs.OfferState = 1; //purchased
-            ApplyOfferCombo(_config.OfferCombos[GamePrefs.OfferIndex]);
+            ShopOfferCombo offerCombo = _config.OfferCombos[GamePrefs.OfferIndex];
 
             //Update!
             UpdateOffer();
+            ApplyOfferCombo(offerCombo);
         }
     }
 
@@ -278,9 +280,9 @@ public class ShopOfferButton : ShopBaseButton
                 break;
 
             case ShopOfferType.CostumeCombo:
-                Debug.Log("TODO: Focus to costume and play buy effect");
                 GamePrefs.PurchaseHat(offer.Value);
                 GamePrefs.PurchaseShirt(offer.Value);
+                ShopManager.Instance.FocusAndBuyCostume((CostumeType)offer.Value);
                 break;
 
             case ShopOfferType.Zone:

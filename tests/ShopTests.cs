@@ -444,4 +444,39 @@ public class ShopTests : MenuScene
         Assert.False(Find<Transform>("MiscTab").Find("Badge").gameObject.activeSelf);
         Assert.True(button.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"));
     }
+
+    [Fact]
+    public void AWonCostumeComboOfferIsShownBoughtAndWornInTheCostumeTab()
+    {
+        Boot();
+        GamePrefs.Gem = 100;
+        GamePrefs.OfferIndex = 2;
+        GamePrefs.OfferTime = DateTime.Now;
+        GamePrefs.OfferState = -1;
+        OpenShop("MiscTab");
+
+        Click(MiscGroup(ShopMisc.Group.SpecialOffer).GetChild(0));
+        EngineLoop.Run(0.5f);
+        Click(Object.FindObjectOfType<ConfirmPurchaseOfferPopup>().transform.Find("Buy"));
+        EngineLoop.Run(1f);
+
+        Assert.Equal(20, GamePrefs.Gem);
+        Assert.True(Content("CostumeContent").gameObject.activeSelf);
+        Assert.Equal("Equipped", ActionText(CostumeButton(ShopCostume.Type.Combo, (int)CostumeType.SomiBlue)));
+        Assert.Null(CostumeButton(ShopCostume.Type.Combo, (int)CostumeType.SomiBlue).GetComponentInChildren<ShopBuyButton>());
+    }
+
+    [Fact]
+    public void ABoosterCollectedAsTheDailyRewardCountsInTheBoosterRow()
+    {
+        Boot();
+        GamePrefs.CurrentDailyRewardIndex = 2;
+        GamePrefs.DailyRewardTime = DateTime.Now.AddHours(-23);
+        OpenShop("MiscTab");
+
+        Click(MiscGroup(ShopMisc.Group.Booster).GetChild(0).Find("Collect"));
+
+        Assert.Equal(1, GamePrefs.GetTotalBooster(Booster.Damage));
+        Assert.Equal("1", Find<Transform>("Boosters").GetChild((int)Booster.Damage).Find("Count").GetComponent<Text>().text);
+    }
 }
