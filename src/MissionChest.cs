@@ -96,10 +96,26 @@ public class MissionChest : MonoBehaviour
     }
 
     /// <summary>
-    /// A new id tells the cloud merge that this is a newer chest.
+    /// The opened chest pays the coins and gems it holds and is counted; a new id tells the cloud
+    /// merge that this is a newer chest.
     /// </summary>
     private void NextChest()
     {
+        ChestItem[] items = SingletonScriptableObject<MissionConfig>.Instance.ChestItems;
+        for (int i = 0; i < items.Length; i++)
+        {
+            int value = SingletonScriptableObject<ItemConfig>.Instance.GetItemData(items[i].Type, items[i].Level).Value * items[i].Count;
+            if (items[i].Type == ItemType.Coin)
+            {
+                Manager.AddCoinPos(value, transform.position);
+            }
+            else if (items[i].Type == ItemType.Gem)
+            {
+                Manager.AddGemPos(value, transform.position);
+            }
+        }
+
+        GamePrefs.MissionChestCount++;
         GamePrefs.MissionChestId++;
         GamePrefs.MissionChestKey = 0;
         GamePrefs.MissionChestUnlockTime = null;

@@ -29,6 +29,13 @@ public class MissionConfig : SingletonScriptableObject<MissionConfig> {
     get { return _chestKey; }
   }
 
+  /// <summary>
+  /// What a mission chest holds, paid when it opens.
+  /// </summary>
+  public ChestItem[] ChestItems {
+    get { return _chestItems; }
+  }
+
   [SerializeField] private MissionData[] _startMissions;
   [SerializeField] private MissionData[] _missions;
   [Header("Reward")]
@@ -40,4 +47,5 @@ public class MissionConfig : SingletonScriptableObject<MissionConfig> {
   [SerializeField] private float _chestUnlockTime = 86400f;
   [InspectorName("Key")]
   [SerializeField] private int _chestKey = 5;
+  [SerializeField] private ChestItem[] _chestItems;
 }

@@ -232,4 +232,19 @@ public class MissionPanelTests : MenuScene
         Assert.False(toast.Showing);
         Assert.False(toast.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void AFullChestPastItsUnlockTimePaysWhatItHoldsAndCountsAsOpened()
+    {
+        Boot();
+        GamePrefs.MissionChestKey = SingletonScriptableObject<MissionConfig>.Instance.ChestKey;
+        GamePrefs.MissionChestUnlockTime = DateTime.Now.AddSeconds(-1);
+
+        OpenMap();
+
+        Assert.Equal(500, GamePrefs.Coin);
+        Assert.Equal(10, GamePrefs.Gem);
+        Assert.Equal(2, GamePrefs.MissionChestCount);
+        Assert.Equal(0, GamePrefs.MissionChestKey);
+    }
 }
