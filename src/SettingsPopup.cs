@@ -18,10 +18,27 @@ public class SettingsPopup : PopupBehaviour
         _btnLikeUs.onClick.AddListener(LikeUs);
         _btnRateUs.onClick.AddListener(RateUs);
         _btnClose.onClick.AddListener(Close);
-        _btnMusic.onClick.AddListener(() => { GamePrefs.MusicEnabled = !GamePrefs.MusicEnabled; if (!GamePrefs.MusicEnabled) SoundManager.StopMusic(); });
-        _btnSound.onClick.AddListener(() => { GamePrefs.SoundEnabled = !GamePrefs.SoundEnabled; });
+        _btnMusic.onClick.AddListener(SwitchMusic);
+        _btnSound.onClick.AddListener(SwitchSound);
 
         _txtVersion.text = $"Version {Application.version}";
+    }
+
+    /// <summary>
+    /// Turned on again, the game's music plays at once rather than from the next stage.
+    /// </summary>
+    void SwitchMusic() {
+        GamePrefs.MusicEnabled = !GamePrefs.MusicEnabled;
+        if (GamePrefs.MusicEnabled) {
+            SoundManager.PlayMusic(MusicID.BGM);
+        }
+        else {
+            SoundManager.StopMusic();
+        }
+    }
+
+    void SwitchSound() {
+        GamePrefs.SoundEnabled = !GamePrefs.SoundEnabled;
     }
 
     /// <summary>

@@ -181,4 +181,20 @@ public class PopupTests : MenuScene
 
         Assert.True(popup == null);
     }
+
+    [Fact]
+    public void MusicSwitchedOffThenOnPlaysAgainAtOnce()
+    {
+        Boot();
+        OpenMap();
+        SoundManager.PlayMusic(MusicID.BGM);
+        SettingsPopup settings = OpenSettings();
+
+        Click(settings.transform.Find("Music"));
+        Assert.Null(Singleton<SoundManager>.Instance.Music);
+        Click(settings.transform.Find("Music"));
+
+        Assert.True(GamePrefs.MusicEnabled);
+        Assert.Equal(MusicID.BGM, Singleton<SoundManager>.Instance.Music);
+    }
 }
