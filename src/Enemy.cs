@@ -50,6 +50,11 @@ public abstract class Enemy : Entity
     public bool CanBeGrabbed { get { return !Died && !_isGrabbed && !_isThrown && IsGround; } }
 
     /// <summary>
+    /// Held or flying after a throw: the hero, not the enemy, moves it.
+    /// </summary>
+    protected bool IsHeld { get { return _isGrabbed || _isThrown; } }
+
+    /// <summary>
     /// A flying enemy is a bullet, not a target.
     /// </summary>
     public override bool Damageable { get { return !Died && !_isThrown; } }
@@ -168,6 +173,7 @@ public abstract class Enemy : Entity
         _isGrabbed = true;
         StopMove();
         Direction = direction;
+        AnimationTrigger = TriggerHelper.Grabbed;
     }
 
     /// <summary>
@@ -193,6 +199,7 @@ public abstract class Enemy : Entity
 
         DetachPlatform();
         _moveHelper.JumpUp(data.Parabola, direction);
+        AnimationTrigger = TriggerHelper.Fall;
     }
 
     protected virtual void OnTriggerEnterPlayer(Collider2D col)

@@ -120,7 +120,9 @@ public class Worm : Animal
         {
             _isSpawnBullet = true;
             BulletManager.CreateBombBullet(_config.BombBullet, transform.position, this);
-            // The short delay keeps the worm alive while the bullet is created.
+            // The exploded worm dies, so its wave and the off-screen pointer let it go; the short
+            // delay keeps it while the bullet is created.
+            OnDie();
             Destroy(gameObject, 0.1f);
         }
     }

@@ -1,18 +1,19 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class CombatTests : GameTest
 {
-    private static StandingEnemy Enemy(float x = float.NaN)
+    private static Soldier Enemy(float x = float.NaN)
     {
-        StandingEnemy[] enemies = UnityEngine.Object.FindObjectsOfType<StandingEnemy>();
-        return float.IsNaN(x) ? enemies[0] : Array.Find(enemies, e => Mathf.Abs(e.transform.position.x - x) < 1);
+        Soldier[] enemies = UnityEngine.Object.FindObjectsOfType<Soldier>();
+        return float.IsNaN(x) ? enemies[0] : enemies.OrderBy(e => Mathf.Abs(e.transform.position.x - x)).First();
     }
 
     private static Player PlayWithEnemies(params float[] xs)
     {
-        return StageScene.Play(areas => StageScene.AddWave(areas[0], Array.ConvertAll(xs, x => StageScene.Enemy(x, 500).gameObject)));
+        return StageScene.Play(areas => StageScene.AddWave(areas[0], Array.ConvertAll(xs, x => StageScene.Enemy(x).gameObject)));
     }
 
     private static void Frames(int count, Action<int> each)
@@ -34,8 +35,8 @@ public class CombatTests : GameTest
         StageScene.Tap(ControlButtonType.Attack);
         EngineLoop.Run(0.5f);
 
-        Assert.Equal(500 - player.GetGroundAttackDamage(1), Enemy(1.5f).Hp);
-        Assert.Equal(500, Enemy(4).Hp);
+        Assert.Equal(player.GetGroundAttackDamage(1), Enemy(1.5f).LostHp);
+        Assert.Equal(0, Enemy(4).LostHp);
         Assert.Equal("PlayerStand", StageScene.State(player));
     }
 
@@ -53,7 +54,7 @@ public class CombatTests : GameTest
             expected += player.GetGroundAttackDamage(hit);
 
         int presses = 1;
-        int hp = 500;
+        int hp = Enemy().TotalHp;
         StageScene.Tap(ControlButtonType.Attack);
         Frames(180, i =>
         {
@@ -65,7 +66,7 @@ public class CombatTests : GameTest
             hp = Enemy().Hp;
         });
 
-        Assert.Equal(500 - expected, Enemy().Hp);
+        Assert.Equal(expected, Enemy().LostHp);
     }
 
     [Theory]
@@ -82,7 +83,7 @@ public class CombatTests : GameTest
         StageScene.Tap(ControlButtonType.Attack);
         EngineLoop.Run(1);
 
-        Assert.Equal(500 - player.GetGroundAttackDamage(1) - player.GetGroundAttackDamage(secondHit), Enemy().Hp);
+        Assert.Equal(player.GetGroundAttackDamage(1) + player.GetGroundAttackDamage(secondHit), Enemy().LostHp);
     }
 
     [Fact]
@@ -108,7 +109,7 @@ public class CombatTests : GameTest
             }
         });
 
-        Assert.Equal(500 - player.GetAirAttackDamage(1), Enemy().Hp);
+        Assert.Equal(player.GetAirAttackDamage(1), Enemy().LostHp);
         Assert.Equal(" PlayerAirAttack PlayerAirBackward PlayerJumpDown PlayerStand", states);
         Assert.True(player.transform.position.x < hitX);
         Assert.True(player.IsGround);
@@ -121,7 +122,7 @@ public class CombatTests : GameTest
         GamePrefs.ShootingAttackLevel = 1;
         Player player = StageScene.Play(areas =>
         {
-            StageScene.AddWave(areas[0], StageScene.Enemy(6, 500).gameObject);
+            StageScene.AddWave(areas[0], StageScene.Enemy(6).gameObject);
             GameObject spawner = StageScene.Body("AmmoSpawner", "Default", Vector2.one, new Vector3(1, 0.3f, 0), typeof(SpriteRenderer), typeof(ItemSpawner));
             SetField(spawner.GetComponent<ItemSpawner>(), "_itemType", ItemType.Ammo);
             spawner.SetActive(true);
@@ -140,7 +141,7 @@ public class CombatTests : GameTest
         EngineLoop.Run(0.6f);
 
         Assert.Equal(max - 2, player.Ammo);
-        Assert.Equal(500 - 2 * player.NormalGunDamage, Enemy().Hp);
+        Assert.Equal(2 * player.NormalGunDamage, Enemy().LostHp);
 
         for (int shot = 3; shot <= max; shot++)
         {
@@ -172,7 +173,7 @@ public class CombatTests : GameTest
 
         Assert.Equal(1, Time.timeScale);
         Assert.Equal("PlayerStand", StageScene.State(player));
-        Assert.True(Enemy(-3).Hp < 500 && Enemy(3).Hp < 500);
+        Assert.True(Enemy(-3).LostHp > 0 && Enemy(3).LostHp > 0);
 
         player.Mana = cost - 1;
         StageScene.Tap(ControlButtonType.Skill);
@@ -189,7 +190,7 @@ public class CombatTests : GameTest
         Boot();
         GamePrefs.HoldThrowLevel = holdThrowLevel;
         Player player = PlayWithEnemies(2.5f);
-        StandingEnemy enemy = Enemy();
+        Soldier enemy = Enemy();
 
         StageScene.Press(ControlButtonType.Right);
         EngineLoop.Run(1.5f);
@@ -206,7 +207,7 @@ public class CombatTests : GameTest
 
         int damage, force, bulletDamage, bulletForce;
         SingletonScriptableObject<PlayerBulletConfig>.Instance.GetHoldThrowDamage(out damage, out force, out bulletDamage, out bulletForce);
-        Assert.Equal(500 - damage, enemy.Hp);
+        Assert.Equal(damage, enemy.LostHp);
         Assert.True(enemy.transform.position.x < player.transform.position.x);
         Assert.True(enemy.IsGround);
         Assert.Equal("PlayerStand", StageScene.State(player));

@@ -156,7 +156,7 @@ public class HeroTests : GameTest
 
         Assert.InRange(player.Collider.bounds.max.x, 2.9f, 3);
 
-        StandingEnemy enemy = UnityEngine.Object.FindObjectOfType<StandingEnemy>();
+        Soldier enemy = UnityEngine.Object.FindObjectOfType<Soldier>();
         enemy.OnDamaged(player, enemy.Hp, 0, HDirection.Left);
         EngineLoop.Run(0.5f);
 
@@ -184,7 +184,7 @@ public class HeroTests : GameTest
     {
         Boot();
         Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
-        StandingEnemy enemy = UnityEngine.Object.FindObjectOfType<StandingEnemy>();
+        Soldier enemy = UnityEngine.Object.FindObjectOfType<Soldier>();
 
         player.OnDamaged(enemy, 10, 1, HDirection.Left);
 
@@ -203,7 +203,7 @@ public class HeroTests : GameTest
     {
         Boot();
         Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
-        StandingEnemy enemy = UnityEngine.Object.FindObjectOfType<StandingEnemy>();
+        Soldier enemy = UnityEngine.Object.FindObjectOfType<Soldier>();
 
         player.OnDamaged(enemy, 10, PCInfo.Weight + 1, HDirection.Left);
         EngineLoop.Run(1);
@@ -267,7 +267,7 @@ public class HeroTests : GameTest
         GameManager.EnableBoosterShield = true;
         Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5).gameObject));
 
-        player.OnDamaged(UnityEngine.Object.FindObjectOfType<StandingEnemy>(), damage, 0, HDirection.Left);
+        player.OnDamaged(UnityEngine.Object.FindObjectOfType<Soldier>(), damage, 0, HDirection.Left);
 
         Assert.Equal(shieldLeft, player.ShieldCount);
         Assert.Equal(hpLeft, player.Hp);

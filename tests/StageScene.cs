@@ -97,26 +97,87 @@ public static class StageScene
     {
         var go = new GameObject(name);
         go.SetActive(false);
-        go.layer = LayerMask.NameToLayer(layer);
         go.transform.position = position;
+        Shape(go, layer, size, components);
+        return go;
+    }
+
+    private static void Shape(GameObject go, string layer, Vector2 size, params Type[] components)
+    {
+        go.layer = LayerMask.NameToLayer(layer);
         var collider = go.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
         collider.size = size;
         collider.offset = new Vector2(0, size.y * 0.5f);
         foreach (Type type in components)
             Fill(Add(go, type), go.transform, 2);
-        return go;
     }
 
     /// <summary>
-    /// An inactive StandingEnemy (1 x 1.5) standing at x on the ground; put it in a wave.
+    /// An inactive soldier (1 x 1.5) of the kind standing at x on the ground with its back to the
+    /// hero's start (x 0) unless facing him; put it in a wave.
     /// </summary>
-    public static StandingEnemy Enemy(float x, int hp = 100)
+    public static Soldier Enemy(float x, EnemyType kind = EnemyType.Wolf, bool facingHero = false)
     {
         GameObject go = Body("Enemy", "Enemy", new Vector2(1, 1.5f), new Vector3(x, 0, 0), typeof(SpriteRenderer), typeof(Animator));
-        var enemy = go.AddComponent<StandingEnemy>();
-        GameTest.SetField(enemy, "_hp", hp);
-        return enemy;
+        go.transform.localScale = new Vector3(x < 0 == facingHero ? 1 : -1, 1, 1);
+        return Soldier(go, kind);
+    }
+
+    /// <summary>
+    /// The soldier of a prefab: the kind at level 1 and normal difficulty, its bullet a hitbox in
+    /// front of it (10 damage, force 1).
+    /// </summary>
+    private static Soldier Soldier(GameObject go, EnemyType kind)
+    {
+        var soldier = go.AddComponent<Soldier>();
+        GameTest.SetField(soldier, "_enemyType", kind);
+        GameTest.SetField(soldier, "_level", 1);
+        GameTest.SetField(soldier, "_difficultType", DifficultType.Normal);
+        GameTest.SetField(soldier, "_bullet", EnemyBullet("SoldierBullet", typeof(EnemyStaticBullet), new Vector2(1.2f, 1.5f), new Vector2(0.9f, 0.75f)));
+        return soldier;
+    }
+
+    /// <summary>
+    /// An inactive Gorilla (2 x 2.5) standing at x facing left, with what its prefab holds: Monkey
+    /// soldiers as minions, the bomb it throws, the rock it sends rolling (both 10 damage) and an
+    /// effect for each BossEffectType.
+    /// </summary>
+    public static Gorilla Gorilla(float x)
+    {
+        GameObject go = Body("Gorilla", "Enemy", new Vector2(2, 2.5f), new Vector3(x, 0, 0), typeof(SpriteRenderer), typeof(Animator));
+        go.transform.localScale = new Vector3(-1, 1, 1);
+        var gorilla = go.AddComponent<Gorilla>();
+        GameObject minion = Prefab("Minion");
+        Shape(minion, "Enemy", new Vector2(1, 1.5f), typeof(SpriteRenderer), typeof(Animator));
+        GameTest.SetField(gorilla, "_minionPrefab", Soldier(minion, EnemyType.Monkey).gameObject);
+        GameObject bomb = EnemyBullet("Bomb", typeof(BombBullet), new Vector2(0.4f, 0.4f), Vector2.zero);
+        GameTest.SetField(bomb.GetComponent<BombBullet>(), "_throwConstantForce", new Vector3(2, 4));
+        GameTest.SetField(gorilla, "_bombBullet", bomb);
+        GameTest.SetField(gorilla, "_rockBullet", EnemyBullet("Rock", typeof(EnemyDynamicBullet), new Vector2(0.8f, 0.8f), new Vector2(0, 0.4f)));
+        GameObject[] effects = GameTest.Get<GameObject[]>(gorilla, "_effects");
+        for (int i = 0; i < effects.Length; i++)
+            effects[i] = Prefab(((BossEffectType)i).ToString());
+        return gorilla;
+    }
+
+    /// <summary>
+    /// An enemy bullet prefab: the component and a trigger box of the size at the offset, on the
+    /// EnemyBullet layer, hurting for 10 with force 1 where the bullet has those fields.
+    /// </summary>
+    public static GameObject EnemyBullet(string name, Type bullet, Vector2 size, Vector2 offset)
+    {
+        GameObject prefab = Prefab(name);
+        prefab.layer = LayerMask.NameToLayer("EnemyBullet");
+        var collider = prefab.AddComponent<BoxCollider2D>();
+        collider.isTrigger = true;
+        collider.size = size;
+        collider.offset = offset;
+        Component component = Add(prefab, bullet);
+        Fill(component, prefab.transform, 2);
+        GameTest.SetField(component, "_damage", 10);
+        GameTest.SetField(component, "_force", 1);
+        return prefab;
     }
 
     /// <summary>

@@ -7,9 +7,9 @@ using Xunit;
 
 public class StageTests : GameTest
 {
-    private static StandingEnemy Enemy()
+    private static Soldier Enemy()
     {
-        return UnityEngine.Object.FindObjectOfType<StandingEnemy>();
+        return UnityEngine.Object.FindObjectOfType<Soldier>();
     }
 
     private static void Kill(Entity entity)
@@ -164,7 +164,7 @@ public class StageTests : GameTest
     public void AWatchedAdRevivesTheHeroWithFullHpOnHisLastGround(ShowResult? ad, bool staysDead)
     {
         Boot();
-        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(3, 100).gameObject));
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(3).gameObject));
         player.OnDamaged(Enemy(), player.Hp, 1, HDirection.Left);
         EngineLoop.Run(3);
         if (ad.HasValue)
@@ -183,7 +183,7 @@ public class StageTests : GameTest
         Assert.Equal(player.TotalHp, player.Hp);
         Assert.Equal("PlayerStand", StageScene.State(player));
         Assert.True(player.IsGround);
-        Assert.True(Enemy().Hp < 100);
+        Assert.True(Enemy().LostHp > 0);
         Assert.True(HudChild("coverBG") == null);
         Assert.True(Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
 
@@ -225,7 +225,7 @@ public class StageTests : GameTest
         Assert.Equal(70, player.Hp);
         Assert.Equal(StarFlag.Star1, Star.CollectedStarFlag);
         Assert.False(MainGame.IsDeploying);
-        Assert.Single(UnityEngine.Object.FindObjectsOfType<StandingEnemy>());
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<Soldier>());
         Assert.True(UnityEngine.Object.FindObjectOfType<Star>() == null);
     }
 
@@ -285,17 +285,23 @@ public class StageTests : GameTest
     }
 
     [Fact]
-    public void TheBossBarDropsAtOnceOnAHitTheShadowBarFollowsAndItHidesWhenTheBossDies()
+    public void TheGorillaShowsItsHpOnTheBossBarWhichDropsAtOnceOnAHitTheShadowFollowingAndGoesWhenItDies()
     {
         Boot();
-        StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(5, 100).gameObject));
-        MainGameUI.Instance.InitBossHPBar(Enemy());
+        Gorilla gorilla = null;
+        StageScene.Play(areas => StageScene.AddWave(areas[0], (gorilla = StageScene.Gorilla(8)).gameObject));
         BossHPBar bar = MainGame.BossHpBar;
         Image fill = Get<Image>(bar, "_bar");
         Image shadow = Get<Image>(bar, "_virtualBar");
+        EnemyType died = EnemyType.None;
+        Messenger.AddListener<Enemy>(EventID.EnemyDied, enemy => died = enemy.EnemyType);
         EngineLoop.Run(0.5f);
 
-        Enemy().OnDamaged(MainGame.MainPlayer, 40, 0, HDirection.Right);
+        Assert.Same(gorilla, MainGame.Boss);
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.Equal(1, fill.fillAmount, 3);
+
+        gorilla.OnDamaged(MainGame.MainPlayer, gorilla.TotalHp * 2 / 5, 0, HDirection.Right);
         EngineLoop.Frame();
 
         Assert.Equal(0.6f, fill.fillAmount, 3);
@@ -304,9 +310,11 @@ public class StageTests : GameTest
         EngineLoop.Run(2);
         Assert.Equal(0.6f, shadow.fillAmount, 3);
 
-        Kill(Enemy());
+        Kill(gorilla);
         EngineLoop.Run(3);
         Assert.False(bar.gameObject.activeSelf);
+        Assert.Null(MainGame.Boss);
+        Assert.Equal(EnemyType.Gorilla, died);
     }
 
     [Fact]
@@ -436,7 +444,7 @@ public class StageTests : GameTest
     {
         Boot();
         GamePrefs.GroundAttackLevel = 1;
-        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(1.5f, 500).gameObject));
+        Player player = StageScene.Play(areas => StageScene.AddWave(areas[0], StageScene.Enemy(1.5f).gameObject));
 
         StageScene.Tap(ControlButtonType.Attack);
         EngineLoop.Run(0.15f);

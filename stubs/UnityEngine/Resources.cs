@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Resources (Unity engine): loads ScriptableObject assets from Resources/<path>.json beside the program; an asset's ScriptableObject fields load from the same folder by type name.
+// Stand-in for UnityEngine.Resources (Unity engine): loads ScriptableObject assets from Resources/<path>.json beside the program; an asset's ScriptableObject fields, and the elements of its ScriptableObject arrays, load from the same folder by type name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +33,10 @@ namespace UnityEngine
             {
                 if (typeof(ScriptableObject).IsAssignableFrom(f.FieldType) && f.GetValue(so) == null)
                     f.SetValue(so, Load(Path.Combine(Path.GetDirectoryName(path), f.FieldType.Name), f.FieldType));
+                else if (f.GetValue(so) is ScriptableObject[] elements)
+                    for (int i = 0; i < elements.Length; i++)
+                        if (elements[i] == null)
+                            elements[i] = (ScriptableObject)Load(Path.Combine(Path.GetDirectoryName(path), f.FieldType.GetElementType().Name), f.FieldType.GetElementType());
             }
             return so;
         }
