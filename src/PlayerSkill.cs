@@ -62,7 +62,7 @@ public class PlayerSkill : PlayerAgent
         MissionManager.OnPlayerAttack(SkillTarget.SpecialSkill);
 
         float x1, y1, x2, y2;
-        BulletHelper.GetAABB(prefab, position, out x1, out y1, out x2, out y2);
+        BulletHelper.GetAABB(prefab, position, HDirection.None, out x1, out y1, out x2, out y2);
         int count = BulletHelper.GetAllDamageableEnemies(x1, y1, x2, y2, Enemies);
         for (int i = 0; i < count; i++)
         {

@@ -155,7 +155,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void TheSkillSpendsItsManaSlowsTheGameHitsEnemiesAroundAndIsRefusedWhenManaIsShort()
+    public void TheSkillSpendsItsManaSlowsTheGameHitsAndSetsOnFireEnemiesOnBothSidesAndIsRefusedWhenManaIsShort()
     {
         Boot();
         GamePrefs.SpecialSkillLevel = 1;
@@ -169,7 +169,11 @@ public class CombatTests : GameTest
         Assert.Equal(mana - cost, player.Mana);
         Assert.Equal(player.Config.SkillGameSpeed, Time.timeScale);
 
-        EngineLoop.Run(3);
+        EngineLoop.Run(1.5f);
+        Enemy[] burning = UnityEngine.Object.FindObjectsOfType<FireBullet>().Select(f => Get<Enemy>(f, "_target")).ToArray();
+        Assert.Contains(Enemy(-3), burning);
+        Assert.Contains(Enemy(3), burning);
+        EngineLoop.Run(1.5f);
 
         Assert.Equal(1, Time.timeScale);
         Assert.Equal("PlayerStand", StageScene.State(player));
