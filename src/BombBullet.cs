@@ -185,8 +185,7 @@ public class BombBullet : BaseEnemyBullet
 
     /// <summary>
     /// Zero-distance circle cast works as an overlap test. Only the main player takes damage and is
-    /// pushed away from the bomb centre; more than one player collider in range applies the damage
-    /// again.
+    /// pushed away from the bomb centre, once however many of his colliders are in range.
     /// </summary>
     private void Denote()
     {
@@ -200,6 +199,7 @@ public class BombBullet : BaseEnemyBullet
             {
                 Player player = MainGame.MainPlayer;
                 player.OnDamaged(_owner, _damage, _force, player.transform.position.x < transform.position.x ? HDirection.Left : HDirection.Right);
+                break;
             }
         }
 

@@ -112,12 +112,12 @@ public class CubicBezierAction : BaseAction
             var y = ft2 * _start.y + ft1 * _control1.y + ftf * _control2.y + ft3 * _end.y;
             if (_isLocal)
             {
-                // Only x and y are interpolated, so z is written as 0 every step.
-                _transform.localPosition = new Vector3(x, y);
+                // Only x and y are interpolated; z is left as it is.
+                _transform.SetLocalPositionXY(x, y);
             }
             else
             {
-                _transform.position = new Vector3(x, y);
+                _transform.SetPositionXY(x, y);
             }
         }
  

@@ -201,7 +201,7 @@ public static class GizmosHelper {
         angleStep *= Mathf.Deg2Rad;
 
         Vector3 start = new Vector3(center.x + radius, center.y, center.z);
-        Vector3 end = Vector3.zero;
+        Vector3 end = center;
         float angle = 0;
         while(angle < DoublePI) {
             angle += angleStep;

@@ -14,6 +14,7 @@ public class GoGoUI : MonoBehaviour
   [SerializeField] private Image _imgArrow;
 
   private Tween _tween;
+  private Tween _fade;
 
   private void Awake()
   {
@@ -28,7 +29,7 @@ public class GoGoUI : MonoBehaviour
       var color = _imgArrow.color;
       // Only the arrow's colour is read, and that single colour is written to both images, so the
       // label takes the arrow's tint while fading.
-      DOTween.To(a =>
+      _fade = DOTween.To(a =>
       {
         color.a = a;
         _imgArrow.color = color;
@@ -59,7 +60,9 @@ public class GoGoUI : MonoBehaviour
     // again so its text does not read backwards.
     transform.SetScaleXY(direction.ToValue(), 1F);
     _imgGoGo.transform.SetScaleX(direction.ToValue());
-    // Alpha must be reset here because the previous run left both images faded to zero.
+    // Alpha must be reset here because the previous run left both images faded to zero, and a fade
+    // still running from it must stop.
+    _fade.Kill();
     _imgArrow.SetAlpha(1F);
     _imgGoGo.SetAlpha(1F);
 
@@ -71,6 +74,8 @@ public class GoGoUI : MonoBehaviour
 
   private void OnDestroy()
   {
+    _tween.Kill();
+    _fade.Kill();
     gameObject.KillTweens();
   }
 }

@@ -30,7 +30,8 @@ public class HToMover : BaseMover
     {
         _deltaX = _dirX * _speed * deltaTime;
 
-        // The step is clamped to the remaining gap, but only when it heads toward _end.
+        // The step is clamped to the remaining gap, but only when it heads toward _end; at _end it
+        // stops at once.
         var remain = _end - _owner.position.x;
         if (remain < 0f)
         {
@@ -44,9 +45,9 @@ public class HToMover : BaseMover
                 }
             }
         }
-        else if (remain > 0f)
+        else
         {
-            if (_deltaX >= remain)
+            if (_deltaX >= remain || remain == 0f)
             {
                 _deltaX = remain;
                 Finished = true;

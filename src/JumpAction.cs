@@ -36,6 +36,7 @@ public class JumpAction : BaseAction
     {
         _transform = target.transform;
         _start = _isLocal ? _transform.localPosition : _transform.position;
+        _time = 0;
     }
 
     public override void Reset()
@@ -85,7 +86,7 @@ public class JumpAction : BaseAction
             // landing.
             var fj = (f * _jumpCount) % 1.0f;
 
-            // z is dropped and written as 0, like the other curve actions.
+            // z is dropped and written as 0.
             var x = _start.x + _delta.x * f;
             // 4 * fj * (1 - fj) is a parabola that is 0 at take-off and landing and 1 at mid-hop,
             // e.g. fj = 0.5 gives 1, so the peak is _height above the line.

@@ -28,10 +28,9 @@ public class Linear2AccMover : BaseMover
         _speed = speed;
         _acc = acc;
 
-        // The cached cosine is made positive and its sign moved into _dirX.
+        // The sign of the cached cosine goes into _dirX; the update uses its size.
         if (_cos < 0)
         {
-            _cos = -_cos;
             _dirX = -1f;
         }
         else
@@ -50,7 +49,7 @@ public class Linear2AccMover : BaseMover
         // Once speed drops to zero or below, the last deltas are kept.
         if (_speed > 0)
         {
-            _deltaX = _dirX * _speed * _cos * deltaTime;
+            _deltaX = _dirX * _speed * Mathf.Abs(_cos) * deltaTime;
             _deltaY = _speed * _sin * deltaTime;
         }
     }

@@ -196,6 +196,7 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
 
     KeyManager.RemoveListener(this);
 
+    _bottomTween.Kill();
     OnDestroyCoinBar();
     OnDestroyGemBar();
 
@@ -327,6 +328,7 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
     // The end screen hid the control buttons.
     _controlButtonPlayer.SetActive(true);
     _controlButtons.SetShow(true);
+    HideGemBar();
     FixBarPos(false);
 
     // The cover background exists only if EndGameUI ran before this revive.
@@ -746,6 +748,7 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
 	{
 		Messenger.RemoveListener<int>(EventID.AddGemDirect, OnAddGemDirect);
 		Messenger.RemoveListener<int, Vector3>(EventID.AddGemPos, OnAddGemPos);
+		_gemBarTween.Kill();
 	}
 
 	#endregion Gem

@@ -190,9 +190,9 @@ public class MoveHelper
     public void DMoveDown(float angle, float speed, float acc, HDirection direction)
     {
         InitLinear2Acc();
-        // An angle of 90 to 180 gives 360 to 450 degrees, which points downward with a horizontal
-        // part.
-        _linear2Acc.Move(270f + angle, speed, acc);
+        // As in DMoveUp, 0 is straight up: an angle of 90 to 180 gives 0 down to -90 degrees, which
+        // points downward with a horizontal part.
+        _linear2Acc.Move(90f - angle, speed, acc);
         _linear2Acc.HDirection = direction;
         _mover = _linear2Acc;
     }

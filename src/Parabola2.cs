@@ -44,8 +44,9 @@ public class Parabola2
                 var y = (int)(_height * 100);
                 var z = (int)(_speedX * 100);
                 // Packs the values at 0.01 resolution, for example 1, 1, 1 gives 100 + 10000 +
-                // 1000000. Different shapes can give the same id.
-                _id = x + y * y + z * z * z;
+                // 1000000. Different shapes can give the same id. The sign bit is cleared, so a sum past
+                // the int range still gives an id that is kept.
+                _id = (x + y * y + z * z * z) & int.MaxValue;
             }
             return _id;
         }

@@ -954,6 +954,7 @@ public class Player : Entity
     protected override void OnDestroy()
     {
         Messenger.RemoveListener<bool>(EventID.PauseGame, SetPaused);
+        Messenger.RemoveListener<Enemy>(EventID.EnemyDied, OnEnemyDied);
 
         if (_gunController != null)
         {

@@ -47,7 +47,7 @@ public class PlayerAirAttack : PlayerAgent
     {
         _hit++;
         _player.AnimationTrigger = TriggerHelper.AirAttack;
-        _player.DMoveDown(_config.AirAttackAngle, _config.AirAttackSpeed, _config.AirAttackAcc, _player.Direction);
+        _player.DMoveDown(180 - _config.AirAttackAngle, _config.AirAttackSpeed, _config.AirAttackAcc, _player.Direction);
         _player.SetShowAirBullet(true);
         SoundManager.PlaySound(SoundID.PlayerAirAttack);
         // A second dive follows a hit, as only a hit keeps him in the air.

@@ -199,7 +199,9 @@ public class PlayerGrabber
     private void UpdatePrepareGrab()
     {
         //Kiểm tra xem nếu enemy thoát khỏi vùng thì tìm kiếm lại        
-        if (!_enemy.CanBeGrabbed)
+        float near = _isLeft ? _collider.Left() - _offset : _collider.Right() + _offset;
+        float far = _isLeft ? near - _distance : near + _distance;
+        if (!_enemy.CanBeGrabbed || !_enemy.IsOverlap(Mathf.Min(near, far), _pointA.y, Mathf.Max(near, far), _pointB.y))
         {
             OnSearch();
             return;

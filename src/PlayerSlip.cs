@@ -11,8 +11,8 @@ public class PlayerSlip : PlayerAgent
     public override void OnEnter()
     {
         _player.AnimationTrigger = TriggerHelper.Slip;
-        // DMoveDown measures its angle from straight down.
-        _player.DMoveDown(90 - _config.SlipAngle, _config.SlipSpeed, _config.SlipAcc, _player.Direction);
+        // DMoveDown measures its angle from straight up.
+        _player.DMoveDown(90 + _config.SlipAngle, _config.SlipSpeed, _config.SlipAcc, _player.Direction);
     }
 
     public override void OnUpdate()

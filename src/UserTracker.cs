@@ -22,7 +22,7 @@ public static class UserTracker
     /// Seconds since the app started, including time spent paused; CurrentPlayedTime subtracts the
     /// paused part.
     /// </summary>
-    private static float PassedTime { get => UnityEngine.Time.time; }
+    private static float PassedTime { get => UnityEngine.Time.realtimeSinceStartup; }
     private static System.DateTime _pauseTime;
     private static float _sessionDeltaTime;
     private static float _pausedTime;
@@ -101,7 +101,7 @@ public static class UserTracker
             _sessionDeltaTime = 0;
         }
 
-        // Time.time starts at zero for each run, so paused seconds from an earlier run must not
+        // The clock starts at zero for each run, so paused seconds from an earlier run must not
         // carry over.
         _pausedTime = 0;
     }
@@ -205,7 +205,7 @@ public static class UserTracker
             _usedMoney = 0;
             _sessionDeltaTime = 0;
             // Setting paused time to the elapsed time makes CurrentPlayedTime restart from zero
-            // without touching Time.time.
+            // without touching the clock.
             _pausedTime = PassedTime;
 
             // The install time is rewritten rather than deleted, because a missing key would be

@@ -19,8 +19,8 @@ public class VAccMover : BaseMover
     // ReSharper disable once InheritdocConsiderUsage
     protected override void OnUpdate(float deltaTime)
     {
-        // Acceleration is added each frame regardless of deltaTime.
-        _speed += _acc;
+        // Acceleration is per second, so the motion does not depend on the frame rate.
+        _speed += _acc * deltaTime;
         _deltaY = _dirY * _speed * deltaTime;
     }
 }

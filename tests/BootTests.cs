@@ -168,10 +168,11 @@ public class BootTests : BootScene
         EngineLoop.Frame();
         string installTime = PlayerPrefs.GetString("InstallTime");
 
+        float played = UserTracker.CurrentPlayedTime;
         EngineLoop.Pause(true);
         System.Threading.Thread.Sleep(300);
         EngineLoop.Pause(false);
-        Assert.InRange(Time.time - UserTracker.CurrentPlayedTime, 0.25f, 5f);
+        Assert.InRange(UserTracker.CurrentPlayedTime - played, -0.01f, 0.25f);
         EngineLoop.Quit();
         Relaunch();
         EngineLoop.Frame();

@@ -100,6 +100,11 @@ public class BulletTests : FieldScene
     {
         Worm worm = null;
         Player hero = Play(areas => worm = AddWorm(areas[0], 4f, 1.2f, 0.1f, 20));
+        // A second collider of the hero's in the blast does not hurt him again.
+        var hurtBox = new GameObject("HurtBox");
+        hurtBox.layer = hero.gameObject.layer;
+        hurtBox.transform.SetParent(hero.transform, false);
+        hurtBox.AddComponent<BoxCollider2D>().isTrigger = true;
         GameObject prefab = EngineLoop.CreatePrefab("Bomb");
         new GameObject("Sprite").transform.SetParent(prefab.transform, false);
         CircleCollider2D body = prefab.AddComponent<CircleCollider2D>();

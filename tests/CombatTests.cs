@@ -216,4 +216,23 @@ public class CombatTests : GameTest
         Assert.True(enemy.IsGround);
         Assert.Equal("PlayerStand", StageScene.State(player));
     }
+
+    [Fact]
+    public void AnEnemyThatLeavesTheGrabZoneBeforeTheGrabDelayEndsIsNotGrabbed()
+    {
+        Boot();
+        GamePrefs.HoldThrowLevel = 1;
+        Player player = PlayWithEnemies(2.5f);
+        Soldier enemy = Enemy();
+
+        StageScene.Press(ControlButtonType.Right);
+        for (int i = 0; i < 90 && player.Grabber.Enemy != enemy; i++)
+            EngineLoop.Frame();
+        Assert.Equal(enemy, player.Grabber.Enemy);
+        enemy.transform.SetPositionX(enemy.transform.position.x + 4);
+        EngineLoop.Run(0.6f);
+        StageScene.Release(ControlButtonType.Right);
+
+        Assert.True(player.GrabbedEnemy == null);
+    }
 }

@@ -108,5 +108,6 @@ public abstract class GameTest : IDisposable
         typeof(IAPStoreListener).GetField("_instance", AnyStatic).SetValue(null, null);
         typeof(AdsManager).GetField("_lastInterstitialTime", AnyStatic).SetValue(null, -1f);
         typeof(Time).GetField("_unscaledTime", AnyStatic).SetValue(null, 0d);
+        typeof(Time).GetField("_startup", AnyStatic).SetValue(null, System.DateTime.Now);
     }
 }

@@ -100,7 +100,8 @@ public class MoverTests : GameTest
     {
         Transform moved = At(1, 1);
         bool done = false;
-        moved.gameObject.PlayAction(JumpAction.Create(new Vector3(2, 0), 1f, 2, false, 0.5f), () => done = true);
+        JumpAction jump = JumpAction.Create(new Vector3(2, 0), 1f, 2, false, 0.5f);
+        moved.gameObject.PlayAction(jump, () => done = true);
 
         var path = new List<Vector3>();
         for (int i = 0; i < 40 && !done; i++)
@@ -115,6 +116,11 @@ public class MoverTests : GameTest
         Assert.Equal(1.5f, path[6].x, 1);
         Assert.Equal(2f, path[14].x, 1);
         Assert.Equal(1f, path[14].y, 1);
+
+        // Played again, the same action jumps once more from where it is.
+        moved.gameObject.PlayAction(jump, null);
+        EngineLoop.Run(0.6f);
+        Assert.Equal(new Vector3(5, 1), moved.position);
     }
 
     [Theory]
@@ -180,6 +186,14 @@ public class MoverTests : GameTest
 
         Assert.True(arrived);
         Assert.Equal(3.05f, moved.position.x, 4);
+
+        // Already on its end, it arrives at once.
+        moved.position = new Vector3(3.05f, 0, 0);
+        arrived = false;
+        helper.HMoveTo(3.05f, 7f, HDirection.Right, () => arrived = true);
+        RunHelper(moved, helper, 1);
+        Assert.True(arrived);
+        Assert.Equal(3.05f, moved.position.x);
     }
 
     [Fact]
@@ -217,7 +231,7 @@ public class MoverTests : GameTest
     {
         Transform moved = At(0, 5);
         var helper = new MoveHelper();
-        helper.DMoveDown(45f, 6f, 0.6f, HDirection.Right);
+        helper.DMoveDown(135f, 6f, 0.6f, HDirection.Right);
 
         List<Vector3> path = RunHelper(moved, helper, 10);
 
@@ -260,7 +274,7 @@ public class MoverTests : GameTest
                 x += slide.DeltaX;
         }
 
-        Assert.Equal(-(1.5f + 2f + 2.5f) * 0.1f, y, 4);
+        Assert.Equal(-(1.05f + 1.1f + 1.15f) * 0.1f, y, 4);
         Assert.Equal(-0.5f, x, 4);
         Assert.True(slide.Finished);
     }

@@ -145,6 +145,13 @@ public class UITests : MenuScene
         EngineLoop.Run(0.3f);
         Assert.False(go.activeSelf);
         Assert.Equal(0f, label.color.a, 2);
+
+        // Played again while it fades, it shows at full alpha for the new run.
+        gogo.Play(HDirection.Right);
+        EngineLoop.Run(2.5f);
+        gogo.Play(HDirection.Right);
+        EngineLoop.Run(1f);
+        Assert.Equal(1f, arrow.color.a, 2);
     }
 
     [Fact]

@@ -9,6 +9,7 @@ namespace UnityEngine
         internal static double _unscaledTime;
         internal static double _fixedTime;
         internal static bool _inFixedStep;
+        internal static System.DateTime _startup = System.DateTime.Now;
 
         /// <summary>Scaled seconds of this frame (fixedDeltaTime inside a fixed step).</summary>
         public static float deltaTime { get { return _inFixedStep ? fixedDeltaTime : _deltaTime; } }
@@ -20,6 +21,9 @@ namespace UnityEngine
 
         /// <summary>Scaled seconds since the start (the fixed step's time inside one).</summary>
         public static float time { get { return (float)(_inFixedStep ? _fixedTime : _time); } }
+
+        /// <summary>Real seconds since the start, going on while the app is paused.</summary>
+        public static float realtimeSinceStartup { get { return (float)(System.DateTime.Now - _startup).TotalSeconds; } }
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
