@@ -646,7 +646,7 @@ public class PreviewManager : MonoBehaviour
         // The first jump lands at x = -50 + 50 = 0, height 180, with a 120 arc.
         s.Append(_playerTransform.DOLocalJump(new Vector3(DoubleJumpPlayerStartPosX + DoubleJumpFirstJumpDeltaX, DoubleJumpFirstJumpHeight), 120f, 1, DoubleJumpFirstJumpDuration).SetEase(Ease.Linear));
         s.AppendCallback(DoubleJumpPlayerSecondJump);
-        s.Append(_playerTransform.DOLocalJump(new Vector3(DoubleJumpPlayerStartPosX + DoubleJumpSecondJumpDeltaX, -DoubleJumpFirstJumpHeight), 300f, 1, DoubleJumpSecondJumpDuration).SetEase(Ease.Linear));
+        s.Append(_playerTransform.DOLocalJump(new Vector3(DoubleJumpPlayerStartPosX + DoubleJumpSecondJumpDeltaX, 0f), 300f, 1, DoubleJumpSecondJumpDuration).SetEase(Ease.Linear));
         s.AppendCallback(DoubleJumpPlayerLanding);
         s.AppendInterval(DoubleJumpEndDuration);
 
@@ -1321,7 +1321,7 @@ public class PreviewManager : MonoBehaviour
         Transform bulletTransform = prefab.CreateLocal(_bulletRoot).transform;
         bulletTransform.SetLocalPositionXY(-150f, 70f);
 
-        Vector3 lastPos = bulletTransform.localPosition;
+        Vector3 lastPos = bulletTransform.position;
 
         // The special bullet is turned each frame to face its direction of travel along the arc.
         TweenParams p = new TweenParams().SetEase(Ease.Linear).OnUpdate(() =>

@@ -242,6 +242,19 @@ public class ShopTests : MenuScene
     }
 
     [Fact]
+    public void TheDoubleJumpPreviewLandsBackOnTheGround()
+    {
+        Boot();
+        GamePrefs.SkillUnlockNewFlags = 63;
+        OpenShop("SkillTab");
+
+        Click(SkillButton(SkillType.DoubleJump));
+        EngineLoop.Run(2.5f);
+
+        Assert.Equal(0f, ShopManager.PreviewManager.GetComponentInChildren<PlayerSkinComponent>().transform.localPosition.y, 3);
+    }
+
+    [Fact]
     public void BuyingABoosterTakesItsPriceAndAddsItToTheInventory()
     {
         Boot();
