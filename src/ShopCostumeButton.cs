@@ -138,7 +138,9 @@ public class ShopCostumeButton : ShopBaseButton
         }
         else if (_buttonEquip != null)
         {
-            SetEquipButton();
+            _buttonEquip.SetActive(false);
+            if (_buttonEquipped != null) _buttonEquipped.SetActive(false);
+            SetPurchaseButton();
         }
     }
 

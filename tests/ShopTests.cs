@@ -138,6 +138,21 @@ public class ShopTests : MenuScene
     }
 
     [Fact]
+    public void ACostumeNoLongerOwnedGetsItsBuyButtonBack()
+    {
+        Boot();
+        GamePrefs.PurchaseHat(2);
+        GamePrefs.PurchaseHat(3);
+        OpenShop("CostumeTab");
+        GameDataManager.GameData.SetHat(2, 0);
+
+        Click(CostumeButton(ShopCostume.Type.Hat, 3).transform.Find("Action(Clone)"));
+
+        Assert.NotNull(CostumeButton(ShopCostume.Type.Hat, 2).GetComponentInChildren<ShopBuyButton>());
+        Assert.False(CostumeButton(ShopCostume.Type.Hat, 2).transform.Find("Action(Clone)").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TooFewCoinsForACostumeIsRefusedAndTheShopShowsACoinPackThatCoversIt()
     {
         Boot();
