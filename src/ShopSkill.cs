@@ -103,10 +103,9 @@ public class ShopSkill : ShopTab {
 		var button = _skillButtons[(int)skill];
 		var config = SingletonScriptableObject<ShopConfig>.Instance.SkillConfig;
         var icon = config.GetSkillData( skill ).Icon;
-        // The level has already been raised, so the before and after frames are both from the new
-        // level.
-        var beforeFrame = GetFrame( skill, skill.GetLevel() );
-        bool grayScaleBefore = skill.GetLevel() == 0;
+        // The level has already been raised, so the before frame is taken from the level below.
+        var beforeFrame = GetFrame( skill, skill.GetLevel( -1 ) );
+        bool grayScaleBefore = skill.GetLevel( -1 ) == 0;
         var popup = ShopUnlockPopup.Create( button.Icon.transform, icon, beforeFrame, config.GetSkillData( skill ).Icon, GetFrame( skill, skill.GetLevel() ), grayScaleBefore );
         popup.OnClosed += button.ConstructUI;
 		SelectSkill( skill, button.transform );
@@ -142,9 +141,9 @@ public class ShopSkill : ShopTab {
 	}
 
 	public UnityEngine.Sprite GetFrame( SkillType skill, int level ) {
-		// Maxed skills always use the maxed frame. Otherwise level 1 maps to Frames[0], and level
-		// 0 or less uses the locked frame.
-		if ( skill.IsMaxLevel() ) {
+		// The max level uses the maxed frame. Otherwise level 1 maps to Frames[0], and level 0 or
+		// less uses the locked frame.
+		if ( level >= skill.GetMaxLevel() ) {
 			return SingletonScriptableObject<SpriteFactory>.Instance.FrameMaxed;
 		} else if ( level <= 0 ) {
 			return SingletonScriptableObject<SpriteFactory>.Instance.FrameLocked;

@@ -175,13 +175,17 @@ public class ShopTests : MenuScene
         GamePrefs.SkillUnlockNewFlags = 63;
         OpenShop("SkillTab");
         Mission mission = StartMission(MiscTarget.UpgradeSkill);
+        Sprite[] frames = SingletonScriptableObject<SpriteFactory>.Instance.Frames;
+        for (int i = 0; i < frames.Length; i++)
+            frames[i] = new Sprite();
 
         Buy(SkillButton(SkillType.AirAttack));
 
         Assert.Equal(2, GamePrefs.AirAttackLevel);
         Assert.Equal(500, GamePrefs.Coin);
         ShopUnlockPopup popup = Object.FindObjectOfType<ShopUnlockPopup>();
-        Assert.NotNull(popup);
+        Assert.Same(frames[0], popup.transform.Find("BeforeFrame").GetComponent<Image>().sprite);
+        Assert.Same(frames[1], popup.transform.Find("AfterFrame").GetComponent<Image>().sprite);
         Assert.Equal(0, mission.Count);
         Click(popup.transform.Find("Background"));
         EngineLoop.Run(2.5f);
