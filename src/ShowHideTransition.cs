@@ -28,7 +28,7 @@ public class ShowHideTransition
         if (isShowing)
         {
             // Jumps to the end without playing, so starting shown needs no animation.
-            _tween.Goto(1f, false);
+            _tween.Goto(_tween.Duration(), false);
         }
         _tween.onComplete += () => { _isTransitioning = false; };
         _tween.onRewind += () => { _isTransitioning = false; };

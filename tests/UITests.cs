@@ -282,7 +282,7 @@ public class UITests : MenuScene
         Assert.Equal(0f, panel.position.x, 3);
         Assert.False(transition.Showing);
         var shown = new ShowHideTransition();
-        shown.Construct(panel.DOMoveX(5f, 1f), true);
+        shown.Construct(panel.DOMoveX(5f, 2f), true);
         Assert.Equal(5f, panel.position.x, 3);
     }
 

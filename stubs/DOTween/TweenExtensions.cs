@@ -81,6 +81,12 @@ namespace DG.Tweening
             t.Die();
         }
 
+        /// <summary>The length in seconds, delay excluded; loops included unless includeLoops is false.</summary>
+        public static float Duration(this Tween t, bool includeLoops = true)
+        {
+            return includeLoops ? t.FullDuration : t._duration;
+        }
+
         public static bool IsPlaying(this Tween t)
         {
             return t != null && t._active && t._playing;
