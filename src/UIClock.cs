@@ -57,10 +57,10 @@ public class UIClock : MonoBehaviour
 
     private void OnDisable()
     {
-        _handTween.Pause();
-        // Restart with the tween paused sends it back to the start, so re-enabling begins with the
-        // delay again.
+        // Restart sends the tween back to the start and the pause after it holds it there, so
+        // re-enabling begins with the delay again.
         _handTween.Restart(true);
+        _handTween.Pause();
     }
 
     private void OnDestroy()

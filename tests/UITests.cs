@@ -108,6 +108,8 @@ public class UITests : MenuScene
         Assert.Equal(180f, hand.localRotation.eulerAngles.z, 1);
         clock.HandRotateEnabled = false;
         go.SetActive(false);
+        EngineLoop.Run(1.2f);
+        Assert.Equal(2, ticks);
         go.SetActive(true);
         EngineLoop.Run(0.4f);
         Assert.Equal(2, ticks);
