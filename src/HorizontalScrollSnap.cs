@@ -46,9 +46,8 @@ public class HorizontalScrollSnap : MonoBehaviour, IPointerDownHandler, IBeginDr
 
     public void Construct()
     {
-        // Page width is spacing plus the first RectTransform found. GetComponentInChildren also
-        // checks the root itself, so the root's width may be the one used.
-        _pageWidth = _scrollRoot.GetComponent<HorizontalLayoutGroup>().spacing + _scrollRoot.GetComponentInChildren<RectTransform>().rect.width;
+        // Page width is spacing plus the width of the first page.
+        _pageWidth = _scrollRoot.GetComponent<HorizontalLayoutGroup>().spacing + _scrollRoot.GetChild(0).GetComponent<RectTransform>().rect.width;
         _pageCount = _scrollRoot.transform.childCount;
         // Leftmost allowed x; with 4 pages of width 500 this is 1500, so valid x lies in [-1500,
         // 0].

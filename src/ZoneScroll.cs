@@ -30,7 +30,7 @@ public class ZoneScroll : MonoBehaviour, IBeginDragHandler, IEndDragHandler, IDr
     void Start()
     {
         // Measured in Start, so page count and width reflect the children present at that time.
-        _pageWidth = _scrollRoot.GetComponent<HorizontalLayoutGroup>().spacing + _scrollRoot.GetComponentInChildren<RectTransform>().rect.width;
+        _pageWidth = _scrollRoot.GetComponent<HorizontalLayoutGroup>().spacing + _scrollRoot.GetChild(0).GetComponent<RectTransform>().rect.width;
         _pageCount = _scrollRoot.transform.childCount;
         _totalPageWidth = _pageWidth * (_pageCount - 1);
     }

@@ -297,7 +297,9 @@ public abstract class MenuScene : MetaScene
         scrollRoot.sizeDelta = new Vector2(1920f, 1080f);
         scrollRoot.gameObject.AddComponent<HorizontalLayoutGroup>();
         SetField(scroll, "_scrollRoot", scrollRoot);
-        BuildShop(Child(scrollRoot.gameObject, "ShopPage"));
+        GameObject shopPage = Child(scrollRoot.gameObject, "ShopPage");
+        shopPage.GetComponent<RectTransform>().sizeDelta = scrollRoot.sizeDelta;
+        BuildShop(shopPage);
 
         StageSelectionZoneButtons zoneButtons = Add<StageSelectionZoneButtons>(canvas, "ZoneButtons");
         Child(zoneButtons.gameObject, "Root");

@@ -203,10 +203,10 @@ public class UITests : MenuScene
         go.SetActive(false);
         ZoneScroll scroll = go.AddComponent<ZoneScroll>();
         RectTransform root = Add<RectTransform>(go, "Root");
-        root.sizeDelta = new Vector2(500f, 300f);
+        root.sizeDelta = new Vector2(1500f, 300f);
         root.gameObject.AddComponent<HorizontalLayoutGroup>();
         for (int i = 0; i < 3; i++)
-            Add<RectTransform>(root.gameObject, "Page" + i);
+            Add<RectTransform>(root.gameObject, "Page" + i).sizeDelta = new Vector2(500f, 300f);
         SetField(scroll, "_scrollRoot", root);
         go.SetActive(true);
         var finished = new List<int>();
