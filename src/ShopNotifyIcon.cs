@@ -52,5 +52,6 @@ public class ShopNotifyIcon : MonoBehaviour {
 	}
 	private void OnDestroy() {
 		_tween.SafeKill();
+		Messenger.RemoveListener( EventID.ShopNotificationUpdated, UpdataNotificationUI );
 	}
 }

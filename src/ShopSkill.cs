@@ -16,6 +16,10 @@ public class ShopSkill : ShopTab {
 		ShopManager.Instance.OnFocusItem += OnFocusItem;
 	}
 
+	private void OnDestroy() {
+		Messenger.RemoveListener( EventID.ShopNotificationUpdated, OnShopNotificationUpdated );
+	}
+
 	public override void Init() {
 		_skillButtons = new ShopSkillButton[Configs.TotalSkill];
 		var grid = SingletonScriptableObject<PrefabFactory>.Instance.ShopGroupGrid.Create( _contentRoot.transform ).transform;

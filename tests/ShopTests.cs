@@ -478,6 +478,21 @@ public class ShopTests : MenuScene
     }
 
     [Fact]
+    public void AShopBadgeDestroyedWithTheShopNoLongerHearsNotificationUpdates()
+    {
+        Boot();
+        OpenMap();
+        Text count = Find<Transform>("SkillTab").Find("Badge/Count").GetComponent<Text>();
+        Object.Destroy(ShopManager.Instance.gameObject);
+        EngineLoop.Frame();
+        count.text = null;
+
+        ShopNotificationManager.Update();
+
+        Assert.Null(count.text);
+    }
+
+    [Fact]
     public void AWonCostumeComboOfferIsShownBoughtAndWornInTheCostumeTab()
     {
         Boot();
