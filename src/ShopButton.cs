@@ -70,8 +70,10 @@ public class ShopButton : MonoBehaviour
 
             UpdateUI(numNotification);
         }
-        catch (System.Exception)
-        { }
+        catch (System.Exception e)
+        {
+            Debug.LogError(e);
+        }
     }
 
     private void UpdateUI(int numNotification = 0)
@@ -106,5 +108,10 @@ public class ShopButton : MonoBehaviour
             return;
         }
         CheckNotification();
+    }
+
+    private void OnDestroy()
+    {
+        Messenger.RemoveListener(EventID.ShopNotificationUpdated, CheckNotification);
     }
 }
