@@ -13,6 +13,7 @@ public class UnlockZoneNotify : MonoBehaviour
     [SerializeField] private Text _txtPrice;
     private Tween _scaleTween;
     private Tween _moveTween;
+    private Tween _priceTween;
 
     private bool _hidden;
     private int _startPrice = 500;
@@ -52,7 +53,7 @@ public class UnlockZoneNotify : MonoBehaviour
     {
         if (_newPrice < _startPrice)
         {
-            DOVirtual.Float(_startPrice, _newPrice, UpdatePriceDuration, OnUpdatePrice);
+            _priceTween = DOVirtual.Float(_startPrice, _newPrice, UpdatePriceDuration, OnUpdatePrice);
         }
     }
 
@@ -99,5 +100,8 @@ public class UnlockZoneNotify : MonoBehaviour
     {
         _moveTween.SafeKill();
         _scaleTween.SafeKill();
+        _priceTween.SafeKill();
+        _scroll.OnScrollCallback -= OnScroll;
+        _scroll.OnScrollFinishCallback -= OnScrollFinish;
     }
 }
