@@ -43,7 +43,7 @@ public class PreviewButton : MonoBehaviour
     }
 
 
-    void OnEnabled() {
+    void OnEnable() {
         if (_sequence == null) {
             InitTween();
         }
