@@ -48,6 +48,7 @@ public class ShopBuyButton : MonoBehaviour
 		switch (_buyData.Type)
 		{
 			case BuyType.Coin:
+				_icon.transform.parent.gameObject.SetActive(true);
 				_icon.sprite = SingletonScriptableObject<SpriteFactory>.Instance.IconCoin;
 				_text.text = _buyData.Coin.ToPriceString();
 
@@ -59,6 +60,7 @@ public class ShopBuyButton : MonoBehaviour
 			case BuyType.IAP:
 				_icon.transform.parent.gameObject.SetActive(false);
 				_text.text = Manager.GetPriceString(buyData.ProductID);
+				_text.color = Color.white;
 
 				//Buy Button and IAP Event Listener.
 				Messenger.AddListener(EventID.IAPInitialized, OnIAPInitialized);
@@ -69,6 +71,7 @@ public class ShopBuyButton : MonoBehaviour
 				break;
 
 			case BuyType.Gem:
+				_icon.transform.parent.gameObject.SetActive(true);
 				_icon.sprite = SingletonScriptableObject<SpriteFactory>.Instance.IconGem;
 				_text.text = _buyData.Gem.ToPriceString();
 
