@@ -157,24 +157,29 @@ public class ShopInspector : MonoBehaviour
 
     private bool IsHaveBonus(CostumeBonusData[] bonusDatas, ShopInspectorStatsType type)
     {
-        // Only the first entry is checked: every case returns on the first pass, so later entries
-        // never count.
+        // Any entry with a bonus of the type counts.
         for (int i = 0; i < bonusDatas.Length; i++)
         {
             switch (type)
             {
                 case ShopInspectorStatsType.Ammo:
-                    return bonusDatas[i].Ammo.IsHaveBonus;
+                    if (bonusDatas[i].Ammo.IsHaveBonus) return true;
+                    break;
                 case ShopInspectorStatsType.Critical:
-                    return bonusDatas[i].Critical.IsHaveBonus;
+                    if (bonusDatas[i].Critical.IsHaveBonus) return true;
+                    break;
                 case ShopInspectorStatsType.Damage:
-                    return bonusDatas[i].Damage.IsHaveBonus;
+                    if (bonusDatas[i].Damage.IsHaveBonus) return true;
+                    break;
                 case ShopInspectorStatsType.GunDamage:
-                    return bonusDatas[i].GunDamage.IsHaveBonus;
+                    if (bonusDatas[i].GunDamage.IsHaveBonus) return true;
+                    break;
                 case ShopInspectorStatsType.HP:
-                    return bonusDatas[i].HP.IsHaveBonus;
+                    if (bonusDatas[i].HP.IsHaveBonus) return true;
+                    break;
                 case ShopInspectorStatsType.Mana:
-                    return bonusDatas[i].Mana.IsHaveBonus;
+                    if (bonusDatas[i].Mana.IsHaveBonus) return true;
+                    break;
             }
         }
         return false;
