@@ -214,9 +214,10 @@ public class ShopMisc : ShopTab
                 break;
         }
 
-        // Any running pulse is killed first, so scales don't stack from repeated focus calls. The
-        // pulse grows the item to 1.1x over 0.2s, then yoyos back once.
-        _focusTween.SafeKill();
+        // Any running pulse is completed and killed first, so its item is back at its scale and
+        // scales don't stack from repeated focus calls. The pulse grows the item to 1.1x over
+        // 0.2s, then yoyos back once.
+        if (_focusTween != null) _focusTween.Kill(true);
         _focusTween = item.DOScale(item.localScale.x * 1.1f, 0.2f).SetLoops(2, LoopType.Yoyo).SetDelay(0.3f);
     }
 
