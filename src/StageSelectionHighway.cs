@@ -45,7 +45,7 @@ public class StageSelectionHighway : MonoBehaviour
         _isStart = true;
         // Snaps the truck without a tween so StartMove's OnScrollFinish call starts from the
         // current zone.
-        _truckTransform.SetLocalPositionX((GamePrefs.CurrentZone - 1) * _worldWidth * 0.5f + _originalTruckPosX);
+        _truckTransform.SetLocalPositionX((GamePrefs.CurrentZone - 1) * _worldWidth + _originalTruckPosX);
         OnScrollFinish(GamePrefs.CurrentZone);
     }
 
