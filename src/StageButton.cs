@@ -239,8 +239,8 @@ public class StageButton : MonoBehaviour
 
         sequence.OnComplete(() =>
         {
-            // Only the Image component is destroyed; its GameObject remains.
-            Destroy(unlockImage);
+            // The effect's whole GameObject is destroyed, so none stay under the button.
+            Destroy(unlockImage.gameObject);
             onComplete.SafeInvoke();
         });
 
