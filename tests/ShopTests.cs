@@ -138,6 +138,21 @@ public class ShopTests : MenuScene
     }
 
     [Fact]
+    public void ACostumeNoLongerOwnedGetsItsBuyButtonBack()
+    {
+        Boot();
+        GamePrefs.PurchaseHat(2);
+        GamePrefs.PurchaseHat(3);
+        OpenShop("CostumeTab");
+        GameDataManager.GameData.SetHat(2, 0);
+
+        Click(CostumeButton(ShopCostume.Type.Hat, 3).transform.Find("Action(Clone)"));
+
+        Assert.NotNull(CostumeButton(ShopCostume.Type.Hat, 2).GetComponentInChildren<ShopBuyButton>());
+        Assert.False(CostumeButton(ShopCostume.Type.Hat, 2).transform.Find("Action(Clone)").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TooFewCoinsForACostumeIsRefusedAndTheShopShowsACoinPackThatCoversIt()
     {
         Boot();
@@ -160,13 +175,17 @@ public class ShopTests : MenuScene
         GamePrefs.SkillUnlockNewFlags = 63;
         OpenShop("SkillTab");
         Mission mission = StartMission(MiscTarget.UpgradeSkill);
+        Sprite[] frames = SingletonScriptableObject<SpriteFactory>.Instance.Frames;
+        for (int i = 0; i < frames.Length; i++)
+            frames[i] = new Sprite();
 
         Buy(SkillButton(SkillType.AirAttack));
 
         Assert.Equal(2, GamePrefs.AirAttackLevel);
         Assert.Equal(500, GamePrefs.Coin);
         ShopUnlockPopup popup = Object.FindObjectOfType<ShopUnlockPopup>();
-        Assert.NotNull(popup);
+        Assert.Same(frames[0], popup.transform.Find("BeforeFrame").GetComponent<Image>().sprite);
+        Assert.Same(frames[1], popup.transform.Find("AfterFrame").GetComponent<Image>().sprite);
         Assert.Equal(0, mission.Count);
         Click(popup.transform.Find("Background"));
         EngineLoop.Run(2.5f);
@@ -239,6 +258,19 @@ public class ShopTests : MenuScene
         Assert.True(hatRenderer.gameObject.activeSelf);
         ShopManager.Instance.OnPointerClick(null);
         Assert.False(hatRenderer.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheDoubleJumpPreviewLandsBackOnTheGround()
+    {
+        Boot();
+        GamePrefs.SkillUnlockNewFlags = 63;
+        OpenShop("SkillTab");
+
+        Click(SkillButton(SkillType.DoubleJump));
+        EngineLoop.Run(2.5f);
+
+        Assert.Equal(0f, ShopManager.PreviewManager.GetComponentInChildren<PlayerSkinComponent>().transform.localPosition.y, 3);
     }
 
     [Fact]
@@ -443,6 +475,21 @@ public class ShopTests : MenuScene
         Assert.False(count.transform.parent.Find("Notification").gameObject.activeSelf);
         Assert.False(Find<Transform>("MiscTab").Find("Badge").gameObject.activeSelf);
         Assert.True(button.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Idle"));
+    }
+
+    [Fact]
+    public void AShopBadgeDestroyedWithTheShopNoLongerHearsNotificationUpdates()
+    {
+        Boot();
+        OpenMap();
+        Text count = Find<Transform>("SkillTab").Find("Badge/Count").GetComponent<Text>();
+        Object.Destroy(ShopManager.Instance.gameObject);
+        EngineLoop.Frame();
+        count.text = null;
+
+        ShopNotificationManager.Update();
+
+        Assert.Null(count.text);
     }
 
     [Fact]

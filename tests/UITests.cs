@@ -108,6 +108,8 @@ public class UITests : MenuScene
         Assert.Equal(180f, hand.localRotation.eulerAngles.z, 1);
         clock.HandRotateEnabled = false;
         go.SetActive(false);
+        EngineLoop.Run(1.2f);
+        Assert.Equal(2, ticks);
         go.SetActive(true);
         EngineLoop.Run(0.4f);
         Assert.Equal(2, ticks);
@@ -208,10 +210,10 @@ public class UITests : MenuScene
         go.SetActive(false);
         ZoneScroll scroll = go.AddComponent<ZoneScroll>();
         RectTransform root = Add<RectTransform>(go, "Root");
-        root.sizeDelta = new Vector2(500f, 300f);
+        root.sizeDelta = new Vector2(1500f, 300f);
         root.gameObject.AddComponent<HorizontalLayoutGroup>();
         for (int i = 0; i < 3; i++)
-            Add<RectTransform>(root.gameObject, "Page" + i);
+            Add<RectTransform>(root.gameObject, "Page" + i).sizeDelta = new Vector2(500f, 300f);
         SetField(scroll, "_scrollRoot", root);
         go.SetActive(true);
         var finished = new List<int>();
@@ -289,7 +291,7 @@ public class UITests : MenuScene
         Assert.Equal(0f, panel.position.x, 3);
         Assert.False(transition.Showing);
         var shown = new ShowHideTransition();
-        shown.Construct(panel.DOMoveX(5f, 1f), true);
+        shown.Construct(panel.DOMoveX(5f, 2f), true);
         Assert.Equal(5f, panel.position.x, 3);
     }
 
