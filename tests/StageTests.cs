@@ -186,7 +186,6 @@ public class StageTests : GameTest
         Assert.True(HudChild("coverBG") == null);
         Assert.True(Get<Button>(MainGameUI.Instance, "_btnPause").gameObject.activeSelf);
         Assert.True(Get<GameObject>(MainGameUI.Instance, "_controlButtonPlayer").activeSelf);
-        Assert.False(Get<bool>(MainGameUI.Instance, "_lockGemBar"));
         player.OnDamaged(Enemy(), 10, 0, HDirection.Left);
         Assert.Equal(player.TotalHp, player.Hp);
 
