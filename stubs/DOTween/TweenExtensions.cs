@@ -81,10 +81,10 @@ namespace DG.Tweening
             t.Die();
         }
 
-        /// <summary>The length in seconds, delay excluded; loops included unless includeLoops is false.</summary>
-        public static float Duration(this Tween t, bool includeLoops = true)
+        /// <summary>The length in seconds with its loops, delay excluded.</summary>
+        public static float Duration(this Tween t)
         {
-            return includeLoops ? t.FullDuration : t._duration;
+            return t.FullDuration;
         }
 
         public static bool IsPlaying(this Tween t)
