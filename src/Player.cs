@@ -395,7 +395,7 @@ public class Player : Entity
             // Check obstacle up and save data.
             const float Delta = 0.1f;
             const float MaxTop = 1;
-            Vector2 start = (Vector2)transform.position;
+            Vector2 start = transform.position;
             start.y -= Delta;
             Vector2 end = start;
             end.y += MaxTop;
@@ -1494,19 +1494,19 @@ public class Player : Entity
 
     public PlayerState PrevState { get { return _prevAgent == null ? PlayerState.None : _prevAgent.State; } }
 
-    public bool Standing { get { return _agent == (PlayerAgent)_standAgent; } }
+    public bool Standing { get { return _agent == _standAgent; } }
 
-    public bool Walking { get { return _agent == (PlayerAgent)_walkAgent; } }
+    public bool Walking { get { return _agent == _walkAgent; } }
 
-    public bool Skilling { get { return _agent == (PlayerAgent)_skillAgent; } }
+    public bool Skilling { get { return _agent == _skillAgent; } }
 
-    public bool Attacking { get { return _agent == (PlayerAgent)_groundAttackAgent || _agent == (PlayerAgent)_airAttackAgent || Skilling; } }
+    public bool Attacking { get { return _agent == _groundAttackAgent || _agent == _airAttackAgent || Skilling; } }
 
-    public override bool Stunning { get { return _agent == (PlayerAgent)_stunAgent; } }
+    public override bool Stunning { get { return _agent == _stunAgent; } }
 
-    public bool FallingDown { get { return _agent == (PlayerAgent)_fallDownAgent; } }
+    public bool FallingDown { get { return _agent == _fallDownAgent; } }
 
-    public bool Falling { get { return _agent == (PlayerAgent)_fallAgent; } }
+    public bool Falling { get { return _agent == _fallAgent; } }
 
     public void SetString(string s)
     {
@@ -1537,7 +1537,7 @@ public class Player : Entity
 
     private bool CanShoot(PlayerAgent agent)
     {
-        return agent == (PlayerAgent)_standAgent || agent == (PlayerAgent)_walkAgent || agent == (PlayerAgent)_grabAgent || agent == (PlayerAgent)_groundShootingAgent;
+        return agent == _standAgent || agent == _walkAgent || agent == _grabAgent || agent == _groundShootingAgent;
     }
 
     /// <summary>
@@ -1559,13 +1559,13 @@ public class Player : Entity
             }
         }
 
-        if (_agent == (PlayerAgent)_grabAgent)
+        if (_agent == _grabAgent)
         {
-            if (agent != (PlayerAgent)_throwAgent)
+            if (agent != _throwAgent)
             {
                 ReleaseEnemy();
 
-                if (agent == (PlayerAgent)_standAgent)
+                if (agent == _standAgent)
                 {
                     _grabber.OnRelease();
                 }
@@ -1585,9 +1585,9 @@ public class Player : Entity
             _agent.OnExit();
             // Ground info is saved when jumping off Stand/Walk, so a revive lands on the last spot
             // stood on before the jump.
-            if (_agent == (PlayerAgent)_standAgent || _agent == (PlayerAgent)_walkAgent)
+            if (_agent == _standAgent || _agent == _walkAgent)
             {
-                if (agent == (PlayerAgent)_jumpUpAgent)
+                if (agent == _jumpUpAgent)
                 {
                     SaveGroundInfo();
                 }

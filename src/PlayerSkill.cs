@@ -23,7 +23,7 @@ public class PlayerSkill : PlayerAgent
         _player.AnimationTrigger = TriggerHelper.Skill;
         EffectManager.PlayEffect(_config.SpecialSkillAttackEffects[level - 1], _player.transform);
         // One sound per level, in a row from AddPlayerHpEffect.
-        SoundManager.PlaySound((SoundID)(SoundID.AddPlayerHpEffect + level - 1));
+        SoundManager.PlaySound(SoundID.AddPlayerHpEffect + level - 1);
 
         MainGame.ShowPlayerSpecialSkillOverlay();
         _speed = MainGame.Speed;
