@@ -332,8 +332,8 @@ public class Player : Entity
             die = true;
         }
 
-        Collider2D col1 = data.Sender.GetComponent<Collider2D>();
-        float y = col1.Top();
+        Collider2D col = data.Sender.GetComponent<Collider2D>();
+        float y = col.Top();
 
         // For water obstacles the hero is not snapped to the obstacle top, so the body can sink
         // into it.
@@ -735,9 +735,9 @@ public class Player : Entity
             int mana = _manaCmp.Count - value;
             if (mana > 0)
             {
-                int value2 = _extraManaCmp.PenetrateMana(mana);
+                int penetration = _extraManaCmp.PenetrateMana(mana);
                 _extraManaCmp.Count -= mana;
-                _manaCmp.Count -= value2;
+                _manaCmp.Count -= penetration;
             }
             else
             {
@@ -780,9 +780,9 @@ public class Player : Entity
             int damage = _hpCmp.Count - value;
             if (damage > 0)
             {
-                int value2 = _shieldCmp.PenetrateDamage(damage);
+                int penetration = _shieldCmp.PenetrateDamage(damage);
                 _shieldCmp.Count -= damage;
-                _hpCmp.Count -= value2;
+                _hpCmp.Count -= penetration;
             }
             else
             {
@@ -1408,9 +1408,9 @@ public class Player : Entity
 
     public void HMoveTo(float endX, float speed, Action callback)
     {
-        float dodtX = endX - transform.position.x;
-        Direction = dodtX.ToHDirection();
-        _moveHelper.HMoveBy(Mathf.Abs(dodtX), speed, Direction, callback);
+        float deltaX = endX - transform.position.x;
+        Direction = deltaX.ToHDirection();
+        _moveHelper.HMoveBy(Mathf.Abs(deltaX), speed, Direction, callback);
     }
 
     public void DMoveDown(float angle, float speed, float acc, HDirection direction)
@@ -1789,11 +1789,11 @@ public class Player : Entity
 
     public void ThrowEnemy()
     {
-        Enemy Enemy = _grabbedEnemy;
+        Enemy enemy = _grabbedEnemy;
         _grabbedEnemy = null;
 
         _config.GetThrowData(ref _throwData);
-        Enemy.OnThrowed(_throwData, Direction);
+        enemy.OnThrowed(_throwData, Direction);
 
         MissionManager.OnPlayerAttack(SkillTarget.HoldThrow);
     }
