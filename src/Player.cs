@@ -750,8 +750,7 @@ public class Player : Entity
     {
         get
         {
-            int total = _manaCmp.Total;
-            return total;
+            return _manaCmp.Total;
         }
     }
 
@@ -1732,7 +1731,7 @@ public class Player : Entity
         SetShow(false);
         EffectManager.PlayEffect(_config.ReviveEffectPrefab, transform.position);
         SoundManager.PlaySound(SoundID.Revive);
-        gameObject.DelayCall(0.2f, delegate()
+        gameObject.DelayCall(Configs.PlayerReviveDelayTime, delegate()
         {
             SetShow(true);
             OnStand();

@@ -240,7 +240,7 @@ public class PlayerConfig : SingletonScriptableObject<PlayerConfig>
     #region Bullets
     [Header("Bullet Prefabs")]
     [Element("Hit"), SerializeField]
-    GameObject[] _groundBulletPrefabs = new GameObject[5];
+    GameObject[] _groundBulletPrefabs = new GameObject[Configs.GroundAttackMaxLevel];
 
     public GameObject[] GroundBullets { get { return _groundBulletPrefabs; } }
 

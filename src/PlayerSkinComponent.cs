@@ -74,7 +74,7 @@ public class PlayerSkinComponent : MonoBehaviour
     #region Gun Skin
     [Header("Gun Skin")]
     [SerializeField]
-    SpriteRenderer[] _gunSkinRefs = new SpriteRenderer[4];
+    SpriteRenderer[] _gunSkinRefs = new SpriteRenderer[Configs.NumGunSkinSprite];
     #endregion
 
     /// <summary>
