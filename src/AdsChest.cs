@@ -97,7 +97,7 @@ public class AdsChest : ObjectBehaviour, IDamageable
         return type.IsPlayer();
     }
 
-    public bool OnDamaged(DamageData3 data)
+    public bool OnDamaged(DamageData data)
     {
         // Special skills do not damage the chest.
         if (!data.IsSpecialSkill)

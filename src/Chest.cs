@@ -128,7 +128,7 @@ public class Chest : ObjectBehaviour, ICollidable, IDamageable
         return type.IsPlayer();
     }
 
-    public bool OnDamaged(DamageData3 data)
+    public bool OnDamaged(DamageData data)
     {
         return data.IsSenderPlayer() && OnDamaged(data.Damage, data.HDirection);
     }

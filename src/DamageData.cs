@@ -66,7 +66,7 @@ public struct AABB
 /// Pooled damage record; take one with Create or GetFromPool and hand it back with ReturnToPool
 /// when the hit is done.
 /// </summary>
-public class DamageData3
+public class DamageData
 {
     private MonoBehaviour _sender; public MonoBehaviour Sender { get { return _sender; } }
     private int _damage; public int Damage { get { return _damage; } }
@@ -79,7 +79,7 @@ public class DamageData3
     private float _burnTime; public float BurnTime { get { return _burnTime; } }
     private GameObject _effectPrefab; public GameObject EffectPrefab { get { return _effectPrefab; } }
     private AABB _aabb;
-    private static Queue<DamageData3> _pool = new Queue<DamageData3>();
+    private static Queue<DamageData> _pool = new Queue<DamageData>();
 
     public void SetSender(MonoBehaviour sender)
     {
@@ -195,7 +195,7 @@ public class DamageData3
     /// A recycled instance has every value field reset; the sender and effect prefab were already
     /// cleared when it was returned.
     /// </summary>
-    public static DamageData3 GetFromPool()
+    public static DamageData GetFromPool()
     {
         if (_pool.Count > 0)
         {
@@ -213,7 +213,7 @@ public class DamageData3
             return inst;
         }
 
-        return new DamageData3();
+        return new DamageData();
     }
 
     /// <summary>
@@ -237,7 +237,7 @@ public class DamageData3
         _pool.Clear();
     }
 
-    public static DamageData3 Create(MonoBehaviour sender, int damage, int force, bool isForceDamage = false, bool isSpecialSkill = false, bool isCritical = false)
+    public static DamageData Create(MonoBehaviour sender, int damage, int force, bool isForceDamage = false, bool isSpecialSkill = false, bool isCritical = false)
     {
         var inst = GetFromPool();
         inst._sender = sender;
@@ -249,7 +249,7 @@ public class DamageData3
         return inst;
     }
 
-    public static DamageData3 Create(MonoBehaviour sender, int damage, int force, HDirection direction, bool isForceDamage = false, bool isSpecialSkill = false, bool isCritical = false)
+    public static DamageData Create(MonoBehaviour sender, int damage, int force, HDirection direction, bool isForceDamage = false, bool isSpecialSkill = false, bool isCritical = false)
     {
         var inst = GetFromPool();
         inst._sender = sender;
@@ -262,7 +262,7 @@ public class DamageData3
         return inst;
     }
 
-    public static DamageData3 Create(MonoBehaviour sender, int damage, int force, Direction direction, bool isForceDamage = false, bool isSpecialSkill = false, bool isCritical = false)
+    public static DamageData Create(MonoBehaviour sender, int damage, int force, Direction direction, bool isForceDamage = false, bool isSpecialSkill = false, bool isCritical = false)
     {
         var inst = GetFromPool();
         inst._sender = sender;

@@ -76,7 +76,7 @@ public class Door : ObjectBehaviour, ICollidable, IDamageable
         return type.IsPlayer();
     }
 
-    public bool OnDamaged(DamageData3 data)
+    public bool OnDamaged(DamageData data)
     {
         return data.IsSenderPlayer() && OnDamaged(data.Damage);
     }

@@ -128,7 +128,7 @@ public abstract class Enemy : Entity
     /// <summary>
     /// A hit from the hero, his gun or his skill shows its damage number and hit effect.
     /// </summary>
-    public override bool OnDamaged(DamageData3 data)
+    public override bool OnDamaged(DamageData data)
     {
         if (!base.OnDamaged(data))
         {

@@ -193,7 +193,7 @@ public abstract class Entity : ObjectBehaviour, IDamageable
 
     public bool OnDamaged(Entity sender, int damage, int force, HDirection direction)
     {
-        DamageData3 data = DamageData3.Create(sender, damage, force, direction);
+        DamageData data = DamageData.Create(sender, damage, force, direction);
         bool damaged = OnDamaged(data);
         data.ReturnToPool();
         return damaged;
@@ -204,7 +204,7 @@ public abstract class Entity : ObjectBehaviour, IDamageable
     /// weight) or stunned (any force). Force damage hits even when not Damageable. Returns whether
     /// the hit was taken.
     /// </summary>
-    public virtual bool OnDamaged(DamageData3 data)
+    public virtual bool OnDamaged(DamageData data)
     {
         if (Died || (!Damageable && !data.IsForceDamage))
         {

@@ -54,7 +54,7 @@ public class FireBullet : MonoBehaviour
         if (_tickTime <= 0)
         {
             _tickTime += _interval;
-            DamageData3 data = DamageData3.Create(MainGame.MainPlayer, _damage, 0, HDirection.None);
+            DamageData data = DamageData.Create(MainGame.MainPlayer, _damage, 0, HDirection.None);
             data.SetBurnTime(_remainTime);
             _target.OnDamaged(data);
             data.ReturnToPool();

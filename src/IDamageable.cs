@@ -4,5 +4,5 @@
 public interface IDamageable
 {
     bool CanDamagedBy(ObjectType type);
-    bool OnDamaged(DamageData3 data);
+    bool OnDamaged(DamageData data);
 }

@@ -60,7 +60,7 @@ public class LinearGunBullet : PlayerBullet
             return;
         }
 
-        DamageData3 data = DamageData3.Create(this, _damage, _force, _direction);
+        DamageData data = DamageData.Create(this, _damage, _force, _direction);
         data.SetAABB(_collider);
         data.SetEffectPrefab(_hitEffect);
         enemy.OnDamaged(data);

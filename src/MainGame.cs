@@ -182,7 +182,7 @@ public class MainGame : SceneBehaviour
 
 		EffectManager.Destroy();
 
-		DamageData3.ClearPool();
+		DamageData.ClearPool();
 
 		ShakeManager.Clear();
 		EntityManager.Clear();

@@ -1,5 +1,5 @@
 /// <summary>
-/// Kind of a level object, read by the damage filters (IDamageable.CanDamagedBy) and DamageData3.
+/// Kind of a level object, read by the damage filters (IDamageable.CanDamagedBy) and DamageData.
 /// </summary>
 public enum ObjectType
 {

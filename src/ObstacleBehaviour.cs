@@ -28,7 +28,7 @@ public class ObstacleBehaviour : ObjectBehaviour
             return;
         }
 
-        DamageData3 data = DamageData3.Create(this, _damage, 0);
+        DamageData data = DamageData.Create(this, _damage, 0);
         player.OnHitSpike(data);
         data.ReturnToPool();
     }
@@ -47,7 +47,7 @@ public class ObstacleBehaviour : ObjectBehaviour
         }
 
         bool kill = _damage < 0;
-        DamageData3 data = DamageData3.Create(this, kill ? enemy.Hp : _damage, 0, kill);
+        DamageData data = DamageData.Create(this, kill ? enemy.Hp : _damage, 0, kill);
         enemy.OnDamaged(data);
         data.ReturnToPool();
     }

@@ -308,7 +308,7 @@ public class Player : Entity
         }
     }
 
-    public void OnHitSpike(DamageData3 data)
+    public void OnHitSpike(DamageData data)
     {
         // Prevents OnLandingPlatform from attaching to a platform during the bounce or death that
         // follows this hit.

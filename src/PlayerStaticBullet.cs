@@ -84,7 +84,7 @@ public class PlayerStaticBullet : PlayerBullet
     private static void Hit(IDamageable target, Player owner, float x1, float y1, float x2, float y2, HDirection direction, int damage, int force,
                             GameObject damageEffectPrefab, bool isForceDamage, bool isSpecialSkill, bool isCritical)
     {
-        DamageData3 data = DamageData3.Create(owner, damage, force, direction, isForceDamage, isSpecialSkill, isCritical);
+        DamageData data = DamageData.Create(owner, damage, force, direction, isForceDamage, isSpecialSkill, isCritical);
         data.SetAABB(x1, y1, x2, y2);
         data.SetEffectPrefab(damageEffectPrefab);
         target.OnDamaged(data);

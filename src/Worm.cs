@@ -262,7 +262,7 @@ public class Worm : Animal
         _updateCallback();
     }
 
-    public override bool OnDamaged(DamageData3 data)
+    public override bool OnDamaged(DamageData data)
     {
         // Bomb worms explode on any hit instead of losing health and report the hit as taken.
         if (_type == WormTypes.Bomb)

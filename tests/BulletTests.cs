@@ -226,7 +226,7 @@ public class BulletTests : FieldScene
         Player hero = Play(areas => worm = AddWorm(areas[0], 2f, 1f, 0.1f, 100));
         worm.Direction = HDirection.Right;
 
-        DamageData3 hit = DamageData3.Create(hero, 12, force, HDirection.Right);
+        DamageData hit = DamageData.Create(hero, 12, force, HDirection.Right);
         Assert.True(worm.OnDamaged(hit));
 
         Assert.Equal(88, worm.Hp);
