@@ -308,7 +308,7 @@ public class Player : Entity
         }
     }
 
-    public void OnHitSpike(DamageData3 data)
+    public void OnHitSpike(DamageData data)
     {
         // Prevents OnLandingPlatform from attaching to a platform during the bounce or death that
         // follows this hit.
@@ -332,8 +332,8 @@ public class Player : Entity
             die = true;
         }
 
-        Collider2D col1 = data.Sender.GetComponent<Collider2D>();
-        float y = col1.Top();
+        Collider2D col = data.Sender.GetComponent<Collider2D>();
+        float y = col.Top();
 
         // For water obstacles the hero is not snapped to the obstacle top, so the body can sink
         // into it.
@@ -395,7 +395,7 @@ public class Player : Entity
             // Check obstacle up and save data.
             const float Delta = 0.1f;
             const float MaxTop = 1;
-            Vector2 start = (Vector2)transform.position;
+            Vector2 start = transform.position;
             start.y -= Delta;
             Vector2 end = start;
             end.y += MaxTop;
@@ -735,9 +735,9 @@ public class Player : Entity
             int mana = _manaCmp.Count - value;
             if (mana > 0)
             {
-                int value2 = _extraManaCmp.PenetrateMana(mana);
+                int penetration = _extraManaCmp.PenetrateMana(mana);
                 _extraManaCmp.Count -= mana;
-                _manaCmp.Count -= value2;
+                _manaCmp.Count -= penetration;
             }
             else
             {
@@ -750,8 +750,7 @@ public class Player : Entity
     {
         get
         {
-            int total = _manaCmp.Total;
-            return total;
+            return _manaCmp.Total;
         }
     }
 
@@ -780,9 +779,9 @@ public class Player : Entity
             int damage = _hpCmp.Count - value;
             if (damage > 0)
             {
-                int value2 = _shieldCmp.PenetrateDamage(damage);
+                int penetration = _shieldCmp.PenetrateDamage(damage);
                 _shieldCmp.Count -= damage;
-                _hpCmp.Count -= value2;
+                _hpCmp.Count -= penetration;
             }
             else
             {
@@ -1408,9 +1407,9 @@ public class Player : Entity
 
     public void HMoveTo(float endX, float speed, Action callback)
     {
-        float dodtX = endX - transform.position.x;
-        Direction = dodtX.ToHDirection();
-        _moveHelper.HMoveBy(Mathf.Abs(dodtX), speed, Direction, callback);
+        float deltaX = endX - transform.position.x;
+        Direction = deltaX.ToHDirection();
+        _moveHelper.HMoveBy(Mathf.Abs(deltaX), speed, Direction, callback);
     }
 
     public void DMoveDown(float angle, float speed, float acc, HDirection direction)
@@ -1494,19 +1493,19 @@ public class Player : Entity
 
     public PlayerState PrevState { get { return _prevAgent == null ? PlayerState.None : _prevAgent.State; } }
 
-    public bool Standing { get { return _agent == (PlayerAgent)_standAgent; } }
+    public bool Standing { get { return _agent == _standAgent; } }
 
-    public bool Walking { get { return _agent == (PlayerAgent)_walkAgent; } }
+    public bool Walking { get { return _agent == _walkAgent; } }
 
-    public bool Skilling { get { return _agent == (PlayerAgent)_skillAgent; } }
+    public bool Skilling { get { return _agent == _skillAgent; } }
 
-    public bool Attacking { get { return _agent == (PlayerAgent)_groundAttackAgent || _agent == (PlayerAgent)_airAttackAgent || Skilling; } }
+    public bool Attacking { get { return _agent == _groundAttackAgent || _agent == _airAttackAgent || Skilling; } }
 
-    public override bool Stunning { get { return _agent == (PlayerAgent)_stunAgent; } }
+    public override bool Stunning { get { return _agent == _stunAgent; } }
 
-    public bool FallingDown { get { return _agent == (PlayerAgent)_fallDownAgent; } }
+    public bool FallingDown { get { return _agent == _fallDownAgent; } }
 
-    public bool Falling { get { return _agent == (PlayerAgent)_fallAgent; } }
+    public bool Falling { get { return _agent == _fallAgent; } }
 
     public void SetString(string s)
     {
@@ -1537,7 +1536,7 @@ public class Player : Entity
 
     private bool CanShoot(PlayerAgent agent)
     {
-        return agent == (PlayerAgent)_standAgent || agent == (PlayerAgent)_walkAgent || agent == (PlayerAgent)_grabAgent || agent == (PlayerAgent)_groundShootingAgent;
+        return agent == _standAgent || agent == _walkAgent || agent == _grabAgent || agent == _groundShootingAgent;
     }
 
     /// <summary>
@@ -1559,13 +1558,13 @@ public class Player : Entity
             }
         }
 
-        if (_agent == (PlayerAgent)_grabAgent)
+        if (_agent == _grabAgent)
         {
-            if (agent != (PlayerAgent)_throwAgent)
+            if (agent != _throwAgent)
             {
                 ReleaseEnemy();
 
-                if (agent == (PlayerAgent)_standAgent)
+                if (agent == _standAgent)
                 {
                     _grabber.OnRelease();
                 }
@@ -1585,9 +1584,9 @@ public class Player : Entity
             _agent.OnExit();
             // Ground info is saved when jumping off Stand/Walk, so a revive lands on the last spot
             // stood on before the jump.
-            if (_agent == (PlayerAgent)_standAgent || _agent == (PlayerAgent)_walkAgent)
+            if (_agent == _standAgent || _agent == _walkAgent)
             {
-                if (agent == (PlayerAgent)_jumpUpAgent)
+                if (agent == _jumpUpAgent)
                 {
                     SaveGroundInfo();
                 }
@@ -1732,7 +1731,7 @@ public class Player : Entity
         SetShow(false);
         EffectManager.PlayEffect(_config.ReviveEffectPrefab, transform.position);
         SoundManager.PlaySound(SoundID.Revive);
-        gameObject.DelayCall(0.2f, delegate()
+        gameObject.DelayCall(Configs.PlayerReviveDelayTime, delegate()
         {
             SetShow(true);
             OnStand();
@@ -1789,11 +1788,11 @@ public class Player : Entity
 
     public void ThrowEnemy()
     {
-        Enemy Enemy = _grabbedEnemy;
+        Enemy enemy = _grabbedEnemy;
         _grabbedEnemy = null;
 
         _config.GetThrowData(ref _throwData);
-        Enemy.OnThrowed(_throwData, Direction);
+        enemy.OnThrowed(_throwData, Direction);
 
         MissionManager.OnPlayerAttack(SkillTarget.HoldThrow);
     }
