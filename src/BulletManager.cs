@@ -110,6 +110,6 @@ public static class BulletManager
     {
         GameObject prefab = SingletonScriptableObject<PrefabFactory>.Instance.FireBullet;
         GameObject fireBullet = prefab.Create(_parentTransform, position + OffsetFireBullet);
-        fireBullet.GetComponent<FireBullet>().Construt(target, position, platform);
+        fireBullet.GetComponent<FireBullet>().Construct(target, position, platform);
     }
 }

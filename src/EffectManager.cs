@@ -68,7 +68,7 @@ public static class EffectManager
 		return PlayEffect(SingletonScriptableObject<EffectFactory>.Instance.Landing, owner.position);
 	}
 
-	public static void ProsessMaskEffectParticleSystem(GameObject obj)
+	public static void ProcessMaskEffectParticleSystem(GameObject obj)
 	{
 		ParticleSystemRenderer[] renderers = obj.GetComponentsInChildren<ParticleSystemRenderer>(true);
 		for (int i = 0; i < renderers.Length; ++i)
@@ -77,7 +77,7 @@ public static class EffectManager
 		}
 	}
 
-	public static void ProsessMaskEffectSpriteRenderer(GameObject obj)
+	public static void ProcessMaskEffectSpriteRenderer(GameObject obj)
 	{
 		SpriteRenderer[] renderers = obj.GetComponentsInChildren<SpriteRenderer>(true);
 		for (int i = 0; i < renderers.Length; ++i)

@@ -22,7 +22,7 @@ public class FireBullet : MonoBehaviour
     /// position is the target's point the fire is set at; the fire rides on platform, if given,
     /// and keeps its x offset from the target.
     /// </summary>
-    public void Construt(Enemy target, Vector3 position, Platform platform)
+    public void Construct(Enemy target, Vector3 position, Platform platform)
     {
         _target = target;
         _offsetX = transform.position.x - position.x;

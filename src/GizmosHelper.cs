@@ -574,7 +574,7 @@ public static class GizmosHelper {
     /// <summary>
     /// Draws in green only the sides that are collidable. A null collider draws nothing.
     /// </summary>
-    public static void DrawColliable(Collider2D collider, ICollidable collidable) {
+    public static void DrawCollidable(Collider2D collider, ICollidable collidable) {
         if(collider == null) {
             return;
         }

@@ -275,7 +275,7 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
 
 	}
 
-  private void OnStageFinished(Stage ununsed)
+  private void OnStageFinished(Stage unused)
   {
     SetPauseButtonEnabled(false);
   }

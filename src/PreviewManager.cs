@@ -427,8 +427,8 @@ public class PreviewManager : MonoBehaviour
 
     private void SetObjectInsideMask(GameObject obj)
     {
-        EffectManager.ProsessMaskEffectParticleSystem(obj);
-        EffectManager.ProsessMaskEffectSpriteRenderer(obj);
+        EffectManager.ProcessMaskEffectParticleSystem(obj);
+        EffectManager.ProcessMaskEffectSpriteRenderer(obj);
     }
 
     /// <summary>

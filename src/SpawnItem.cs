@@ -56,12 +56,12 @@ public class SpawnItem : MonoBehaviour
 
     #region Public methods
 
-    public void CreateItem(ItemType type, Transform tranform)
+    public void CreateItem(ItemType type, Transform target)
     {
         if (type == ItemType.None)
             return;
         float randomX = UnityEngine.Random.Range(-0.3f, 0.3f);
-        Vector3 position = tranform.position;
+        Vector3 position = target.position;
         position.y += 0.8f;
         position.x += randomX;
     }

@@ -27,7 +27,7 @@ public class Worm : Animal
     [InspectorName("Length")]
     private float _height;
 
-    private float _distaceMax;
+    private float _distanceMax;
     private bool _isStayPlayer;
     private VDirection _vDirection;
 
@@ -194,7 +194,7 @@ public class Worm : Animal
         // Distances are computed before base.OnStart runs.
         base.OnStart();
         // After clamping this always equals Height.
-        _distaceMax = _distanceDown + _distanceUp;
+        _distanceMax = _distanceDown + _distanceUp;
 
         if (_initDown)
         {
@@ -244,7 +244,7 @@ public class Worm : Animal
     {
         _vDirection = _vDirection.Reverse();
         // After the first leg from the start position, every leg covers the full length.
-        _distanceCurrent = _distaceMax;
+        _distanceCurrent = _distanceMax;
         Move();
     }
 
