@@ -77,7 +77,7 @@ public class AdsChest : ObjectBehaviour, IDamageable
 
     private void OnDestroyed()
     {
-        EffectManager.PlayEffect2(_destroyedEffect, transform.position);
+        EffectManager.PlayEffectAtOffset(_destroyedEffect, transform.position);
 
         if (_shakeTweener != null)
         {

@@ -94,7 +94,7 @@ public class AdsTV : MonoBehaviour
     {
         if (count <= 0) return;
 
-        ItemSpread.SpreadItem2(type, position, count, level, ForceRangeType.Normal);
+        ItemSpread.SpreadItemEvenly(type, position, count, level, ForceRangeType.Normal);
     }
 
     /// <summary>

@@ -72,7 +72,7 @@ public class Chest : ObjectBehaviour, ICollidable, IDamageable
         // blocked by the chest while it breaks.
         _standable = false;
 
-        EffectManager.PlayEffect2(_destroyedEffect, transform.position);
+        EffectManager.PlayEffectAtOffset(_destroyedEffect, transform.position);
         var itemCount = _items.Length;
         // The total across all entries sets the spread force for every batch, so a big drop
         // scatters wider than a small one.
@@ -97,7 +97,7 @@ public class Chest : ObjectBehaviour, ICollidable, IDamageable
             // spot.
             position.x += ExtensionMethods.Variance(0.1f);
             position.y += yOffset;
-            ItemSpread.SpreadItem2(item.Type, position, item.Count, item.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(totalCount));
+            ItemSpread.SpreadItemEvenly(item.Type, position, item.Count, item.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(totalCount));
         }
 
         Destroy(gameObject);

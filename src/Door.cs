@@ -34,7 +34,7 @@ public class Door : ObjectBehaviour, ICollidable, IDamageable
                 _animator.SetTrigger(TriggerHelper.Broken);
                 var position = transform.position;
                 position.y += 0.9f;
-                EffectManager.PlayEffect2(_destroyedEffect, position);
+                EffectManager.PlayEffectAtOffset(_destroyedEffect, position);
                 // Collision is turned off at once while destruction waits 0.1 s, letting the break
                 // animation and effect start first.
                 _isCollidable = false;

@@ -50,7 +50,7 @@ public static class EffectManager
 	/// <summary>
 	/// Plays the effect at a world position moved by the prefab's own position, as its offset.
 	/// </summary>
-	public static GameObject PlayEffect2(GameObject prefab, Vector3 position)
+	public static GameObject PlayEffectAtOffset(GameObject prefab, Vector3 position)
 	{
 		return PlayEffect(prefab, position + prefab.transform.position);
 	}

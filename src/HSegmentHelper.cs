@@ -50,7 +50,7 @@ public class HSegment : MonoBehaviour
 
 	public Color Color { set { _color = value; } }
 
-	public HSegmentElement Data2
+	public HSegmentElement Element
 	{
 		get
 		{
@@ -450,14 +450,14 @@ public class HSegmentList
 	}
 }
 
-public class HSegmentList2
+public class HSegmentGroupList
 {
 	private float _baseY;
 	private HSegmentGroup _head;
 	private HSegmentGroup _tail;
 	private HSegmentGroup _current;
 
-	public HSegmentList2()
+	public HSegmentGroupList()
 	{
 	}
 
@@ -650,9 +650,9 @@ public class HSegmentListInspector : MonoBehaviour
 	/// <summary>
 	/// Only active children with an HSegment are used, and a new list is built on every call.
 	/// </summary>
-	public HSegmentList2 GetSegmentList(bool ascending)
+	public HSegmentGroupList GetSegmentList(bool ascending)
 	{
-		var sl = new HSegmentList2();
+		var sl = new HSegmentGroupList();
 		sl.BaseY = _baseY;
 		int count = transform.childCount;
 
@@ -665,7 +665,7 @@ public class HSegmentListInspector : MonoBehaviour
 				var se = child.GetComponent<HSegment>();
 				if (se != null)
 				{
-					sePoints.Add(se.Data2);
+					sePoints.Add(se.Element);
 				}
 			}
 		}

@@ -26,7 +26,7 @@ public static class ItemSpread
     /// Fans the items out evenly from left to right, so a drop does not pile up on one side; a
     /// single item goes straight up.
     /// </summary>
-    public static void SpreadItem2(ItemType type, Vector3 position, int count, int level, ForceRangeType forceRangeType)
+    public static void SpreadItemEvenly(ItemType type, Vector3 position, int count, int level, ForceRangeType forceRangeType)
     {
         ForceRange range = SingletonScriptableObject<ItemConfig>.Instance.GetForceRange(forceRangeType);
         for (int i = 0; i < count; i++)

@@ -45,12 +45,12 @@ public class SpawnItem : MonoBehaviour
                     var ll = levels[i];
                     // The spread force is chosen from the original count, not the regrouped count,
                     // so every group uses the same force.
-                    ItemSpread.SpreadItem2(ItemType.Coin, position, ll.Count, ll.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
+                    ItemSpread.SpreadItemEvenly(ItemType.Coin, position, ll.Count, ll.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
                 }
                 return;
             }
         }
-        ItemSpread.SpreadItem2(type, position, count, lv, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
+        ItemSpread.SpreadItemEvenly(type, position, count, lv, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
     }
     #endregion
 

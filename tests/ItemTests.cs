@@ -34,7 +34,7 @@ public class ItemTests : FieldScene
         Mission mission = Mission.Deserialize("[id:6,a:1,b:0,c:500,d:0,e:0]");
         int coins = GamePrefs.Coin;
 
-        ItemSpread.SpreadItem2(ItemType.Coin, new Vector3(4, 1), 3, 2, ForceRangeType.Small);
+        ItemSpread.SpreadItemEvenly(ItemType.Coin, new Vector3(4, 1), 3, 2, ForceRangeType.Small);
         List<ItemObject> spread = Items();
         EngineLoop.Run(0.3f);
         bool readyInFlight = spread.Any(i => i.IsReady);

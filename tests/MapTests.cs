@@ -73,7 +73,7 @@ public class MapTests : GameTest
             go.SetActive(ledge.x != 9);
         }
 
-        HSegmentList2 list = root.GetComponent<HSegmentListInspector>().GetSegmentList(false);
+        HSegmentGroupList list = root.GetComponent<HSegmentListInspector>().GetSegmentList(false);
 
         Assert.Equal(0.5f, list.GetY(new Vector3(7.5f, 5)));
         Assert.Equal(expected, list.GetY(new Vector3(x, y)));
