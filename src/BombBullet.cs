@@ -38,14 +38,14 @@ public class BombBullet : BaseEnemyBullet
 
     private static readonly float RotateSpeed = 300;
 
-    public float DenoteTime
+    public float FuseTime
     {
         set { _denoteTime = value; }
     }
 
     private PhysicsMovement2 _physicsMovement;
     private CollisionHandler2 _collisionHandler;
-    private bool _isDenoted;
+    private bool _isFuseLit;
 
     private Entity _owner;
     private HDirection _direction;
@@ -127,11 +127,11 @@ public class BombBullet : BaseEnemyBullet
     /// </summary>
     private void OnTriggerEnter2D(Collider2D col)
     {
-        var denoteEvent = col.GetComponent<ICollidable>();
-        if (denoteEvent != null && _physicsMovement.VelY <= 0)
+        var collidable = col.GetComponent<ICollidable>();
+        if (collidable != null && _physicsMovement.VelY <= 0)
         {
             _collideFX.Create(null, transform.position);
-            _isDenoted = true;
+            _isFuseLit = true;
         }
 
         if (CanCollide(col))
@@ -141,7 +141,7 @@ public class BombBullet : BaseEnemyBullet
 
         if (!_isPlayer && ColliderHelper.IsPlayer(col))
         {
-            Denote();
+            Detonate();
         }
     }
 
@@ -168,12 +168,12 @@ public class BombBullet : BaseEnemyBullet
         _collisionHandler.FixPosition(ref _physicsMovement.VelX, ref _physicsMovement.VelY);
         transform.TranslateXY(_physicsMovement.VelX * Time.deltaTime, _physicsMovement.VelY * Time.deltaTime);
         
-        if (_isDenoted)
+        if (_isFuseLit)
         {
             _denoteTime -= Time.deltaTime;
             if (_denoteTime < 0)
             {
-                Denote();
+                Detonate();
             }
         }
 
@@ -187,7 +187,7 @@ public class BombBullet : BaseEnemyBullet
     /// Zero-distance circle cast works as an overlap test. Only the main player takes damage and is
     /// pushed away from the bomb centre, once however many of his colliders are in range.
     /// </summary>
-    private void Denote()
+    private void Detonate()
     {
         _explosionFX.Create(null, transform.position);
 

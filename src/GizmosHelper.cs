@@ -335,20 +335,20 @@ public static class GizmosHelper {
             int unitCount = (int)((length - segment) / totalUnitDistance);
             gap += (length - segment - totalUnitDistance * unitCount) / unitCount;
 
-            Vector3 StartPos = start;
-            Vector3 EndPos = StartPos;
+            Vector3 startPos = start;
+            Vector3 endPos = startPos;
             for(int i = 0;i < unitCount;++i) {
-                EndPos.x = StartPos.x + cos * segment;
-                EndPos.y = StartPos.y + sin * segment;
-                Gizmos.DrawLine(StartPos, EndPos);
-                StartPos.x = EndPos.x + cos * gap;
-                StartPos.y = EndPos.y + sin * gap;
+                endPos.x = startPos.x + cos * segment;
+                endPos.y = startPos.y + sin * segment;
+                Gizmos.DrawLine(startPos, endPos);
+                startPos.x = endPos.x + cos * gap;
+                startPos.y = endPos.y + sin * gap;
             }
             // The last dash ends at the exact far end, computed from start rather than built up
             // step by step.
-            EndPos.x = start.x + cos * length;
-            EndPos.y = start.y + sin * length;
-            Gizmos.DrawLine(StartPos, EndPos);
+            endPos.x = start.x + cos * length;
+            endPos.y = start.y + sin * length;
+            Gizmos.DrawLine(startPos, endPos);
         });
     }
 

@@ -31,15 +31,15 @@ public static class PCInfo
 
     public static void ConstructBase()
     {
-        var getLevelData = SingletonScriptableObject<PlayerLevelConfig>.Instance.GetLevelData(GamePrefs.PlayerLevel);
-        _damageInfo.Base = getLevelData.Damage;
-        _hpInfo.Base = getLevelData.Hp;
-        _manaInfo.Base = getLevelData.Mana;
+        var levelData = SingletonScriptableObject<PlayerLevelConfig>.Instance.GetLevelData(GamePrefs.PlayerLevel);
+        _damageInfo.Base = levelData.Damage;
+        _hpInfo.Base = levelData.Hp;
+        _manaInfo.Base = levelData.Mana;
 
-        var getGroundAttackData = SingletonScriptableObject<PlayerBulletConfig>.Instance.GetGroundAttackData(GamePrefs.GroundAttackLevel);
+        var groundAttackData = SingletonScriptableObject<PlayerBulletConfig>.Instance.GetGroundAttackData(GamePrefs.GroundAttackLevel);
         // The critical base is the damage of the last ground attack stage at the current ground
         // attack level, from the level's base damage.
-        _criticalInfo.Base = getGroundAttackData[getGroundAttackData.Length - 1].GetDamage(getLevelData.Damage);
+        _criticalInfo.Base = groundAttackData[groundAttackData.Length - 1].GetDamage(levelData.Damage);
 
         // Without gun data for the current level the gun damage and ammo bases stay as they were.
         if (SingletonScriptableObject<PlayerConfig>.Instance.GetGunData(GamePrefs.ShootingAttackLevel) != null)

@@ -42,10 +42,10 @@ public class SpawnItem : MonoBehaviour
             {
                 for (int i = 0; i < levels.Count; i++)
                 {
-                    var ll = levels[i];
+                    var group = levels[i];
                     // The spread force is chosen from the original count, not the regrouped count,
                     // so every group uses the same force.
-                    ItemSpread.SpreadItemEvenly(ItemType.Coin, position, ll.Count, ll.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
+                    ItemSpread.SpreadItemEvenly(ItemType.Coin, position, group.Count, group.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
                 }
                 return;
             }

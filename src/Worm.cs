@@ -52,7 +52,7 @@ public class Worm : Animal
 
     #region Events
 
-    private void ConstructCollisionEnter(WormTypes type, Entity entity)
+    private void HandlePlayerEnter(WormTypes type, Entity entity)
     {
         // A stunned worm ignores new player contact, so no damage loop or explosion starts.
         if (Stunning) return;
@@ -68,7 +68,7 @@ public class Worm : Animal
         }
     }
     
-    private void ConstructCollisionExit(WormTypes type, Entity entity)
+    private void HandlePlayerExit(WormTypes type, Entity entity)
     {
         switch (type)
         {
@@ -82,7 +82,7 @@ public class Worm : Animal
         }
     }
     
-    private void ConstructCollisionEnemy(WormTypes type, Entity entity)
+    private void HandleEnemyEnter(WormTypes type, Entity entity)
     {
         switch (type)
         {
@@ -97,17 +97,17 @@ public class Worm : Animal
     #region Override methods
     protected override void OnTriggerEnterPlayer(Collider2D col)
     {
-        ConstructCollisionEnter(_type, _player);
+        HandlePlayerEnter(_type, _player);
     }
 
     protected override void OnTriggerExitPlayer(Collider2D col)
     {
-        ConstructCollisionExit(_type, col.GetComponent<Entity>());
+        HandlePlayerExit(_type, col.GetComponent<Entity>());
     }
 
     protected override void OnTriggerEnterEnemy(Collider2D col)
     {
-        ConstructCollisionEnemy(_type, col.GetComponent<Entity>());
+        HandleEnemyEnter(_type, col.GetComponent<Entity>());
     }
     #endregion
 
