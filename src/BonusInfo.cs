@@ -75,8 +75,7 @@ public class BonusInfo
     /// </summary>
     public int GetFinal(int baseValue)
     {
-        int final = 0;
-        final = baseValue + _bonus;
+        int final = baseValue + _bonus;
         final += Mathf.RoundToInt(baseValue * _bonusPercent * 0.01f);
 
         return final;

@@ -231,7 +231,6 @@ public static class GizmosHelper {
             return;
         }
 
-        float speedX = parabola.SpeedX;
         float speedY = parabola.SpeedY;
         Vector3 pos = transform.position;
         Vector3 end = pos;

@@ -299,8 +299,7 @@ public class MainGame : SceneBehaviour
 	{
 		SoundManager.StopMusic();
 
-		Player player = MainPlayer;
-		player.OnGameEnded();
+		MainPlayer.OnGameEnded();
 
 		if (isWin)
 		{
@@ -593,8 +592,7 @@ public class MainGame : SceneBehaviour
             // The HP ratio is turned into a percent and multiplied by the per-percent bonus, then
             // truncated. For example, 50 of 200 HP is 25%, so the bonus is 25 * BonusPerHPPercent
             // rounded down.
-            var ret = (int)(((float)player.Hp / player.TotalHp) * 100f * Configs.BonusPerHPPercent);
-            return ret;
+            return (int)(((float)player.Hp / player.TotalHp) * 100f * Configs.BonusPerHPPercent);
         }
     }
     public static int PlayerManaBonusCoin
@@ -609,8 +607,7 @@ public class MainGame : SceneBehaviour
             if (GamePrefs.SpecialSkillLevel <= 0)
                 return 0;
 
-            var ret = (int)(((float)player.Mana / player.TotalMana) * 100f * Configs.BonusPerManaPercent);
-            return ret;
+            return (int)(((float)player.Mana / player.TotalMana) * 100f * Configs.BonusPerManaPercent);
         }
     }
 
@@ -1248,8 +1245,7 @@ public class MainGame : SceneBehaviour
 
     public static void SetPlayerControlEnabled(bool enabled)
     {
-		Player player = MainPlayer;
-        player.SetControlEnabled(enabled);
+        MainPlayer.SetControlEnabled(enabled);
         SimpleSingleton<MainGameUI>.Instance.SetShowPlayerControl(enabled);
 	}
 }

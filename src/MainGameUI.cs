@@ -95,8 +95,7 @@ public class MainGameUI : SimpleSingleton<MainGameUI>, IKeyEventListener
   {
     LayoutButtons();
 
-    var playerConfig = MainGame.MainPlayer.Config;
-    _skillMana = playerConfig.SkillMana;
+    _skillMana = MainGame.MainPlayer.Config.SkillMana;
 
     _btnPause.onClick.AddListener(OnClickPause);
 

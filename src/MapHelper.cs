@@ -155,7 +155,7 @@ public class MapHelper : MonoBehaviour
 			// Starts _rows below the origin and draws 2 * _rows rows, so the grid spans _rows
 			// above and below it.
 			v.y -= _rows * _tileHeight;
-			GizmosHelper.DrawGrid(v, _rows * 2, _columns, (float)_tileWidth, (float)_tileHeight, _gridColor);
+			GizmosHelper.DrawGrid(v, _rows * 2, _columns, _tileWidth, _tileHeight, _gridColor);
 		}
 	}
 }
