@@ -42,26 +42,26 @@ public class SpawnItem : MonoBehaviour
             {
                 for (int i = 0; i < levels.Count; i++)
                 {
-                    var ll = levels[i];
+                    var group = levels[i];
                     // The spread force is chosen from the original count, not the regrouped count,
                     // so every group uses the same force.
-                    ItemSpread.SpreadItem2(ItemType.Coin, position, ll.Count, ll.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
+                    ItemSpread.SpreadItemEvenly(ItemType.Coin, position, group.Count, group.Level, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
                 }
                 return;
             }
         }
-        ItemSpread.SpreadItem2(type, position, count, lv, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
+        ItemSpread.SpreadItemEvenly(type, position, count, lv, SingletonScriptableObject<ItemConfig>.Instance.GetForceRangeType(count));
     }
     #endregion
 
     #region Public methods
 
-    public void CreateItem(ItemType type, Transform tranform)
+    public void CreateItem(ItemType type, Transform target)
     {
         if (type == ItemType.None)
             return;
         float randomX = UnityEngine.Random.Range(-0.3f, 0.3f);
-        Vector3 position = tranform.position;
+        Vector3 position = target.position;
         position.y += 0.8f;
         position.x += randomX;
     }
