@@ -1,367 +1,256 @@
-using UnityEngine;
-using System;
-using Random = UnityEngine.Random;
+using System.Collections;
+using System.Collections.Generic;
 using DG.Tweening;
+using Talratec.Private;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assets.Scripts.Manager;
-using Assets.Scripts.Utils;
-using UnityEngine.Events;
-using Stores;
-using Object = UnityEngine.Object;
+using UnityEngine.UI.Extensions;
 
 /// <summary>
-/// Price of one item: only the field for the chosen BuyType is meaningful, and Video and Free have
-/// no amount.
+/// Shop screen hub: owns the three tab components, the shared scroll view and the focus highlight,
+/// and forwards horizontal drags to the page snapper.
 /// </summary>
-[Serializable]
-public class BuyData
-{
-    [SerializeField]
-    private BuyType _type;
-    [SerializeField]
-    private int _coin;
-    [SerializeField]
-    private int _gem;
-    [SerializeField]
-    private string _productID;
+public class ShopManager : SimpleSingleton<ShopManager>, IPointerClickHandler {
+	public enum Tab {
+		Costume,
+		Skill,
+		Misc,
+	}
+	private static readonly Color HideTabColor = new Color( 0.7f, 0.7f, 0.7f, 1f );
+	private static readonly Vector3 FocusTabScale = new Vector3( 1.05f, 1.05f, 1f );
+	private static readonly Vector3 HideTabScale = new Vector3( 0.95f, 0.95f, 1f );
 
-    /// <summary>
-    /// The value must be an int for Coin and Gem and a string for IAP, or the cast throws; other
-    /// types ignore it.
-    /// </summary>
-    public BuyData(BuyType type, object value)
-    {
-        _type = type;
-        switch (type)
-        {
-            case BuyType.Coin:
-                _coin = (int)value;
-                break;
-            case BuyType.Gem:
-                _gem = (int)value;
-                break;
-            case BuyType.IAP:
-                _productID = (string)value;
-                break;
-        }
-    }
+	[SerializeField, Header("Tabs")]
+	private Button _btnCostumeTab;
+	[SerializeField] private Button _btnSkillTab;
+	[SerializeField] private Button _btnMiscTab;
 
-    public BuyData(BuyData buyData)
-    {
-        _type = buyData.Type;
-        _coin = buyData.Coin;
-        _gem = buyData.Gem;
-        _productID = buyData.ProductID;
-    }
+	[SerializeField, Header("UI References")]
+	private Button _btnClose;
+	[SerializeField]
+	private Transform _contentTransform = null;
+	[SerializeField]
+	private ScrollRect _scrollRect = null;
+	[SerializeField]
+	private PreviewManager _previewManager = null;
+	[SerializeField]
+	private ShopInspector _inspector = null;
 
-    public BuyType Type { get { return _type; } }
-    public int Coin { get { return _coin; } }
-    public int Gem { get { return _gem; } }
-    public string ProductID { get { return _productID; } }
+	private ShopCostume _shopCostume;
+	private ShopSkill _shopSkill;
+	private ShopMisc _shopMisc;
+	
+	private Vector2 _lastScrollPos;
+	private Tab _currentTab = Tab.Skill;
+	private GameObject _focusObj;
+	
+	public ScrollRect ScrollRect { get{ return _scrollRect; } }
+	public static ShopInspector Inspector { get{ return Instance._inspector; } }
+	public static PreviewManager PreviewManager { get { return Instance._previewManager; } }
+	public static ShopCostume ShopCostume { get { return Instance._shopCostume; } }
+	public static ShopSkill ShopSkill { get { return Instance._shopSkill; } }
+	public static ShopMisc ShopMisc { get { return Instance._shopMisc; } }
 
-    public bool CanBuy
-    {
-        get
-        {
-            switch (_type)
-            {
-                case BuyType.Coin:
-                    return GamePrefs.Coin >= _coin;
-                case BuyType.Gem:
-                    return GamePrefs.Gem >= _gem;
-                case BuyType.Video:
-                    // A video purchase is only possible once an ad is loaded; IAP always reports
-                    // true here and is resolved by the store.
-                    return AdsManager.IsVideoLoaded;
-                case BuyType.Free:
-                    return true;
-                case BuyType.IAP:
-                    return true;
-                default:
-                    return false;
-            }
-        }
-    }
+	/// <summary>
+	/// The tab components must sit on this same GameObject; the static accessors return whatever
+	/// GetComponent found here.
+	/// </summary>
+	protected override void Awake () {
+		base.Awake();
+		_shopCostume = GetComponent<ShopCostume>();
+		_shopSkill = GetComponent<ShopSkill>();
+		_shopMisc = GetComponent<ShopMisc>();
+	}
 
-    public int CoinValue()
-    {
-        switch (_type)
-        {
-            case BuyType.Coin:
-                return _coin;
-            case BuyType.Gem:
-                // Gem prices are converted at Configs.CoinsPerGem, e.g. 5 gems at 100 coins per
-                // gem are worth 500 coins.
-                return _gem * Configs.CoinsPerGem;
-            default:
-                return 0;
-        }
-    }
+	/// <summary>
+	/// Order matters: the focus object must exist before InitTabs, because SwitchTab hides it.
+	/// </summary>
+	private void Start () {
+		InitScroll();
+		InitFocusObj();
+		InitSelect();
+		InitTabs();
+		_btnClose.onClick.AddListener( StageSelection.Instance.CloseShop );
+	}
 
-    public int GemValue()
-    { 
-        switch (_type)
-        {
-            case BuyType.Coin:
-                // Integer division truncates, e.g. 250 coins at 100 per gem gives a gem value of
-                // 2.
-                return _coin / Configs.CoinsPerGem;
-            case BuyType.Gem:
-                return _gem;
-            default:
-                return 0;
-        }
-    }
-    public void AddCoinValue(int value)
-    {
-        switch (_type)
-        {
-            case BuyType.Coin:
-                 _coin += value;
-                break;
-            case BuyType.Gem:
-               // Coins are added to a gem price in whole gems only, so any amount below
-               // CoinsPerGem adds nothing.
-               _gem += value/ Configs.CoinsPerGem;
-                break;
-            default:
-                 break;
-        }
-    }
-}
+	private void OnFocusShop() {
+		GetShopTab( _currentTab ).Focus();
+	}
 
-public class ShopConfig : SingletonScriptableObject<ShopConfig>
-{
-    [Header("Configs")]
-    [SerializeField]
-    private ShopSkillConfig _skillConfig;
-    [SerializeField]
-    private ShopCostumeConfig _costumeConfig;
-    [SerializeField]
-    private ShopMiscConfig _miscConfig;
+	public void FocusAndBuyCostume( CostumeType type ) {
+		StageSelection.Instance.GoToShop();
+		SwitchTab( ShopManager.Tab.Costume );
+		// The costume action waits half a second so the shop page and tab switch can settle first.
+		gameObject.DelayCall( 0.5f, () => _shopCostume.FocusAndBuyCostume( type ) );
+	}	
 
-    [Header("Inspector")]
-    [SerializeField]
-    private ShopInspectorStatsData[] _inspectorStatsDatas;
+	public void FocusMisc( ShopMisc.Group group, int index = 0 ) {
+		StageSelection.Instance.GoToShop();
+		if ( _currentTab != ShopManager.Tab.Misc ) {
+			SwitchTab( ShopManager.Tab.Misc );
+		}
+		// Focusing the group waits until end of frame, after the tab switch has activated its
+		// content.
+		StartCoroutine( IEDelayOneFrame( () => _shopMisc.FocusGroup( group, index ) ) );
+	}
 
-    public ShopMiscConfig MiscConfig { get { return _miscConfig; } }
-    public ShopSkillConfig SkillConfig { get { return _skillConfig; } }
-    public ShopCostumeConfig CostumeConfig { get { return _costumeConfig; } }
+	private IEnumerator IEDelayOneFrame( Callback callback ) {
+		yield return new WaitForEndOfFrame();
+		callback.SafeInvoke();
+	}
 
-    public ShopInspectorStatsData GetInspectorData(ShopInspectorStatsType type)
-    {
-        // Indexed by the enum's integer value, so the array must follow the order of
-        // ShopInspectorStatsType.
-        return _inspectorStatsDatas[(int)type];
-    }
-}
+	public event Callback<Tab> OnSwitchTab;
+	private void InitTabs() {
+		_shopCostume.Init();
+		_shopSkill.Init();
+		_shopMisc.Init();
 
-public class ShopCostumeConfig : ScriptableObject
-{
-    [SerializeField]
-    private CostumeComboItemData[] _combos = new CostumeComboItemData[0];
+		// Skill is the starting tab. SwitchTab first unfocuses _currentTab, so it needs a valid
+		// value here.
+		_currentTab = Tab.Skill;
+		_btnCostumeTab.onClick.AddListener( () => OnClickSwitchTab( Tab.Costume ) );
+		_btnSkillTab.onClick.AddListener( () => OnClickSwitchTab( Tab.Skill ) );
+		_btnMiscTab.onClick.AddListener( () => OnClickSwitchTab( Tab.Misc ) );
 
-    public CostumeComboItemData[] Combos { get { return _combos; } }
+		SwitchTab( _currentTab );
+		ScrollTo( 0 );
+	}
+	private void OnClickSwitchTab( Tab tab ) {
+		// Clicking the tab already open does nothing, so its content does not replay or reset.
+		if ( _currentTab == tab ) {
+			return;
+		}
+		SwitchTab( tab );
+	}
+	/// <summary>
+	/// Unfocus runs before _currentTab changes so that the old tab hides its content. The focused
+	/// tab's content then becomes the ScrollRect content.
+	/// </summary>
+	private void SwitchTab( Tab tab ) {
+		GetShopTab( _currentTab ).Unfocus();
+		_currentTab = tab;
+		GetShopTab( _currentTab ).Focus();
 
-    public CostumeComboItemData GetCombo(int comboIndex)
-    {
-        // The combo index selects the same costume for the hat, the shirt and the combo.
-        return _combos[comboIndex];
-    }
+		OnSwitchTab.SafeInvoke( tab );
 
-}
+		UpdateTabUI( _btnCostumeTab.transform, tab != Tab.Costume );
+		UpdateTabUI( _btnSkillTab.transform, tab != Tab.Skill );
+		UpdateTabUI( _btnMiscTab.transform, tab != Tab.Misc );
 
-[Serializable]
-public class CostumeComboItemData
-{
-    [SerializeField]
-    private Sprite _hatIcon;
-    [SerializeField]
-    private Sprite _shirtIcon;
-    [SerializeField]
-    private Sprite _comboIcon;
-    [SerializeField]
-    private BuyData _hatBuyData;
-    [SerializeField]
-    private BuyData _shirtBuyData;
-    [SerializeField]
-    private BuyData _comboBuyData;
-    
-    [SerializeField]
-    private CostumeBonusData _hatBonusData;
-    [SerializeField]
-    private CostumeBonusData _shirtBonusData;
+		// The highlight stays parented to an item of the old tab, so it is hidden here.
+		_focusObj.SetActive( false );
+	}
+	private void UpdateTabUI( Transform tab, bool isHide ) {
+		Color tabColor = isHide ? HideTabColor : Color.white;
+		Vector3 scale = isHide ? HideTabScale : FocusTabScale;
+		tab.TraverseComponentsInChildren<Image>( img => {
+			// Notification badges keep their own colour; only the plain tab images are tinted.
+			if ( img.GetComponent<ShopNotifyIcon>() == null ) {
+				img.color = tabColor;
+			}
+		} );
+		tab.localScale = scale;
+	}
+	private ShopTab GetShopTab( Tab tab ) {
+		switch ( tab ) {
+			case Tab.Costume: return _shopCostume;
+			case Tab.Misc: return _shopMisc;
+			case Tab.Skill: return _shopSkill;
+		}
+		// Only reached if Tab gains a value with no case here; callers would then get null.
+		Debug.LogErrorFormat( "Undefined {0}: {1}", typeof( Tab ).ToString(), tab );
+		return null;
+	}
 
+	private void InitScroll() {
+		// Horizontal drags are passed on to the page snapper, and vertical ones stay with this
+		// scroll view.
+		var scrollFix = _scrollRect.GetComponent<ScrollRectMultiTouchFix>();
+		var passDragUI = gameObject.AddComponent<PassDragUI>();
+		scrollFix.OnBeginDragCallback += passDragUI.OnBeginDrag;
+		scrollFix.OnDragCallback += passDragUI.OnDrag;
+		scrollFix.OnEndDragCallback += passDragUI.OnEndDrag;
+		passDragUI.OnPassDragBeginX += OnPassDragBeginX;
+		passDragUI.OnPassDragX += OnPassDragX;
+		passDragUI.OnPassDragEndX += OnPassDragEndX;
+		_scrollRect.onValueChanged.AddListener( OnScroll );
+		StageSelection.Instance.HorizontalScrollSnap.OnScrollFinishCallback += OnScrollFinish;
+	}
+	private void OnPassDragBeginX( PointerEventData eventData ) {
+		// Remember the position at the start of a horizontal drag so the list does not also scroll
+		// vertically during it.
+		_lastScrollPos = _scrollRect.normalizedPosition;
+		UnfocusItem();
+		StageSelection.Instance.HorizontalScrollSnap.OnBeginDrag( eventData );
+	}
+	private void OnPassDragX( PointerEventData eventData ) {
+		// Undo any vertical drift while the page is being dragged sideways.
+		_scrollRect.normalizedPosition = _lastScrollPos;
+		StageSelection.Instance.HorizontalScrollSnap.OnDrag( eventData );
+	}
+	private void OnPassDragEndX( PointerEventData eventData ) {
+		StageSelection.Instance.HorizontalScrollSnap.OnEndDrag( eventData );
+	}
+	public void OnPointerClick( PointerEventData eventData ) {
+		UnfocusItem();
+	}
+	private void OnScrollFinish( int page ) {
+		// Page 0 is treated as the shop page; arriving there refocuses the current tab so it can
+		// show its pending popups.
+		if ( page == 0) {
+			OnFocusShop();
+		}
+	}
+	private void OnScroll( Vector2 contentPos ) {
+		switch ( _currentTab ) {
+			// Only the costume tab reacts to scroll position.
+			case Tab.Costume: _shopCostume.OnScroll( contentPos ); break;
+		}
+	}
 
-    public Sprite ShirtIcon { get { return _shirtIcon; } }
-    public Sprite HatIcon { get { return _hatIcon; } }
-    public Sprite ComboIcon { get { return _comboIcon; } }
+	public event Callback<bool> OnFocusItem;
+	private void InitSelect() {
+		StageSelection.Instance.HorizontalScrollSnap.OnPointerDownCallback += UnfocusItem;
+	}
+	private void InitFocusObj() {
+		_focusObj = SingletonScriptableObject<PrefabFactory>.Instance.ShopFocusObj.CreateLocal( _contentTransform );
+		_focusObj.SetActive( false );
+	}
+	/// <summary>
+	/// The highlight is made the first child of the item so it draws behind the item, at its centre
+	/// and unit scale.
+	/// </summary>
+	public void FocusItem( Transform target ) {
+		_focusObj.SetShow( true );
+		_focusObj.transform.SetParent( target );
+		_focusObj.transform.SetAsFirstSibling();
+		_focusObj.transform.SetLocalPositionXY( 0, 0 );
+		_focusObj.transform.localScale = Vector3.one;
+		OnFocusItem.SafeInvoke( true );
+	}
+	public void UnfocusItem() {
+		_focusObj.SetShow( false );
+		OnFocusItem.SafeInvoke( false );
+	}
 
-    public BuyData ShirtBuyData { get { return _shirtBuyData; } }
-    public BuyData HatBuyData { get { return _hatBuyData; } }
-    public BuyData ComboBuyData { get { return _comboBuyData; } }
+	/// <summary>
+	/// localPositionY is a content offset (0 means top) turned into a normalized vertical position.
+	/// Example: viewport 400, content 1000, offset 0 gives InverseLerp(400, 1000, 1000) = 1, which
+	/// is the top.
+	/// </summary>
+	public void ScrollTo( float localPositionY, Callback onFinish = null ) {
+		float normalizedPosY = Mathf.InverseLerp( _scrollRect.GetComponent<RectTransform>().rect.height, _scrollRect.content.rect.height, _scrollRect.content.rect.height + localPositionY );
+		float from = _scrollRect.normalizedPosition.y;
+		DOVirtual.Float( from, normalizedPosY, 0.4f, y => _scrollRect.verticalNormalizedPosition = y )
+			.OnComplete(() => {
+				// Set the exact target at the end so tween rounding leaves no residual offset.
+				_scrollRect.verticalNormalizedPosition = normalizedPosY;
+                onFinish.SafeInvoke();
+			} );
+	}
 
-    public CostumeBonusData ShirtBonusData { get { return _shirtBonusData; } }
-    public CostumeBonusData HatBonusData { get { return _hatBonusData; } }
-
-    public void UpdateData(CostumeBonusData hatBonusData, CostumeBonusData shirtBonusData ,BuyData hatBuyData, BuyData shirtBuyData, BuyData comboBuyData, Sprite hat, Sprite shirt, Sprite combo)
-    {
-        _hatBonusData = hatBonusData;
-        _shirtBonusData = shirtBonusData;
-
-       // Replaces every field, and the objects are kept by reference rather than copied.
-       _hatBuyData = hatBuyData;
-        _shirtBuyData = shirtBuyData;
-        _comboBuyData = comboBuyData;
-        _hatIcon = hat;
-        _shirtIcon = shirt;
-        _comboIcon = combo;
-    }
-}
-
-public class ShopMiscConfig : ScriptableObject
-{
-    [Header("Boosters")]
-    [SerializeField]
-    private BuyData[] _boosterBuyDatas;
-    [SerializeField]
-    private DailyReward[] _dailyRewards;
-
-    [Header("Packs")]
-    [SerializeField]
-    private ShopProduct[] _gemPacks;
-    [SerializeField]
-    private ShopProduct[] _coinPacks;
-    [SerializeField]
-    private ShopProduct[] _starPacks;
-
-    [Header("Misc")]
-    [SerializeField]
-    private ShopProduct _removeEnforceAds;
-    [SerializeField]
-    private ShopProduct _removeAdsChest;
-    [SerializeField]
-    private ShopProduct _doubleCoinEndGame;
-    [SerializeField]
-    private ShopProduct _freeContinueCheckpoint;
-
-    [Header("Offers")]
-    [SerializeField]
-    private ShopOfferCombo[] _offerCombos;
-
-    [Time("Daily Reward Cooldown")]
-    [Header("Daily Reward")]
-    [SerializeField]
-    private float _dailyRewardSec = 60 * 60 * 23;
-
-    public BuyData GetBoosterBuyData(Booster booster)
-    {
-        // Indexed by the booster's enum value, so the array must follow the order of the Booster
-        // enum.
-        return _boosterBuyDatas[(int)booster];
-    }
-
-    public DailyReward[] DailyRewards { get { return _dailyRewards; } }
-
-    public float DailyRewardSec { get { return _dailyRewardSec; } }
-    public ShopProduct[] GemPacks { get { return _gemPacks; } }
-    public ShopProduct[] CoinPacks { get { return _coinPacks; } }
-    public ShopProduct[] StarPacks { get { return _starPacks; } }
-    public ShopProduct RemoveEnforceAds { get { return _removeEnforceAds; } }
-    public ShopProduct RemoveAdsChest { get { return _removeAdsChest; } }
-    public ShopProduct DoubleCoinEndGame { get { return _doubleCoinEndGame; } }
-    public ShopProduct FreeContinueCheckpoint { get { return _freeContinueCheckpoint; } }
-    public ShopOfferCombo[] OfferCombos { get { return _offerCombos; } }
-}
-
-[Serializable]
-public class DailyReward
-{
-    public enum RewardType
-    {
-        /// <summary>
-        /// None is -1, so the real rewards start at index 0.
-        /// </summary>
-        None = -1,
-
-        Coin,
-        BoosterDamage,
-        BoosterShield,
-        BoosterMana,
-        Gem
-    }
-
-    [SerializeField]
-    private RewardType _type;
-    [SerializeField]
-    private Sprite _icon;
-    [SerializeField]
-    private int _value;
-
-    public RewardType Type { get { return _type; } }
-    public Sprite Icon { get { return _icon; } }
-    public int Value { get { return _value; } }
-}
-
-[Serializable]
-public class ShopProduct
-{
-    [SerializeField]
-    private string _name = "Unassigned name";
-    [SerializeField]
-    private Sprite _icon;
-    [SerializeField]
-    private int _value;
-
-    [SerializeField]
-    private BuyData _buyData;
-
-    public string Name { get { return _name; } }
-    public Sprite Icon { get { return _icon; } }
-    public int Value { get { return _value; } }
-    public BuyData BuyData { get { return _buyData; } }
-}
-
-[Serializable]
-public class ShopOfferCombo
-{
-    [SerializeField]
-    private ShopOffer[] _shopOffers;
-    [SerializeField]
-    private BuyData _buyData;
-    [SerializeField]
-    private int _level;
-    [SerializeField]
-    private int _multipleValue;
-
-    public ShopOfferCombo(ShopOffer[] offers, BuyData buyData, int xValue = 0, int level = 0)
-    {
-        _shopOffers = offers;
-        _buyData = buyData;
-        _multipleValue = xValue;
-        _level = level;
-    }
-
-    public ShopOffer[] ShopOffers { get { return _shopOffers; } }
-    public BuyData BuyData { get { return _buyData; } }
-    public int Level { get { return _level; } }
-    public int MultipleValue { get { return _multipleValue; } }
-}
-
-[Serializable]
-public class ShopOffer
-{
-    [SerializeField]
-    private ShopOfferType _type;
-    [SerializeField]
-    private int _value;
-
-    public ShopOffer(ShopOfferType type, int value)
-    {
-        _type = type;
-        _value = value;
-    }
-
-    public ShopOfferType Type { get { return _type; } }
-    public int Value { get { return _value; } }
+	public float GetScrollY() {
+		return _scrollRect.content.localPosition.y;
+	}
 }
