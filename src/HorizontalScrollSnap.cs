@@ -66,21 +66,21 @@ public class HorizontalScrollSnap : MonoBehaviour, IPointerDownHandler, IBeginDr
 
     public void OnDrag(PointerEventData eventData)
     {
-        float detalX = eventData.delta.x * _dragMultiple;
-        _scrollDeltaX += detalX;
+        float deltaX = eventData.delta.x * _dragMultiple;
+        _scrollDeltaX += deltaX;
 
         // Past either edge the drag is damped, fading to zero at half a page of overscroll.
         if (_scrollRoot.anchoredPosition.x > 0.0f)
         {
-            OnScroll(_scrollRoot.anchoredPosition.x + detalX * Mathf.InverseLerp(_pageWidth * 0.5f, 0.0f, _scrollRoot.anchoredPosition.x));
+            OnScroll(_scrollRoot.anchoredPosition.x + deltaX * Mathf.InverseLerp(_pageWidth * 0.5f, 0.0f, _scrollRoot.anchoredPosition.x));
         }
         else if (_scrollRoot.anchoredPosition.x < -_totalPageWidth)
         {
-            OnScroll(_scrollRoot.anchoredPosition.x + detalX * Mathf.InverseLerp(-_pageWidth * 0.5f, 0.0f, _scrollRoot.anchoredPosition.x + _totalPageWidth));
+            OnScroll(_scrollRoot.anchoredPosition.x + deltaX * Mathf.InverseLerp(-_pageWidth * 0.5f, 0.0f, _scrollRoot.anchoredPosition.x + _totalPageWidth));
         }
         else
         {
-            OnScroll(_scrollRoot.anchoredPosition.x + detalX);
+            OnScroll(_scrollRoot.anchoredPosition.x + deltaX);
         }
     }
 
@@ -148,7 +148,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IPointerDownHandler, IBeginDr
     /// <summary>
     /// Jumps without a tween but still raises the scroll and finish callbacks.
     /// </summary>
-    public void ScrollImmediatly(int page)
+    public void ScrollImmediately(int page)
     {
         page = Mathf.Clamp(page, 0, _pageCount - 1);
         _pageIndex = page;

@@ -830,7 +830,7 @@ public class PreviewManager : MonoBehaviour
             // BulletTime is waited so the next hit lines up with the player's next ReadyTime step.
             // After the last hit the knock-away jump starts at once.
             s.AppendInterval(attackData.attackData.BulletTime);
-            s.AppendCallback(() => this.GroundAttackEnemeyHit(hitIndex));
+            s.AppendCallback(() => this.GroundAttackEnemyHit(hitIndex));
             if (i != hits - 1)
             {
                 s.AppendInterval(attackData.attackData.ReadyTime - attackData.attackData.BulletTime);
@@ -850,7 +850,7 @@ public class PreviewManager : MonoBehaviour
         _wolf1Transform.SetDirection(HDirection.Left);
     }
 
-    private void GroundAttackEnemeyHit(int hitIndex)
+    private void GroundAttackEnemyHit(int hitIndex)
     {
         Transform effect = _config.AttackDamageEffect.CreateLocal(_playerTransform).transform;
         effect.localPosition = new Vector3(1f, 0.9f, 0f) + Random.onUnitSphere * 0.3f;
@@ -967,7 +967,7 @@ public class PreviewManager : MonoBehaviour
         }
         else
         {
-            s.AppendCallback(HoldThrowEnemeyTouchGround);
+            s.AppendCallback(HoldThrowEnemyTouchGround);
             s.AppendInterval(HoldThrowSlideDuration);
         }
 
@@ -1011,7 +1011,7 @@ public class PreviewManager : MonoBehaviour
         _wolf1.SetTrigger(TriggerHelper.FallSlide);
     }
 
-    private void HoldThrowEnemeyTouchGround()
+    private void HoldThrowEnemyTouchGround()
     {
         _wolf1.SetTrigger(TriggerHelper.Down);
     }
@@ -1130,7 +1130,7 @@ public class PreviewManager : MonoBehaviour
         _player.Animator.SetBool(TriggerHelper.HasGun, true);
 
         Sequence s = DOTween.Sequence();
-        s.AppendCallback(ShottingPlayerStart);
+        s.AppendCallback(ShootingPlayerStart);
         s.AppendInterval(ShootingStartDuration);
         for (int i = 0; i < ShootingShotCount; i++)
         {
@@ -1147,7 +1147,7 @@ public class PreviewManager : MonoBehaviour
         return s;
     }
 
-    private void ShottingPlayerStart()
+    private void ShootingPlayerStart()
     {
         _player.SetTrigger(TriggerHelper.Stand);
     }
@@ -1174,7 +1174,7 @@ public class PreviewManager : MonoBehaviour
             _wolf2Transform.SetDirection(HDirection.Left);
         }
         Sequence s = DOTween.Sequence();
-        s.AppendCallback(ShootingEnemeyStart);
+        s.AppendCallback(ShootingEnemyStart);
 
         // The first wolf hit waits ShootingStartDuration + ShootingNormalDuration = 1.3 s. That is
         // the first shot at 1.0 s plus the 0.3 s flight of a normal bullet.
@@ -1182,12 +1182,12 @@ public class PreviewManager : MonoBehaviour
         for (int i = 0; i < ShootingShotCount; i++)
         {
             int hit = i;
-            s.AppendCallback(() => this.ShootingEnemey1Hit(hit));
+            s.AppendCallback(() => this.ShootingEnemy1Hit(hit));
             // The second wolf reacts 0.1 s after the first, as a piercing bullet reaches it. The
             // next wait is ShootingShootRate - 0.1 so hits on the first wolf stay 0.3 s apart,
             // like the shots.
             s.AppendInterval(0.1f);
-            s.AppendCallback(() => this.ShootingEnemey2Hit(hit));
+            s.AppendCallback(() => this.ShootingEnemy2Hit(hit));
             if (i < ShootingShotCount - 1)
             {
                 s.AppendInterval(ShootingShootRate - 0.1f);
@@ -1205,7 +1205,7 @@ public class PreviewManager : MonoBehaviour
         return s;
     }
 
-    private void ShootingEnemeyStart()
+    private void ShootingEnemyStart()
     {
         _wolf1Transform.localPosition = new Vector3(120f, 0f);
         _wolf1Transform.SetDirection(HDirection.Left);
@@ -1219,7 +1219,7 @@ public class PreviewManager : MonoBehaviour
         }
     }
 
-    private void ShootingEnemey1Hit(int hit)
+    private void ShootingEnemy1Hit(int hit)
     {
         if (hit % 2 == 0)
         {
@@ -1233,7 +1233,7 @@ public class PreviewManager : MonoBehaviour
         _wolf1.PlayHitColorEffect();
     }
 
-    private void ShootingEnemey2Hit(int hit)
+    private void ShootingEnemy2Hit(int hit)
     {
         if (hit % 2 == 0)
         {
@@ -1413,7 +1413,7 @@ public class PreviewManager : MonoBehaviour
         // effect finishes.
         s.Append(_wolf1Transform.DOLocalMoveX(-150f, SpecialSkillStartDuration + SpecialSkillDuration).SetEase(Ease.Linear));
         s.Join(_wolf2Transform.DOLocalMoveX(150f, SpecialSkillStartDuration + SpecialSkillDuration).SetEase(Ease.Linear));
-        s.AppendCallback(SpecialSkillEnemeyHit);
+        s.AppendCallback(SpecialSkillEnemyHit);
         s.Append(_wolf1.Transform.DOLocalJump(Vector3.left * 350, 180f, 1, 0.8f).SetEase(Ease.Linear));
         s.Join(_wolf2.Transform.DOLocalJump(Vector3.right * 350, 180f, 1, 0.8f).SetEase(Ease.Linear));
         s.Join(_wolf1.Transform.DORotate(new Vector3(0, 0, 90), 0.5f).SetEase(Ease.Linear));
@@ -1435,7 +1435,7 @@ public class PreviewManager : MonoBehaviour
         _wolf2.SetTrigger(TriggerHelper.WalkAttack);
     }
 
-    private void SpecialSkillEnemeyHit()
+    private void SpecialSkillEnemyHit()
     {
         _wolf1.PlayHitColorEffect();
         _wolf2.PlayHitColorEffect();

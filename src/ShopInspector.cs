@@ -373,7 +373,7 @@ public class ShopInspector : MonoBehaviour
         switch (skill)
         {
             case SkillType.GroundAttack:
-                InpsectGroundAttack(level, previewNextLevel);
+                InspectGroundAttack(level, previewNextLevel);
                 break;
             case SkillType.AirAttack:
                 InspectAirAttack(level, previewNextLevel);
@@ -395,7 +395,7 @@ public class ShopInspector : MonoBehaviour
         _currentState = State.Skill;
     }
 
-    private void InpsectGroundAttack(int groundLevel, bool previewNextLevel)
+    private void InspectGroundAttack(int groundLevel, bool previewNextLevel)
     {
         var playerLevel = SingletonScriptableObject<PlayerLevelConfig>.Instance.GetLevelData(
             GamePrefs.PlayerLevel);

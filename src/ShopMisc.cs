@@ -683,13 +683,13 @@ public class ShopMisc : ShopTab
         _shopBaseButtons[groupIndex] = new ShopBaseButton[4];
         // Each button's start value is the saved purchase flag, so items already bought appear as
         // purchased at once.
-        _shopBaseButtons[groupIndex][0] = CreateNonComsumableButton(() => { GamePrefs.NoEnforcedAds = true; }, Configs.TextInspectEnforceAdsTitle, Configs.TextInspectEnforceAdsContent, _config.RemoveEnforceAds, GamePrefs.NoEnforcedAds);
-        _shopBaseButtons[groupIndex][1] = CreateNonComsumableButton(() => { GamePrefs.NoVideoAdsChest = true; }, Configs.TextInspectAdsChestTitle, Configs.TextInspectAdsChestContent, _config.RemoveAdsChest, GamePrefs.NoVideoAdsChest);
-        _shopBaseButtons[groupIndex][2] = CreateNonComsumableButton(() => { GamePrefs.FreeContinue = true; }, Configs.TextInspectFreeCheckpointTitle, Configs.TextInspectFreeCheckpointContent, _config.FreeContinueCheckpoint, GamePrefs.FreeContinue);
-        _shopBaseButtons[groupIndex][3] = CreateNonComsumableButton(() => { GamePrefs.DoubleCoin = true; }, Configs.TextInspectDoubleCoinTitle, Configs.TextInspectDoubleCoinContent, _config.DoubleCoinEndGame, GamePrefs.DoubleCoin);
+        _shopBaseButtons[groupIndex][0] = CreateNonConsumableButton(() => { GamePrefs.NoEnforcedAds = true; }, Configs.TextInspectEnforceAdsTitle, Configs.TextInspectEnforceAdsContent, _config.RemoveEnforceAds, GamePrefs.NoEnforcedAds);
+        _shopBaseButtons[groupIndex][1] = CreateNonConsumableButton(() => { GamePrefs.NoVideoAdsChest = true; }, Configs.TextInspectAdsChestTitle, Configs.TextInspectAdsChestContent, _config.RemoveAdsChest, GamePrefs.NoVideoAdsChest);
+        _shopBaseButtons[groupIndex][2] = CreateNonConsumableButton(() => { GamePrefs.FreeContinue = true; }, Configs.TextInspectFreeCheckpointTitle, Configs.TextInspectFreeCheckpointContent, _config.FreeContinueCheckpoint, GamePrefs.FreeContinue);
+        _shopBaseButtons[groupIndex][3] = CreateNonConsumableButton(() => { GamePrefs.DoubleCoin = true; }, Configs.TextInspectDoubleCoinTitle, Configs.TextInspectDoubleCoinContent, _config.DoubleCoinEndGame, GamePrefs.DoubleCoin);
     }
 
-    private ShopBaseButton CreateNonComsumableButton(Callback onBuySuccess, string inspectTitle, string inspectContent, ShopProduct product, bool startValue)
+    private ShopBaseButton CreateNonConsumableButton(Callback onBuySuccess, string inspectTitle, string inspectContent, ShopProduct product, bool startValue)
     {
         GameObject button = PrefabFactory.Instance.ShopMiscButton.Create(_groups[(int)Group.Misc].transform, false);
 

@@ -26,12 +26,12 @@ public class ShopNotifyIcon : MonoBehaviour {
 		_tween = transform.DOScale( 1.1f, 0.5f )
 			.SetLoops( -1, LoopType.Yoyo )
 			.SetEase( Ease.Linear );
-		Messenger.AddListener( EventID.ShopNotificationUpdated, UpdataNotificationUI );
+		Messenger.AddListener( EventID.ShopNotificationUpdated, UpdateNotificationUI );
 	}
 	private void Start() {
-		UpdataNotificationUI();
+		UpdateNotificationUI();
 	}
-	private void UpdataNotificationUI() {
+	private void UpdateNotificationUI() {
 		int count = 0;
 		switch ( _type ) {
 			case NotifyIconType.Costume:
@@ -52,6 +52,6 @@ public class ShopNotifyIcon : MonoBehaviour {
 	}
 	private void OnDestroy() {
 		_tween.SafeKill();
-		Messenger.RemoveListener( EventID.ShopNotificationUpdated, UpdataNotificationUI );
+		Messenger.RemoveListener( EventID.ShopNotificationUpdated, UpdateNotificationUI );
 	}
 }

@@ -75,7 +75,7 @@ public class StageSelection : SimpleSingleton<StageSelection>
             _zoneButtons.LockStage(GamePrefs.NewUnlockZone, GamePrefs.NewUnlockStage);
         }
 
-        _horizontalScrollSnap.ScrollImmediatly(GamePrefs.CurrentZone);
+        _horizontalScrollSnap.ScrollImmediately(GamePrefs.CurrentZone);
         _highway.StartMove();
 
         EnableUI(false);
@@ -277,7 +277,7 @@ public class StageSelection : SimpleSingleton<StageSelection>
     {
         ZoneData data = ZoneConfig.Instance.GetZoneData(zone);
         BuyData price = new BuyData(data.ZoneValue);
-        price.AddCoinValue((Configs.MaxStage * (zone - 1) - stagesUnlocked) * data.PreviourStageValue.CoinValue());
+        price.AddCoinValue((Configs.MaxStage * (zone - 1) - stagesUnlocked) * data.PreviousStageValue.CoinValue());
         return price.Type == BuyType.Gem ? price.Gem : price.Coin;
     }
 

@@ -167,7 +167,7 @@ public class StageSelectionZone : MonoBehaviour
         // MaxStage 20, zone 3 and 25 stages unlocked gives 40 x 20 - 25 = 15.
         int coinToPay = Configs.MaxStage * (_zoneIndex - 1) - StageDataManager.TotalStageUnlocked();
         BuyData buyData = new BuyData(ZoneConfig.Instance.GetZoneData(_zoneIndex).ZoneValue);
-        buyData.AddCoinValue(coinToPay * ZoneConfig.Instance.GetZoneData(_zoneIndex).PreviourStageValue.CoinValue());
+        buyData.AddCoinValue(coinToPay * ZoneConfig.Instance.GetZoneData(_zoneIndex).PreviousStageValue.CoinValue());
         _unlockObject.GetComponent<ShopBuyButton>().Init(buyData, OnBuyUnlockZone);
     }
 
@@ -311,7 +311,7 @@ public class StageSelectionZone : MonoBehaviour
         StageSelection.Instance.PlayUnlockZone(_zoneIndex, () =>
         {
             StageSelection.Instance.EnableUI(true);
-            StageSelection.Instance.HorizontalScrollSnap.ScrollImmediatly(_zoneIndex);
+            StageSelection.Instance.HorizontalScrollSnap.ScrollImmediately(_zoneIndex);
         });
         Destroy(_unlockObject);
     }

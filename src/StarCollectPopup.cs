@@ -13,22 +13,22 @@ public class StarCollectPopup : MonoBehaviour
 	/// </summary>
 	static float lifeTime = 1.5F;
 
-	float appearLenght;
+	float appearLength;
 
 	public Animator[] starAnimators = new Animator[3];
 	public GameObject[] starObjs = new GameObject[3];
 
-	float disappearLenght;
+	float disappearLength;
 	void Awake()
 	{
 		_animator = GetComponent<Animator>();
-		appearLenght = _animator.GetLength("Appear3Stars");
-		disappearLenght = _animator.GetLength("Disappear3Stars");
+		appearLength = _animator.GetLength("Appear3Stars");
+		disappearLength = _animator.GetLength("Disappear3Stars");
 	}
 
 	void Start()
 	{
-		gameObject.DelayCall(appearLenght, OnPopupShow, true);
+		gameObject.DelayCall(appearLength, OnPopupShow, true);
 
 		// Every star except the newest one is shown straight away; the newest animates in once the
 		// appear clip finishes.
@@ -49,7 +49,7 @@ public class StarCollectPopup : MonoBehaviour
 
 		// Both delays start together, so destruction falls exactly at the end of the disappear
 		// clip.
-		gameObject.DelayCall(disappearLenght + lifeTime, OnPopupClosed, true);
+		gameObject.DelayCall(disappearLength + lifeTime, OnPopupClosed, true);
 
 		gameObject.DelayCall(lifeTime, () =>
 		{

@@ -4,10 +4,7 @@ public class ZoneData
     public UnityEngine.Color LockedColor { get => _lockedColor; }
     public UnityEngine.Color ZoneColor { get => _zoneColor; }
     public BuyData ZoneValue { get => _zoneValue; }
-    /// <summary>
-    /// Property name differs in spelling from the field it returns.
-    /// </summary>
-    public BuyData PreviourStageValue { get => _previousStageValue; }
+    public BuyData PreviousStageValue { get => _previousStageValue; }
 
     [UnityEngine.SerializeField] private BuyData _zoneValue;
     [UnityEngine.SerializeField] private BuyData _previousStageValue;
