@@ -396,10 +396,10 @@ public class Manager : Singleton<Manager>
 			{
 				// Each hit's nearest ICancelHandler up the hierarchy gets OnCancel, so one handler
 				// reached by several hits is called more than once.
-				var cth = hits[i].gameObject.GetComponentInParent<ICancelHandler>();
-				if (cth != null)
+				var cancelHandler = hits[i].gameObject.GetComponentInParent<ICancelHandler>();
+				if (cancelHandler != null)
 				{
-					cth.OnCancel(data);
+					cancelHandler.OnCancel(data);
 				}
 			}
 		}

@@ -117,9 +117,9 @@ public class ProgressBar : MonoBehaviour
 
     private void UpdateProgress()
     {
-        float tmp = Mathf.Clamp(_uiCount, 0, _total);
+        float shownCount = Mathf.Clamp(_uiCount, 0, _total);
         // A total of zero divides by zero here, so Construct expects a positive total.
-        float targetWidth = _barWidth * tmp / _total;
+        float targetWidth = _barWidth * shownCount / _total;
         Vector2 sizeDelta = _barRectTransform.sizeDelta;
 
         // Example: bar width 400, count 3 of 10 gives 120; if min width is 40 the sliced image is
@@ -137,7 +137,7 @@ public class ProgressBar : MonoBehaviour
         }
 
         _barRectTransform.sizeDelta = sizeDelta;
-        int count = Mathf.RoundToInt(tmp);
+        int count = Mathf.RoundToInt(shownCount);
         _progress.text = _showCompleted && count >= _total ?
             "Completed" :
             string.Format("{0}/{1}", count, _total);

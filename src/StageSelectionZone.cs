@@ -28,7 +28,7 @@ public class StageSelectionZone : MonoBehaviour
 
         public float MoveFactor => _moveFactor;
 
-        public List<Image> SpriteRenderers
+        public List<Image> Images
         {
             get
             {
@@ -58,30 +58,30 @@ public class StageSelectionZone : MonoBehaviour
         private void InitImages()
         {
             _images = new List<Image>();
-            GetSprite(_transform);
+            CollectImages(_transform);
         }
 
         /// <summary>
         /// Recursive, so Images at any depth under the target are collected, including the target's
         /// own.
         /// </summary>
-        public void GetSprite(Transform target)
+        public void CollectImages(Transform target)
         {
-            UnityEngine.UI.Image spriteRenderer = target.GetComponent<UnityEngine.UI.Image>();
-            if (spriteRenderer != null)
+            UnityEngine.UI.Image image = target.GetComponent<UnityEngine.UI.Image>();
+            if (image != null)
             {
-                _images.Add(spriteRenderer);
+                _images.Add(image);
             }
 
             for (int i = 0; i < target.childCount; i++)
             {
-                GetSprite(target.GetChild(i));
+                CollectImages(target.GetChild(i));
             }
         }
 
         /// <summary>
         /// StartPlayFlash and SetFlashAmount expect _images to be filled already; SetColor or
-        /// SpriteRenderers fills it.
+        /// Images fills it.
         /// </summary>
         public void StartPlayFlash()
         {
@@ -268,14 +268,14 @@ public class StageSelectionZone : MonoBehaviour
 
         // Yoyo with 2 loops scales up to 110% and back within ZoneFlashDuration.
         var popTween = transform.DOScale(popScale, ZoneFlashDuration * 0.5f).SetEase(Ease.Linear).SetLoops(2, LoopType.Yoyo);
-        var unFlash = DOVirtual.Float(0, 1, ZoneFlashDuration * 0.5f, x =>
+        var flashIn = DOVirtual.Float(0, 1, ZoneFlashDuration * 0.5f, x =>
         {
             for (int i = 0; i < _zoneLayers.Length; i++)
             {
                 _zoneLayers[i].SetFlashAmount(x);
             }
         }).SetEase(Ease.OutSine).OnComplete(() => { SetZoneColor(Color.white); });
-        var flash = DOVirtual.Float(1, 0, ZoneFlashDuration * 0.5f, x =>
+        var flashOut = DOVirtual.Float(1, 0, ZoneFlashDuration * 0.5f, x =>
         {
             for (int i = 0; i < _zoneLayers.Length; i++)
             {
@@ -292,8 +292,8 @@ public class StageSelectionZone : MonoBehaviour
                 }
             });
         _unlockSequence.Join(popTween);
-        _unlockSequence.Join(unFlash);
-        _unlockSequence.Append(flash);
+        _unlockSequence.Join(flashIn);
+        _unlockSequence.Append(flashOut);
     }
 
     private void OnBuyUnlockZone(bool success)
