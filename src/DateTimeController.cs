@@ -24,7 +24,7 @@ public class DateTimeController : PropertyController
                 {
                     if (((DateTime)_dateTime).CompareTo((DateTime)value) != 0)
                     {
-                        _dateTime = ((DateTime)value);
+                        _dateTime = value;
                         Dirty = true;
                     }
                 }
@@ -36,7 +36,7 @@ public class DateTimeController : PropertyController
             }
             else if (value != null)
             {
-                _dateTime = ((DateTime)value);
+                _dateTime = value;
                 Dirty = true;
             }
         }

@@ -1384,7 +1384,7 @@ public class PreviewManager : MonoBehaviour
         _player.SetTrigger(TriggerHelper.Skill);
         // The sound is chosen by offset from AddPlayerHpEffect. This relies on the per-level
         // sounds being consecutive SoundID values starting there.
-        SoundManager.PlaySound((SoundID)(SoundID.AddPlayerHpEffect + level - 1));
+        SoundManager.PlaySound(SoundID.AddPlayerHpEffect + level - 1);
 
         // The animation speed is changed for the skill and restored to 1 by the kill hook in
         // PreviewSpecialSkill and by _player.Reset at the end.

@@ -16,8 +16,6 @@ public class ShopBaseButton : MonoBehaviour
         transform.SetScaleXY(ShowScaleSize);    //점프 연출용.
         transform.DOScale(1, ShowDuration).SetDelay(_showDelay)
             .SetEase(DG.Tweening.Ease.OutBack);
-
-        return;
     }
 
     /// <summary>

@@ -71,13 +71,13 @@ public class ShopCostume : ShopTab
     {
         // The enum's value count sets the number of sections, so adding a Type value adds a
         // section.
-        int _numTypes = (int)System.Enum.GetValues(typeof(Type)).Length;
+        int numTypes = System.Enum.GetValues(typeof(Type)).Length;
 
-        _titles = new GameObject[_numTypes];
-        _costumeButtons = new ShopCostumeButton[_numTypes][];
-        _comingSoonButtons = new ShopBaseButton[_numTypes];
+        _titles = new GameObject[numTypes];
+        _costumeButtons = new ShopCostumeButton[numTypes][];
+        _comingSoonButtons = new ShopBaseButton[numTypes];
 
-        for (int i = 0; i < _numTypes; ++i)
+        for (int i = 0; i < numTypes; ++i)
         {
             string type = string.Empty;
             switch ((Type)i)

@@ -167,8 +167,7 @@ public class ShopInGamePopup : PopupBehaviour
     }
 
     public new static PopupBehaviour Create(Transform parent) {
-        var popup = PopupHelper.Open<PopupBehaviour>(PrefabFactory.Instance.ShopInGamePopup, parent);
-        return popup;
+        return PopupHelper.Open<PopupBehaviour>(PrefabFactory.Instance.ShopInGamePopup, parent);
     }
 
     /// <summary>

@@ -201,7 +201,7 @@ public class ShopMisc : ShopTab
         // The offset of 40 scrolls a little past the title's local y.
         ShopManager.Instance.ScrollTo(_titles[(int)group].transform.localPosition.y + 40);
         Transform item = null;
-        switch ((Group)group)
+        switch (group)
         {
             case Group.Booster:
                 // Booster children are offset by 1 because child 0 is the daily reward button.

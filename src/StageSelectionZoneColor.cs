@@ -38,9 +38,8 @@ public class StageSelectionZoneColor : MonoBehaviour
 
     private void OnScroll(float pageLerp)
     {
-        float pageIndex = pageLerp;
         // Between pages 2 and 3, pageLerp 2.25 gives 25% of the way from colour 2 to colour 3.
-        int previous = (int)Mathf.Floor(pageIndex);
+        int previous = (int)Mathf.Floor(pageLerp);
         int target = previous + 1;
         // Past the last page and before the first the colour is clamped rather than read outside
         // the array.
@@ -54,7 +53,7 @@ public class StageSelectionZoneColor : MonoBehaviour
         }
         else
         {
-            _background.color = Color.Lerp(_zoneColors[previous], _zoneColors[target], pageIndex - previous);
+            _background.color = Color.Lerp(_zoneColors[previous], _zoneColors[target], pageLerp - previous);
         }
     }
 }
