@@ -48,35 +48,35 @@ public class MissionPanel : MonoBehaviour
         _fullPanel = fullPanel.GetComponent<FullMissionPanel>();
         _fullPanel.Construct(mission);
         _fullPanel.QuickHide();
-        _fullPanel.ReplaceDelegate = new System.Func<bool>(delegate
+        _fullPanel.ReplaceDelegate = delegate
         {
             bool hasNewMission = MissionManager.ReplaceMission();
             if (hasNewMission)
             {
-                _fullPanel.Hide(new System.Action(delegate
+                _fullPanel.Hide(delegate
                 {
                     SyncMission();
-                    gameObject.DelayCall(NewMissionDelay, new TweenCallback(delegate
+                    gameObject.DelayCall(NewMissionDelay, delegate
                     {
                         _fullPanel.Show();
-                    }));
-                }));
+                    });
+                });
                 return true;
             }
             else
             {
                 return false;
             }
-        });
+        };
 
-        _miniPanel.DefaultHideCallback = new System.Action(delegate
+        _miniPanel.DefaultHideCallback = delegate
         {
             _fullPanel.Show();
-        });
-        _fullPanel.DefaultHideCallback = new System.Action(delegate
+        };
+        _fullPanel.DefaultHideCallback = delegate
         {
             _miniPanel.Show();
-        });
+        };
 
         if (!CheckComplete(_doneCallback))
         {
@@ -88,21 +88,21 @@ public class MissionPanel : MonoBehaviour
     {
         if (_mission.IsCompleted)
         {
-            _fullPanel.Show(new System.Action(delegate
+            _fullPanel.Show(delegate
             {
-                OnComplete(new System.Action(delegate
+                OnComplete(delegate
                 {
                     _fullPanel.TouchEnabled = false;
-                    gameObject.DelayCall(1f, new TweenCallback(delegate
+                    gameObject.DelayCall(1f, delegate
                     {
                         _fullPanel.TouchEnabled = true;
-                        _fullPanel.Hide(new System.Action(delegate
+                        _fullPanel.Hide(delegate
                         {
                             _miniPanel.Show(doneCallback);
-                        }));
-                    }));
-                }));
-            }));
+                        });
+                    });
+                });
+            });
             return true;
         }
         else
@@ -121,20 +121,20 @@ public class MissionPanel : MonoBehaviour
     {
         _fullPanel.TouchEnabled = false;
         bool hasMission = MissionManager.ReplaceMission();
-        gameObject.DelayCall(0.5f, new TweenCallback(delegate
+        gameObject.DelayCall(0.5f, delegate
         {
-            OnReward(new TweenCallback(delegate
+            OnReward(delegate
             {
                 _fullPanel.TouchEnabled = true;
-                _fullPanel.Hide(new System.Action(delegate
+                _fullPanel.Hide(delegate
                 {
                     if (hasMission)
                     {
                         SyncMission();
-                        gameObject.DelayCall(NewMissionDelay, new TweenCallback(delegate
+                        gameObject.DelayCall(NewMissionDelay, delegate
                         {
                             _fullPanel.Show(callback);
-                        }));
+                        });
                     }
                     else
                     {
@@ -143,9 +143,9 @@ public class MissionPanel : MonoBehaviour
                             callback();
                         }
                     }
-                }));
-            }));
-        }));
+                });
+            });
+        });
     }
 
     private void SyncMission()
@@ -168,10 +168,10 @@ public class MissionPanel : MonoBehaviour
         {
             Vector3 startPos = _fullPanel.SpawnKeyPosition;
             Vector3 endPos = chest.KeyPosition;
-            gameObject.DelayCall(1.5f, new TweenCallback(delegate
+            gameObject.DelayCall(1.5f, delegate
             {
                 StageSelection.Instance.PlayAddKey(key, startPos, endPos, 1.5f, callback);
-            }));
+            });
         }
         else
         {
