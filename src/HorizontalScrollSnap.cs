@@ -54,7 +54,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IPointerDownHandler, IBeginDr
         _totalPageWidth = _pageWidth * (_pageCount - 1);
         // Makes drag distance independent of screen size: on a 960 px wide screen each pixel moves
         // 2 units.
-        _dragMultiple = 1920.0f * DragFactor / Screen.width;
+        _dragMultiple = Configs.StandardScreenWidth * DragFactor / Screen.width;
     }
 
     public void OnBeginDrag(PointerEventData eventData)

@@ -10,9 +10,9 @@ public class ShopSkillConfig : ScriptableObject
 
     [Header("Skill Data")]
     [SerializeField]
-    private ShopSkillData[] _groundAttacks = new ShopSkillData[5];
+    private ShopSkillData[] _groundAttacks = new ShopSkillData[Configs.GroundAttackMaxLevel];
     [SerializeField]
-    private ShopSkillData[] _airAttacks = new ShopSkillData[3];
+    private ShopSkillData[] _airAttacks = new ShopSkillData[Configs.AirAttackMaxLevel];
     [SerializeField]
     private ShopSkillData[] _doubleJumps = new ShopSkillData[Configs.DoubleJumpMaxLevel];
     [SerializeField]
@@ -20,7 +20,7 @@ public class ShopSkillConfig : ScriptableObject
     [SerializeField]
     private ShopSkillData[] _holdThrows = new ShopSkillData[Configs.HoldThrowMaxLevel];
     [SerializeField]
-    private ShopSkillData[] _shootings = new ShopSkillData[5];
+    private ShopSkillData[] _shootings = new ShopSkillData[Configs.ShootingAttackMaxLevel];
 
     private ShopSkillData GetSkillData(ShopSkillData[] datas, int level)
     {

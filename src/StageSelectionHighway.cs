@@ -29,9 +29,9 @@ public class StageSelectionHighway : MonoBehaviour
     {
         StageSelection.Instance.HorizontalScrollSnap.OnScrollFinishCallback += OnScrollFinish;
         StageSelection.Instance.HorizontalScrollSnap.OnScrollCallback += OnScroll;
-        _worldWidth = 1920f;
+        _worldWidth = Configs.StandardScreenWidth;
         // Scale is 1 at 16:9 and grows on wider screens; a 2400x1080 screen gives about 1.25.
-        float scale = (float)Screen.width / Screen.height / (16 / 9f);
+        float scale = (float)Screen.width / Screen.height / Configs.StandardScreenRatio;
         _truckRenderTransform.SetScaleXY(scale, scale);
         _originalTruckPosX = _truckTransform.localPosition.x;
 
@@ -70,7 +70,7 @@ public class StageSelectionHighway : MonoBehaviour
     private void OnScrollFinish(int pageIndex)
     {
         // Only zones 1 to 4 are truck targets; pages outside that range snap to the nearest end.
-        pageIndex = Mathf.Clamp(pageIndex, 1, 4);
+        pageIndex = Mathf.Clamp(pageIndex, 1, Configs.ZoneCount);
         if (!_isStart || _currentPageIndex == pageIndex || !StageDataManager.IsZoneUnlocked(pageIndex))
         {
             return;

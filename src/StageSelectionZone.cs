@@ -130,7 +130,7 @@ public class StageSelectionZone : MonoBehaviour
             SetZoneColor(_zoneData.LockedColor);
             // Zones up to 4 can be bought; later ones show Coming Soon only once the last stage of
             // the previous zone is unlocked.
-            if (_zoneIndex <= 4)
+            if (_zoneIndex <= Configs.ZoneCount)
             {
                 CreateLockObj();
                 CreateUnlockObj();

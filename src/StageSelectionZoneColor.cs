@@ -19,7 +19,7 @@ public class StageSelectionZoneColor : MonoBehaviour
         _zoneColors = new Color[6];
         _zoneColors[0] = ZoneShopColor;
         _zoneColors[_zoneColors.Length - 1] = ZoneComingSoonColor;
-        for (int i = 1; i <= 4; i++)
+        for (int i = 1; i <= Configs.ZoneCount; i++)
         {
             _zoneColors[i] = ZoneConfig.Instance.GetZoneData(i).ZoneColor;
         }
