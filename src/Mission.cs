@@ -113,7 +113,7 @@ public abstract class Mission {
   // Serialize
   //==============
   public string Serialize() {
-    // Compact form with short keys: a total, d count, e level, id, action, target. Sync depends on
+    // Compact form with short keys: a action, b target, c total, d count, e level. Sync depends on
     // the ",d:" layout.
     return string.Format(
       "[id:{0},a:{1},b:{2},c:{3},d:{4},e:{5}]",

@@ -637,8 +637,8 @@ public class ShopMisc : ShopTab
     private void ConstructBoosterGroup()
     {
         int groupIndex = (int)Group.Booster;
-        // The last Booster enum value is left out of the shop, while the inventory covers all
-        // NumBooster values.
+        // None is no booster, so the shop has one button per booster, as the inventory has
+        // NumBooster.
         int boosterCount = Enum.GetValues(typeof(Booster)).Length - 1;
         _shopBaseButtons[groupIndex] = new ShopBaseButton[1 + boosterCount];
         // Slot 0 is the daily reward button. FocusGroup relies on this when it offsets booster

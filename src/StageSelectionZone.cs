@@ -164,7 +164,7 @@ public class StageSelectionZone : MonoBehaviour
         _unlockObject = PrefabFactory.Instance.UnlockZoneButton.Create(transform);
         _unlockObject.transform.localPosition = PrefabFactory.Instance.UnlockZoneButton.transform.localPosition;
         // Charges one coin unit for each stage before this zone that is still locked. With
-        // MaxStage 20, zone 3 and 25 stages unlocked gives 40 x 20 - 25 = 15.
+        // MaxStage 20, zone 3 and 25 stages unlocked gives 20 x 2 - 25 = 15.
         int coinToPay = Configs.MaxStage * (_zoneIndex - 1) - StageDataManager.TotalStageUnlocked();
         BuyData buyData = new BuyData(ZoneConfig.Instance.GetZoneData(_zoneIndex).ZoneValue);
         buyData.AddCoinValue(coinToPay * ZoneConfig.Instance.GetZoneData(_zoneIndex).PreviousStageValue.CoinValue());
