@@ -166,7 +166,7 @@ public class ShopInGamePopup : PopupBehaviour
         });
     }
 
-    public new static PopupBehaviour Create(Transform parent) {
+    public static PopupBehaviour Create(Transform parent) {
         return PopupHelper.Open<PopupBehaviour>(PrefabFactory.Instance.ShopInGamePopup, parent);
     }
 
