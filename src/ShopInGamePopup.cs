@@ -166,9 +166,8 @@ public class ShopInGamePopup : PopupBehaviour
         });
     }
 
-    public new static PopupBehaviour Create(Transform parent) {
-        var popup = PopupHelper.Open<PopupBehaviour>(PrefabFactory.Instance.ShopInGamePopup, parent);
-        return popup;
+    public static PopupBehaviour Create(Transform parent) {
+        return PopupHelper.Open<PopupBehaviour>(PrefabFactory.Instance.ShopInGamePopup, parent);
     }
 
     /// <summary>

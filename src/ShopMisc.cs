@@ -201,7 +201,7 @@ public class ShopMisc : ShopTab
         // The offset of 40 scrolls a little past the title's local y.
         ShopManager.Instance.ScrollTo(_titles[(int)group].transform.localPosition.y + 40);
         Transform item = null;
-        switch ((Group)group)
+        switch (group)
         {
             case Group.Booster:
                 // Booster children are offset by 1 because child 0 is the daily reward button.
@@ -637,8 +637,8 @@ public class ShopMisc : ShopTab
     private void ConstructBoosterGroup()
     {
         int groupIndex = (int)Group.Booster;
-        // The last Booster enum value is left out of the shop, while the inventory covers all
-        // NumBooster values.
+        // None is no booster, so the shop has one button per booster, as the inventory has
+        // NumBooster.
         int boosterCount = Enum.GetValues(typeof(Booster)).Length - 1;
         _shopBaseButtons[groupIndex] = new ShopBaseButton[1 + boosterCount];
         // Slot 0 is the daily reward button. FocusGroup relies on this when it offsets booster
@@ -683,13 +683,13 @@ public class ShopMisc : ShopTab
         _shopBaseButtons[groupIndex] = new ShopBaseButton[4];
         // Each button's start value is the saved purchase flag, so items already bought appear as
         // purchased at once.
-        _shopBaseButtons[groupIndex][0] = CreateNonComsumableButton(() => { GamePrefs.NoEnforcedAds = true; }, Configs.TextInspectEnforceAdsTitle, Configs.TextInspectEnforceAdsContent, _config.RemoveEnforceAds, GamePrefs.NoEnforcedAds);
-        _shopBaseButtons[groupIndex][1] = CreateNonComsumableButton(() => { GamePrefs.NoVideoAdsChest = true; }, Configs.TextInspectAdsChestTitle, Configs.TextInspectAdsChestContent, _config.RemoveAdsChest, GamePrefs.NoVideoAdsChest);
-        _shopBaseButtons[groupIndex][2] = CreateNonComsumableButton(() => { GamePrefs.FreeContinue = true; }, Configs.TextInspectFreeCheckpointTitle, Configs.TextInspectFreeCheckpointContent, _config.FreeContinueCheckpoint, GamePrefs.FreeContinue);
-        _shopBaseButtons[groupIndex][3] = CreateNonComsumableButton(() => { GamePrefs.DoubleCoin = true; }, Configs.TextInspectDoubleCoinTitle, Configs.TextInspectDoubleCoinContent, _config.DoubleCoinEndGame, GamePrefs.DoubleCoin);
+        _shopBaseButtons[groupIndex][0] = CreateNonConsumableButton(() => { GamePrefs.NoEnforcedAds = true; }, Configs.TextInspectEnforceAdsTitle, Configs.TextInspectEnforceAdsContent, _config.RemoveEnforceAds, GamePrefs.NoEnforcedAds);
+        _shopBaseButtons[groupIndex][1] = CreateNonConsumableButton(() => { GamePrefs.NoVideoAdsChest = true; }, Configs.TextInspectAdsChestTitle, Configs.TextInspectAdsChestContent, _config.RemoveAdsChest, GamePrefs.NoVideoAdsChest);
+        _shopBaseButtons[groupIndex][2] = CreateNonConsumableButton(() => { GamePrefs.FreeContinue = true; }, Configs.TextInspectFreeCheckpointTitle, Configs.TextInspectFreeCheckpointContent, _config.FreeContinueCheckpoint, GamePrefs.FreeContinue);
+        _shopBaseButtons[groupIndex][3] = CreateNonConsumableButton(() => { GamePrefs.DoubleCoin = true; }, Configs.TextInspectDoubleCoinTitle, Configs.TextInspectDoubleCoinContent, _config.DoubleCoinEndGame, GamePrefs.DoubleCoin);
     }
 
-    private ShopBaseButton CreateNonComsumableButton(Callback onBuySuccess, string inspectTitle, string inspectContent, ShopProduct product, bool startValue)
+    private ShopBaseButton CreateNonConsumableButton(Callback onBuySuccess, string inspectTitle, string inspectContent, ShopProduct product, bool startValue)
     {
         GameObject button = PrefabFactory.Instance.ShopMiscButton.Create(_groups[(int)Group.Misc].transform, false);
 
