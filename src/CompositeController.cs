@@ -50,12 +50,12 @@ public class CompositeController : PropertyController
     /// <summary>
     /// Every child is visited even after one reports a change, so no child write is skipped.
     /// </summary>
-    public override bool WriteCloud2()
+    public override bool WriteCloudIfChanged()
     {
         bool changed = false;
         for (int i=0; i<_length; i+=1)
         {
-            if (_propertyControllers[i].WriteCloud2())
+            if (_propertyControllers[i].WriteCloudIfChanged())
             {
                 changed = true;
             }

@@ -61,7 +61,7 @@ public class DateTimeController : PropertyController
     /// Writes only when the saved text differs from the cloud copy, and returns true only when it
     /// wrote, so the caller can bump the data version.
     /// </summary>
-    public override bool WriteCloud2()
+    public override bool WriteCloudIfChanged()
     {
         if (_dateTime != null)
         {

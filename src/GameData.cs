@@ -725,7 +725,7 @@ public class GameData
     /// Writes only fields that differ and bumps the version only if one did, so an unchanged save
     /// does not look newer.
     /// </summary>
-    public void WriteCloud2(Action callback)
+    public void WriteCloudIfChanged(Action callback)
     {
         bool changed = false;
         for (int i=0; i<_controllerCount; i++)
@@ -733,7 +733,7 @@ public class GameData
             PropertyController propertyController = _propertyControllers[i];
             if (!propertyController.LocalOnly)
             {
-                if (propertyController.WriteCloud2())
+                if (propertyController.WriteCloudIfChanged())
                 {
                     changed = true;
                 }

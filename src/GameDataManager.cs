@@ -72,7 +72,7 @@ public static class GameDataManager
         SaveLocal();
         if (_gameData != null)
         {
-            _gameData.WriteCloud2(null);
+            _gameData.WriteCloudIfChanged(null);
         }
     }
 

@@ -83,7 +83,7 @@ public class IntArrayController : PropertyController
         CloudHelper.SetString(_key, Format());
     }
 
-    public override bool WriteCloud2()
+    public override bool WriteCloudIfChanged()
     {
         if (Format() == CloudHelper.GetString(_key, null))
         {
@@ -98,7 +98,7 @@ public class IntArrayController : PropertyController
     {
         if (!CloudHelper.HasKey(_key) || GameData.LocalLatest)
         {
-            WriteCloud2();
+            WriteCloudIfChanged();
             return false;
         }
 

@@ -40,7 +40,7 @@ public abstract class PropertyController
     /// <summary>
     /// Writes the local value to the cloud only when they differ, and returns true when it wrote.
     /// </summary>
-    public abstract bool WriteCloud2();
+    public abstract bool WriteCloudIfChanged();
 
     /// <summary>
     /// Merges local and cloud values by the field's rule, stores the result on both sides, and

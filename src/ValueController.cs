@@ -90,7 +90,7 @@ public abstract class ValueController<T> : PropertyController
         WriteCloudValue(_value);
     }
 
-    public override bool WriteCloud2()
+    public override bool WriteCloudIfChanged()
     {
         if (CloudHelper.HasKey(_key) && EqualityComparer<T>.Default.Equals(CloudValue, _value))
         {
