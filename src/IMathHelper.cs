@@ -12,7 +12,7 @@ public interface IMathHelper<T>
     /// <summary>
     /// Lerp by a delta instead of an end point.
     /// </summary>
-    T Lerp2(T start, T delta, float t);
+    T LerpBy(T start, T delta, float t);
 
     void Add(T a, T b, out T value);
 
@@ -20,7 +20,7 @@ public interface IMathHelper<T>
 
     void Lerp(T start, T end, float t, out T value);
 
-    void Lerp2(T start, T delta, float t, out T value);
+    void LerpBy(T start, T delta, float t, out T value);
 
     void AddByMultiply(ref T a, T b, float factor);
 }

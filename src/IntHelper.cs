@@ -29,9 +29,9 @@ public class IntHelper : IMathHelper<int>
     }
 
     /// <summary>
-    /// Lerp2 takes a delta rather than an end point; start 5, delta 4, t 0.5 gives 7.
+    /// LerpBy takes a delta rather than an end point; start 5, delta 4, t 0.5 gives 7.
     /// </summary>
-    public int Lerp2(int start, int delta, float t)
+    public int LerpBy(int start, int delta, float t)
     {
         return (int)(start + delta * t);
     }
@@ -51,7 +51,7 @@ public class IntHelper : IMathHelper<int>
         value = (int)(start + (end - start) * t);
     }
 
-    public void Lerp2(int start, int delta, float t, out int value)
+    public void LerpBy(int start, int delta, float t, out int value)
     {
         value = (int)(start + delta * t);
     }

@@ -94,7 +94,7 @@ public class LerpAction<T> : BaseAction
     private void SetValue(float f)
     {
         var t = _easer != null ? _easer(f) : f;
-        var value = _isRelative ? Arithmetic.Lerp2(_start, _end, t) : Arithmetic.Lerp(_start, _end, t);
+        var value = _isRelative ? Arithmetic.LerpBy(_start, _end, t) : Arithmetic.Lerp(_start, _end, t);
         if (_callback != null)
         {
             _callback(value);
