@@ -67,7 +67,7 @@ public class DateTimeController : PropertyController
         {
             string s = ((DateTime)_dateTime).ToSaveString();
             string cloudValue = CloudHelper.GetString(_key, null);
-            if (!s.IsEquals2(cloudValue))
+            if (!s.IsEqualTo(cloudValue))
             {
                 CloudHelper.SetString(_key, s);
                 return true;

@@ -597,7 +597,7 @@ public static class ExtensionMethods
         return long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
     }
 
-    public static bool IsEquals2(this string s, string other)
+    public static bool IsEqualTo(this string s, string other)
     {
         return string.Equals(s, other);
     }
