@@ -284,7 +284,7 @@ public class GameData
     IntController _specialSkillLevel = new IntController("c7", GamePrefs.SkillLockLevel);
     IntController _shootingAttackLevel = new IntController("c8", GamePrefs.SkillLockLevel);
     IntController _skillNotificationFlags = new IntController("e18", 0);
-    IntController _skillUnlockNewsFlags = new IntController("e19", 0);
+    IntController _skillUnlockNewFlags = new IntController("e19", 0);
 
     /// <summary>
     /// The equipped costume follows whichever side has the newer data version, not the larger id.
@@ -348,8 +348,8 @@ public class GameData
     
     public int SkillUnlockNewFlags
     {
-        get { return _skillUnlockNewsFlags.Value; }
-        set { _skillUnlockNewsFlags.Value = value; }
+        get { return _skillUnlockNewFlags.Value; }
+        set { _skillUnlockNewFlags.Value = value; }
     }
 
     public int CurrentHat
@@ -375,7 +375,7 @@ public class GameData
             _specialSkillLevel,
             _shootingAttackLevel,
             _skillNotificationFlags,
-            _skillUnlockNewsFlags,
+            _skillUnlockNewFlags,
             _currentHat,
             _currentShirt);
     }
