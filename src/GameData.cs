@@ -575,8 +575,6 @@ public class GameData
 
     #region Zone
 
-    const int kNumRegion = 4;
-
     StringController _checkpointJson = new StringController("d2", string.Empty, GameData.SyncLatest);
     StageController _currentStage = new StageController("d3", 1);
     StageController _newUnlockStage = new StageController("d4", -1);
@@ -640,9 +638,8 @@ public class GameData
     
     void AddZoneControllers(List<PropertyController> controllers)
     {
-        // Star slots cover 4 zones times MaxStage; -1 marks a stage with no stars recorded yet.
-        int length = kNumRegion * Configs.MaxStage;
-        _stars = new IntArrayController("d1", length, -1);
+        // Star slots cover every zone times MaxStage; -1 marks a stage with no stars recorded yet.
+        _stars = new IntArrayController("d1", Configs.ZoneCount * Configs.MaxStage, -1);
         _currentStage.LocalOnly = true;
         _newUnlockStage.LocalOnly = true;
         _seenZoneUnlockNotify.LocalOnly = true;
