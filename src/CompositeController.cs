@@ -79,8 +79,7 @@ public class CompositeController : PropertyController
         {
 	        for (int i=0; i<_length; i+=1)
 	        {
-	            PropertyController propertyController = _propertyControllers[i];
-	            if (propertyController.SyncCloud())
+	            if (_propertyControllers[i].SyncCloud())
 	            {
 	                changed = true;
 	            }
