@@ -61,13 +61,13 @@ public class DateTimeController : PropertyController
     /// Writes only when the saved text differs from the cloud copy, and returns true only when it
     /// wrote, so the caller can bump the data version.
     /// </summary>
-    public override bool WriteCloud2()
+    public override bool WriteCloudIfChanged()
     {
         if (_dateTime != null)
         {
             string s = ((DateTime)_dateTime).ToSaveString();
             string cloudValue = CloudHelper.GetString(_key, null);
-            if (!s.IsEquals2(cloudValue))
+            if (!s.IsEqualTo(cloudValue))
             {
                 CloudHelper.SetString(_key, s);
                 return true;

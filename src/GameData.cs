@@ -284,7 +284,7 @@ public class GameData
     IntController _specialSkillLevel = new IntController("c7", GamePrefs.SkillLockLevel);
     IntController _shootingAttackLevel = new IntController("c8", GamePrefs.SkillLockLevel);
     IntController _skillNotificationFlags = new IntController("e18", 0);
-    IntController _skillUnlockNewsFlags = new IntController("e19", 0);
+    IntController _skillUnlockNewFlags = new IntController("e19", 0);
 
     /// <summary>
     /// The equipped costume follows whichever side has the newer data version, not the larger id.
@@ -348,8 +348,8 @@ public class GameData
     
     public int SkillUnlockNewFlags
     {
-        get { return _skillUnlockNewsFlags.Value; }
-        set { _skillUnlockNewsFlags.Value = value; }
+        get { return _skillUnlockNewFlags.Value; }
+        set { _skillUnlockNewFlags.Value = value; }
     }
 
     public int CurrentHat
@@ -375,7 +375,7 @@ public class GameData
             _specialSkillLevel,
             _shootingAttackLevel,
             _skillNotificationFlags,
-            _skillUnlockNewsFlags,
+            _skillUnlockNewFlags,
             _currentHat,
             _currentShirt);
     }
@@ -575,8 +575,6 @@ public class GameData
 
     #region Zone
 
-    const int kNumRegion = 4;
-
     StringController _checkpointJson = new StringController("d2", string.Empty, GameData.SyncLatest);
     StageController _currentStage = new StageController("d3", 1);
     StageController _newUnlockStage = new StageController("d4", -1);
@@ -640,9 +638,8 @@ public class GameData
     
     void AddZoneControllers(List<PropertyController> controllers)
     {
-        // Star slots cover 4 zones times MaxStage; -1 marks a stage with no stars recorded yet.
-        int length = kNumRegion * Configs.MaxStage;
-        _stars = new IntArrayController("d1", length, -1);
+        // Star slots cover every zone times MaxStage; -1 marks a stage with no stars recorded yet.
+        _stars = new IntArrayController("d1", Configs.ZoneCount * Configs.MaxStage, -1);
         _currentStage.LocalOnly = true;
         _newUnlockStage.LocalOnly = true;
         _seenZoneUnlockNotify.LocalOnly = true;
@@ -725,7 +722,7 @@ public class GameData
     /// Writes only fields that differ and bumps the version only if one did, so an unchanged save
     /// does not look newer.
     /// </summary>
-    public void WriteCloud2(Action callback)
+    public void WriteCloudIfChanged(Action callback)
     {
         bool changed = false;
         for (int i=0; i<_controllerCount; i++)
@@ -733,7 +730,7 @@ public class GameData
             PropertyController propertyController = _propertyControllers[i];
             if (!propertyController.LocalOnly)
             {
-                if (propertyController.WriteCloud2())
+                if (propertyController.WriteCloudIfChanged())
                 {
                     changed = true;
                 }
