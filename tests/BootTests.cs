@@ -169,6 +169,9 @@ public class BootTests : BootScene
         string installTime = PlayerPrefs.GetString("InstallTime");
 
         float played = UserTracker.CurrentPlayedTime;
+        EngineLoop.Run(2f);
+        Assert.InRange(UserTracker.CurrentPlayedTime - played, 1.99f, 2.25f);
+        played = UserTracker.CurrentPlayedTime;
         EngineLoop.Pause(true);
         System.Threading.Thread.Sleep(300);
         EngineLoop.Pause(false);

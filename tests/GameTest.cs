@@ -108,6 +108,7 @@ public abstract class GameTest : IDisposable
         typeof(IAPStoreListener).GetField("_instance", AnyStatic).SetValue(null, null);
         typeof(AdsManager).GetField("_lastInterstitialTime", AnyStatic).SetValue(null, -1f);
         typeof(Time).GetField("_unscaledTime", AnyStatic).SetValue(null, 0d);
-        typeof(Time).GetField("_startup", AnyStatic).SetValue(null, System.DateTime.Now);
+        typeof(Time).GetField("_realtime", AnyStatic).SetValue(null, 0d);
+        ((System.Diagnostics.Stopwatch)typeof(Time).GetField("_outsideFrames", AnyStatic).GetValue(null)).Restart();
     }
 }

@@ -29,6 +29,8 @@ namespace UnityEngine
             Time._deltaTime = FrameTime * Time.timeScale;
             Time._time += Time._deltaTime;
             Time._unscaledTime += FrameTime;
+            Time._realtime = Time.realtimeSinceStartup + FrameTime;
+            Time._outsideFrames.Reset();
             foreach (MonoBehaviour mb in _behaviours.ToArray())
             {
                 if (mb._awoken && !mb._pauseSent && mb.gameObject.activeInHierarchy)
@@ -71,6 +73,7 @@ namespace UnityEngine
                 entry.Key.DestroyNow();
             }
             SceneManager.LoadPending();
+            Time._outsideFrames.Start();
         }
 
         /// <summary>stand-in: runs frames for the seconds of unscaled time.</summary>

@@ -9,7 +9,8 @@ namespace UnityEngine
         internal static double _unscaledTime;
         internal static double _fixedTime;
         internal static bool _inFixedStep;
-        internal static System.DateTime _startup = System.DateTime.Now;
+        internal static double _realtime;
+        internal static readonly System.Diagnostics.Stopwatch _outsideFrames = System.Diagnostics.Stopwatch.StartNew();
 
         /// <summary>Scaled seconds of this frame (fixedDeltaTime inside a fixed step).</summary>
         public static float deltaTime { get { return _inFixedStep ? fixedDeltaTime : _deltaTime; } }
@@ -22,8 +23,9 @@ namespace UnityEngine
         /// <summary>Scaled seconds since the start (the fixed step's time inside one).</summary>
         public static float time { get { return (float)(_inFixedStep ? _fixedTime : _time); } }
 
-        /// <summary>Real seconds since the start, going on while the app is paused.</summary>
-        public static float realtimeSinceStartup { get { return (float)(System.DateTime.Now - _startup).TotalSeconds; } }
+        /// <summary>Real seconds since the start: the frames' time plus the wall-clock time that passes
+        /// outside them, so it goes on while the app is paused.</summary>
+        public static float realtimeSinceStartup { get { return (float)(_realtime + _outsideFrames.Elapsed.TotalSeconds); } }
 
         public static float fixedDeltaTime { get; set; } = 0.02f;
 
